@@ -1,0 +1,7 @@
+namespace Utilities
+{
+    /// <summary>
+    /// Type-safe delegate for object array items.
+    /// </summary>
+    public delegate void ObjectArrayDelegate(object[] values);
+}

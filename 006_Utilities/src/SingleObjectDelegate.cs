@@ -1,0 +1,7 @@
+namespace Utilities
+{
+    /// <summary>
+    /// Type-safe delegate for a single object item.
+    /// </summary>
+    public delegate void SingleObjectDelegate(object value);
+}
