@@ -380,7 +380,7 @@ namespace TalvoTor
                 // power 250 and a 45-minute minimum degas.
                 MinDegasTimeInMinutes = 45;
             }
-            else if (m.Contains("M220"))
+            else if (m.Contains("M220") && m != "M220X")
             {
                 MaxPeakIncidentPower = 75;
                 MaxAverageIncidentPower = 20;

@@ -200,7 +200,7 @@ namespace TalvoTor
                 // Any exception from the assignment leads to a second try with newValue passed
                 // through Clamp with the control's Minimum and Maximum, and false tells the caller
                 // the value was not taken as given.
-                control.Value = newValue.Clamp(control.Minimum, control.Maximum);
+                control.Value = Utilities.HelpUtility.Clamp(newValue, control.Minimum, control.Maximum);
                 return false;
             }
             return true;

@@ -657,6 +657,7 @@ namespace TalvoTor
             {
                 return _isLowerPowerInstrument;
             }
+            set { _isLowerPowerInstrument = value; }
         }
 
         [Browsable(false)]
@@ -671,6 +672,7 @@ namespace TalvoTor
             {
                 return _maxConsecutiveHeartbeatErrors;
             }
+            set { _maxConsecutiveHeartbeatErrors = value; }
         }
 
         [Browsable(false)]
@@ -681,6 +683,7 @@ namespace TalvoTor
             {
                 return _maxConsecutiveRFCommErrors;
             }
+            set { _maxConsecutiveRFCommErrors = value; }
         }
 
         [ReadOnly(true)]
@@ -691,6 +694,7 @@ namespace TalvoTor
             {
                 return _maxConsecutiveWatchdogErrors;
             }
+            set { _maxConsecutiveWatchdogErrors = value; }
         }
 
         [Browsable(false)]
@@ -713,6 +717,7 @@ namespace TalvoTor
                 else
                     return string.Empty;
             }
+            set { if (_currentMethod != null) _currentMethod.Name = value; }
         }
 
         [ReadOnly(true)]
@@ -909,6 +914,7 @@ namespace TalvoTor
             {
                 return _safeToTurnDegasOn;
             }
+            set { _safeToTurnDegasOn = value; }
         }
 
         [ReadOnly(true)]

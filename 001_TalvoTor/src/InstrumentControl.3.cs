@@ -312,8 +312,8 @@ namespace TalvoTor {
 
         [Browsable(false), ReadOnly(true)]
         public string RunTimeDataFile {
-            get => dd;
-            set => dd = value;
+            get => _runTimeDataFile;
+            set => _runTimeDataFile = value;
         }
 
         /// <summary>
@@ -888,7 +888,7 @@ namespace TalvoTor {
             if (MotionController != null && MotionController.Connected && MotionController.Shuttle != null && MotionController.Shuttle.Idle) {
                 Move("Autoload Position", true);
                 MotionController.Shuttle.Command(ShuttleControl.shuttleCmd.Open);
-                if (bb != null) bb(StepError.NoError);
+                if (_motionCompleteEvent != null) _motionCompleteEvent(StepError.NoError);
             }
         }
 
@@ -898,7 +898,7 @@ namespace TalvoTor {
         public virtual void CloseShuttle() {
             if (MotionController != null && MotionController.Connected && MotionController.Shuttle != null && MotionController.Shuttle.Idle) {
                 MotionController.Shuttle.Command(ShuttleControl.shuttleCmd.Close);
-                if (bb != null) bb(StepError.NoError);
+                if (_motionCompleteEvent != null) _motionCompleteEvent(StepError.NoError);
             }
         }
 

@@ -1412,31 +1412,7 @@ namespace TalvoTor
         /// </summary>
         public virtual genericStepError RunMethodAndWait()
         {
-            genericStepError error = this.RunMethod();
-            if( error == StepError.NoError )
-            {
-                // The loop polls every 50 ms while the current method reports it is running.
-                // Application.DoEvents keeps window messages flowing, so UI events, including ones
-                // that call back into this control, can run during the wait. A null current method
-                // ends the wait at once.
-                while( _currentMethod != null && _currentMethod.IsRunning() )
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                }
-                // One more DoEvents handles messages posted as the run ended, before the final
-                // state is read.
-                Application.DoEvents();
-            }
-            // The final method state wins over the result of the start: Abort gives Abort and
-            // Error gives ApplicationError. This check also runs when RunMethod already returned
-            // an error, in which case no wait took place.
-            if( _methodState == StepState.Abort )
-                error = StepError.Abort;
-            else if( _methodState == StepState.Error )
-                error = StepError.ApplicationError;
-
-            return error;
+            return RunMethodAndWait(_useScript);
         }
 
         #endregion

@@ -225,7 +225,7 @@ namespace TalvoTor
             {
                 _historyEventQueue.Clear();
                 SaveHistoryInitData();
-                this.OnUpdate += new TreatmentRuntimeHandler(Instrument_OnUpdate);
+                this.InstrumentUpdate += new TreatmentRuntimeHandler(Instrument_OnUpdate);
             }
 
             // The counters are reset per run, so the totals written to history cover only this
@@ -317,7 +317,7 @@ namespace TalvoTor
                 // The handler is removed through a new delegate instance. C# event removal matches
                 // by target and method, so this detaches the one added in StartOperation.
                 if (_saveMethodHistory)
-                    this.OnUpdate -= new TreatmentRuntimeHandler(Instrument_OnUpdate);
+                    this.InstrumentUpdate -= new TreatmentRuntimeHandler(Instrument_OnUpdate);
 
                 CurrentMethod.exitScript -=
                         new ScriptEngine.ScriptHandler(this.CurrentMethod_exitScript);
@@ -524,7 +524,7 @@ namespace TalvoTor
 
         /// <summary>
         /// Fills the results panel with the run's outcome, times and notes, lets the operator edit
-        /// them, and writes the changes back. When SetRunResults_Event has a handler, its
+        /// them, and writes the changes back. When OnShowRunNotes has a handler, its
         /// DialogResult is used and the dialog is not shown. Only OK with changed run notes saves
         /// anything: the method file is rewritten and the history's copy of the method is updated.
         /// Creation notes are saved only together with changed run notes.
@@ -554,8 +554,8 @@ namespace TalvoTor
 
             DialogResult result = DialogResult.Cancel;
 
-            if (SetRunResults_Event != null)
-                result = SetRunResults_Event();
+            if (OnShowRunNotes != null)
+                result = OnShowRunNotes();
             else
                 result = _resultsForm.ShowDialog(); //Show RunResultsForm Dialog
 
@@ -1217,11 +1217,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireInstrumentStateChangeEvent(genericStepError stateChange, bool async)
         {
-            if (InstrumentStateChangeEvent != null)
+            if (InstrumentStateChange != null)
             {
                 if (async)
                 {
-                    Delegate[] handlerList = InstrumentStateChangeEvent.GetInvocationList();
+                    Delegate[] handlerList = InstrumentStateChange.GetInvocationList();
                     if (handlerList != null)
                     {
                         for (int i = 0; i < handlerList.Length; i++)
@@ -1234,7 +1234,7 @@ namespace TalvoTor
                 }
                 else
                 {
-                    InstrumentStateChangeEvent(stateChange);
+                    InstrumentStateChange(stateChange);
                 }
             }
         }
@@ -1253,11 +1253,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FirePortOpenEvent()
         {
-            if (PortOpenEvent != null)
+            if (OnPortOpen != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] handlerList = PortOpenEvent.GetInvocationList();
+                    Delegate[] handlerList = OnPortOpen.GetInvocationList();
                     if (handlerList != null)
                     {
                         for (int i = 0; i < handlerList.Length; i++)
@@ -1270,7 +1270,7 @@ namespace TalvoTor
                 }
                 else
                 {
-                    PortOpenEvent();
+                    OnPortOpen();
                 }
             }
         }
@@ -1281,11 +1281,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireDeviceConnectedEvent()
         {
-            if (DeviceConnectedEvent != null)
+            if (OnDeviceConnected != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] handlerList = DeviceConnectedEvent.GetInvocationList();
+                    Delegate[] handlerList = OnDeviceConnected.GetInvocationList();
                     if (handlerList != null)
                     {
                         for (int i = 0; i < handlerList.Length; i++)
@@ -1298,7 +1298,7 @@ namespace TalvoTor
                 }
                 else
                 {
-                    DeviceConnectedEvent();
+                    OnDeviceConnected();
                 }
             }
         }

@@ -13,7 +13,7 @@ using System.Windows.Forms;
 using System.Management;
 using System.IO.Ports;
 using System.Threading;
-using MotionControl;
+using WelriNia;
 using Utilities;
 using BitFactory.Logging;
 using TaskSchedulerUtil;
@@ -33,14 +33,14 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireDeviceConnectingEvent()
         {
-            if (DeviceConnectionStatusHandler != null)
+            if (OnDeviceConnecting != null)
             {
                 if (_asyncEvents)
                 {
                     // BeginInvoke is legal only on a delegate with a single target, so the
                     // multicast event is split into its invocation list and each entry is started
                     // separately.
-                    Delegate[] myEventDelegates = DeviceConnectionStatusHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnDeviceConnecting.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -53,16 +53,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    DeviceConnectionStatusHandler();
+                    OnDeviceConnecting();
             }
         }
         protected virtual void FireDeviceDisconnectedEvent()
         {
-            if (DeviceDisconnectedStatusHandler != null)
+            if (OnDeviceDisconnected != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = DeviceDisconnectedStatusHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnDeviceDisconnected.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -73,16 +73,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    DeviceDisconnectedStatusHandler();
+                    OnDeviceDisconnected();
             }
         }
         protected virtual void FireDeviceDisconnectingEvent()
         {
-            if (DeviceDisconnectingStatusHandler != null)
+            if (OnDeviceDisconnecting != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = DeviceDisconnectingStatusHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnDeviceDisconnecting.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -93,7 +93,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    DeviceDisconnectingStatusHandler();
+                    OnDeviceDisconnecting();
             }
         }
         /// <summary>
@@ -134,11 +134,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireDeviceArrivedEvent(string deviceName)
         {
-            if (DeviceArrivedEventHandler != null)
+            if (OnDeviceArrived != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = DeviceArrivedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnDeviceArrived.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -151,16 +151,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    DeviceArrivedEventHandler(this, new Utilities.StringEventArg(deviceName));
+                    OnDeviceArrived(this, new Utilities.StringEventArg(deviceName));
             }
         }
         protected virtual void FireDeviceRemovedEvent(string deviceName)
         {
-            if (DeviceRemovedEventHandler != null)
+            if (OnDeviceRemoved != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = DeviceRemovedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnDeviceRemoved.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -171,16 +171,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    DeviceRemovedEventHandler(this, new Utilities.StringEventArg(deviceName));
+                    OnDeviceRemoved(this, new Utilities.StringEventArg(deviceName));
             }
         }
         protected virtual void FirePortClosedEvent()
         {
-            if (PortClosedEventHandler != null)
+            if (PortClosedEvent != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = PortClosedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = PortClosedEvent.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -191,7 +191,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    PortClosedEventHandler();
+                    PortClosedEvent();
             }
         }
 
@@ -201,11 +201,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireCheckMinTempEvent(bool isChecked)
         {
-            if (CheckMinTempEventHandler != null)
+            if (OnCheckMinTemperature != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = CheckMinTempEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnCheckMinTemperature.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -216,16 +216,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    CheckMinTempEventHandler(isChecked);
+                    OnCheckMinTemperature(isChecked);
             }
         }
         protected virtual void FireCheckMaxTempEvent(bool isChecked)
         {
-            if (CheckMaxTempEventHandler != null)
+            if (OnCheckMaxTemperature != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = CheckMaxTempEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnCheckMaxTemperature.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -236,16 +236,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    CheckMaxTempEventHandler(isChecked);
+                    OnCheckMaxTemperature(isChecked);
             }
         }
         protected virtual void FireCheckDegasStatusEvent(bool isChecked)
         {
-            if (CheckDegasStatusEventHandler != null)
+            if (OnCheckDegasStatus != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = CheckDegasStatusEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnCheckDegasStatus.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -256,23 +256,23 @@ namespace TalvoTor
                     }
                 }
                 else
-                    CheckDegasStatusEventHandler(isChecked);
+                    OnCheckDegasStatus(isChecked);
             }
         }
 
         /// <summary>
-        /// This event is raised only when state is Started and StepEndedEventWithInfo only when
+        /// This event is raised only when state is Started and OnStepEndedWithInfo only when
         /// state is Completed; for any other state both calls do nothing.
         /// </summary>
         protected virtual void FireStepStartedEventWithInfo(ScriptEngine.StepState state, String description)
         {
             // If state is anything other than Started, no subscriber is called, even when handlers
             // are attached.
-            if (StepStartedEventWithInfo != null && state == ScriptEngine.StepState.Started)
+            if (OnStepStartedWithInfo != null && state == ScriptEngine.StepState.Started)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = StepStartedEventWithInfo.GetInvocationList();
+                    Delegate[] myEventDelegates = OnStepStartedWithInfo.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -283,16 +283,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    StepStartedEventWithInfo(state, description);
+                    OnStepStartedWithInfo(state, description);
             }
         }
         protected virtual void FireStepEndedEventWithInfo(ScriptEngine.StepState state, String description)
         {
-            if (StepEndedEventWithInfo != null && state == ScriptEngine.StepState.Completed)
+            if (OnStepEndedWithInfo != null && state == ScriptEngine.StepState.Completed)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = StepEndedEventWithInfo.GetInvocationList();
+                    Delegate[] myEventDelegates = OnStepEndedWithInfo.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -303,7 +303,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    StepEndedEventWithInfo(state, description);
+                    OnStepEndedWithInfo(state, description);
             }
         }
         /// <summary>
@@ -312,11 +312,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireStepStartedEvent(ScriptEngine.StepState state, String description)
         {
-            if (StepStartedEvent != null && state == ScriptEngine.StepState.Started)
+            if (OnStepStarted != null && state == ScriptEngine.StepState.Started)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = StepStartedEvent.GetInvocationList();
+                    Delegate[] myEventDelegates = OnStepStarted.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -327,18 +327,18 @@ namespace TalvoTor
                     }
                 }
                 else
-                    StepStartedEvent();
+                    OnStepStarted();
             }
         }
         protected virtual void FireStepEndedEvent(ScriptEngine.StepState state, String description)
         {
             // Only the Completed state gets through; the script engine callbacks call this on
             // every step exit and rely on this filter.
-            if (StepEndedEvent != null && state == ScriptEngine.StepState.Completed)
+            if (OnStepEnded != null && state == ScriptEngine.StepState.Completed)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = StepEndedEvent.GetInvocationList();
+                    Delegate[] myEventDelegates = OnStepEnded.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -349,7 +349,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    StepEndedEvent();
+                    OnStepEnded();
             }
         }
 
@@ -360,11 +360,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireMethodStartedEvent(ScriptEngine.StepState state, String description)
         {
-            if (MethodStartedEventHandler != null)
+            if (OnMethodStarted != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodStartedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodStarted.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -375,16 +375,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodStartedEventHandler();
+                    OnMethodStarted();
             }
         }
         protected virtual void FireMethodStoppedEvent(ScriptEngine.StepState state, String description)
         {
-            if (MethodStoppedEventHandler != null)
+            if (OnMethodEnded != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodStoppedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodEnded.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -395,16 +395,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodStoppedEventHandler();
+                    OnMethodEnded();
             }
         }
         protected virtual void FireMethodErrorEvent(ScriptEngine.StepState state, String description)
         {
-            if (MethodErrorEventHandler != null)
+            if (OnMethodError != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodErrorEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodError.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -417,16 +417,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodErrorEventHandler(this, new Utilities.StringEventArg(description));
+                    OnMethodError(this, new Utilities.StringEventArg(description));
             }
         }
         protected virtual void FireMethodPausedEvent(ScriptEngine.StepState state, String description)
         {
-            if (MethodPausedEventHandler != null)
+            if (OnMethodPaused != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodPausedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodPaused.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -437,16 +437,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodPausedEventHandler();
+                    OnMethodPaused();
             }
         }
         protected virtual void FireMethodResumedEvent(ScriptEngine.StepState state, String description)
         {
-            if (MethodResumedEventHandler != null)
+            if (OnMethodResumed != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodResumedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodResumed.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -457,16 +457,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodResumedEventHandler();
+                    OnMethodResumed();
             }
         }
         protected virtual void FireMethodAbortedEvent(ScriptEngine.StepState state, String description)
         {
-            if (MethodAbortedEventHandler != null)
+            if (OnMethodAborted != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodAbortedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodAborted.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -477,7 +477,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodAbortedEventHandler();
+                    OnMethodAborted();
             }
         }
         /// <summary>
@@ -486,11 +486,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireMethodElapsedTimeEvent(double elapsedTime)
         {
-            if (MethodElapsedTimeEventHandler != null)
+            if (OnMethodElapsedTime != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodElapsedTimeEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodElapsedTime.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -502,16 +502,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodElapsedTimeEventHandler(elapsedTime);
+                    OnMethodElapsedTime(elapsedTime);
             }
         }
         protected virtual void FireMethodLoadedEvent()
         {
-            if (MethodLoadedEventHandler != null)
+            if (OnMethodLoaded != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = MethodLoadedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnMethodLoaded.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -522,16 +522,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    MethodLoadedEventHandler();
+                    OnMethodLoaded();
             }
         }
         protected virtual void FireOperationStartedEvent()
         {
-            if (OperationStartedEventHandler != null)
+            if (OnOperationStarted != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = OperationStartedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnOperationStarted.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -542,16 +542,16 @@ namespace TalvoTor
                     }
                 }
                 else
-                    OperationStartedEventHandler();
+                    OnOperationStarted();
             }
         }
         protected virtual void FireOperationEndedEvent()
         {
-            if (OperationEndedEventHandler != null)
+            if (OnOperationEnded != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = OperationEndedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnOperationEnded.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -562,7 +562,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    OperationEndedEventHandler();
+                    OnOperationEnded();
             }
         }
         /// <summary>
@@ -571,12 +571,12 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireUpdateHistoryEvent()
         {
-            if (UpdateHistoryEventHandler != null)
+            if (OnUpdateHistory != null)
             {
                 if (_asyncEvents)
                 {
 
-                    Delegate[] myEventDelegates = UpdateHistoryEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnUpdateHistory.GetInvocationList();
                     for (int i = 0; i < myEventDelegates.Length; i++)
                     {
                         Utilities.VoidDelegate eventDel = (Utilities.VoidDelegate)myEventDelegates[i];
@@ -584,17 +584,17 @@ namespace TalvoTor
                     }
                 }
                 else
-                    UpdateHistoryEventHandler();
+                    OnUpdateHistory();
             }
         }
         protected virtual void FireInstrumentModelChangedEvent()
         {
-            if (ModelChangedEventHandler != null)
+            if (OnInstrumentModelChanged != null)
             {
                 if (_asyncEvents)
                 {
 
-                    Delegate[] myEventDelegates = ModelChangedEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnInstrumentModelChanged.GetInvocationList();
                     for (int i = 0; i < myEventDelegates.Length; i++)
                     {
                         Utilities.VoidDelegate eventDel = (Utilities.VoidDelegate)myEventDelegates[i];
@@ -602,7 +602,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    ModelChangedEventHandler();
+                    OnInstrumentModelChanged();
             }
         }
         /// <summary>
@@ -610,11 +610,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireRunningModeChangedEvent(RunningMode runningMode)
         {
-            if (RunningModeEventHandler != null)
+            if (OnRunningModeChanged != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = RunningModeEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnRunningModeChanged.GetInvocationList();
                     for (int i = 0; i < myEventDelegates.Length; i++)
                     {
                         RunningModeDelegate eventDel = (RunningModeDelegate)myEventDelegates[i];
@@ -622,7 +622,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    RunningModeEventHandler(runningMode);
+                    OnRunningModeChanged(runningMode);
             }
         }
         /// <summary>
@@ -631,11 +631,11 @@ namespace TalvoTor
         /// </summary>
         protected virtual void FireUnsupportedModelEvent(string modelName)
         {
-            if (UnsupportedInstrumentModelEventHandler != null)
+            if (OnUnsupportedModel != null)
             {
                 if (_asyncEvents)
                 {
-                    Delegate[] myEventDelegates = UnsupportedInstrumentModelEventHandler.GetInvocationList();
+                    Delegate[] myEventDelegates = OnUnsupportedModel.GetInvocationList();
                     if (myEventDelegates != null)
                     {
                         for (int i = 0; i < myEventDelegates.Length; i++)
@@ -646,7 +646,7 @@ namespace TalvoTor
                     }
                 }
                 else
-                    UnsupportedInstrumentModelEventHandler(this, new StringEventArg(modelName));
+                    OnUnsupportedModel(this, new StringEventArg(modelName));
             }
         }
         #endregion // Protuected methods to fire events

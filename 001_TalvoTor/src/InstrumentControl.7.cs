@@ -82,8 +82,8 @@ namespace TalvoTor {
                 // An open message box shows the latest error text in place of its current message.
                 if( MessageBoxForm != null && MessageBoxForm.Visible )
                     MessageBoxForm.Message = description;
-                // The method error event fires only when ae is set.
-                if( ae != null ) FireMethodErrorEvent( state, description );
+                // The method error event fires only when OnMethodError is set.
+                if( OnMethodError != null ) FireMethodErrorEvent( state, description );
             }
             return StepError.NoError;
         }

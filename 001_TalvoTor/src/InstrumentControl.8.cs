@@ -72,10 +72,10 @@ namespace TalvoTor
 
          try
          {
-            if ( ba != null )
+            if ( _motionPromptEvent != null )
             {
                DialogResult theDialogResult = System.Windows.Forms.DialogResult.Yes;
-               ba(
+               _motionPromptEvent(
                   "The instrument is about to be homed." + Environment.NewLine +
                   "If there is a rack in the sample holder please remove it." + Environment.NewLine + Environment.NewLine +
                   "Press Yes to home the instrument," + Environment.NewLine +
@@ -147,8 +147,8 @@ namespace TalvoTor
                     _theMotionController.MoveComplete ) )
                {
                   this.DoorLight = true;
-                  if ( bb != null )
-                     bb( StepError.NoError );
+                  if ( _motionCompleteEvent != null )
+                     _motionCompleteEvent( StepError.NoError );
                }
             }
          }
@@ -207,10 +207,10 @@ namespace TalvoTor
             // moves directly. Example: "Service Position" prompts, "Load" does not.
             if ( location.Contains( "Service" ) )
             {
-               if ( ba != null )
+               if ( _motionPromptEvent != null )
                {
                   DialogResult theDialogResult = System.Windows.Forms.DialogResult.Yes;
-                  ba(
+                  _motionPromptEvent(
                      "Do you wish to move the instrument to the " + location + "?" + Environment.NewLine +
                      "If there is a rack in the sample holder please remove it first." + Environment.NewLine + Environment.NewLine +
                      "Press Yes to move the instrument to the " + location + "," + Environment.NewLine +
@@ -264,8 +264,8 @@ namespace TalvoTor
                     _theMotionController.MoveComplete ) )
                {
                   this.DoorLight = true;
-                  if ( bb != null )
-                     bb( StepError.NoError );
+                  if ( _motionCompleteEvent != null )
+                     _motionCompleteEvent( StepError.NoError );
                }
             }
          }
@@ -294,8 +294,8 @@ namespace TalvoTor
          if ( !_isDisposing )
          {
             this.DoorLight = true;
-            if ( bb != null )
-               bb( StepError.NoError );
+            if ( _motionCompleteEvent != null )
+               _motionCompleteEvent( StepError.NoError );
          }
          return ( result );
       }
@@ -333,16 +333,16 @@ namespace TalvoTor
          {
             lock ( this )
             {
-               ba = (DialogDelegate) Delegate.Combine( 
-                  ba, value );
+               _motionPromptEvent = (DialogDelegate) Delegate.Combine( 
+                  _motionPromptEvent, value );
             }
          }
          remove
          {
             lock ( this )
             {
-               ba = (DialogDelegate) Delegate.Remove( 
-                  ba, value );
+               _motionPromptEvent = (DialogDelegate) Delegate.Remove( 
+                  _motionPromptEvent, value );
             }
          }
       }
@@ -356,16 +356,16 @@ namespace TalvoTor
          {
             lock ( this )
             {
-               bb = (StateChangeHandler)Delegate.Combine(
-                  bb, value );
+               _motionCompleteEvent = (StateChangeHandler)Delegate.Combine(
+                  _motionCompleteEvent, value );
             }
          }
          remove
          {
             lock ( this )
             {
-               bb = (StateChangeHandler)Delegate.Remove(
-                  bb, value );
+               _motionCompleteEvent = (StateChangeHandler)Delegate.Remove(
+                  _motionCompleteEvent, value );
             }
          }
       }
@@ -377,16 +377,16 @@ namespace TalvoTor
          {
             lock ( this )
             {
-               bc = (VoidDelegate)Delegate.Combine(
-                  bc, value );
+               _motionStartedEvent = (VoidDelegate)Delegate.Combine(
+                  _motionStartedEvent, value );
             }
          }
          remove
          {
             lock ( this )
             {
-               bc = (VoidDelegate)Delegate.Remove(
-                  bc, value );
+               _motionStartedEvent = (VoidDelegate)Delegate.Remove(
+                  _motionStartedEvent, value );
             }
          }
       }
@@ -398,16 +398,16 @@ namespace TalvoTor
          {
             lock ( this )
             {
-               bd = (VoidDelegate)Delegate.Combine(
-                  bd, value );
+               _motionStateChangeEvent = (VoidDelegate)Delegate.Combine(
+                  _motionStateChangeEvent, value );
             }
          }
          remove
          {
             lock ( this )
             {
-               bd = (VoidDelegate)Delegate.Remove(
-                  bd, value );
+               _motionStateChangeEvent = (VoidDelegate)Delegate.Remove(
+                  _motionStateChangeEvent, value );
             }
          }
       }
@@ -430,7 +430,7 @@ namespace TalvoTor
             this.BeginInvoke( new VoidDelegate( RaiseMotionStartEvent ) );
             return;
          }
-         if ( bc != null ) bc();
+         if ( _motionStartedEvent != null ) _motionStartedEvent();
       }
 
       public void RaiseMotionCompleteEvent()
@@ -441,7 +441,7 @@ namespace TalvoTor
             this.BeginInvoke( new VoidDelegate( RaiseMotionCompleteEvent ) );
             return;
          }
-         if ( bb != null ) bb( StepError.NoError );
+         if ( _motionCompleteEvent != null ) _motionCompleteEvent( StepError.NoError );
       }
 
       void _theMotionController_MotionStatusChangeEvent( object sender, MotionEventArgs coords )
@@ -459,7 +459,7 @@ namespace TalvoTor
             // disarms it. Example: a non-blocking move reports Moving (armed, state-change event
             // raised), then Idle (flags cleared, completion raised, and the state-change event
             // skipped by the early return).
-            if ( bb != null && _movingArmed )
+            if ( _motionCompleteEvent != null && _movingArmed )
             {
                if ( coords.Status == MotionStatus.Idle )
                {
@@ -470,7 +470,7 @@ namespace TalvoTor
                   {
                      _movingToPosition = false;
                      _homing = false;
-                     bb( StepError.NoError );
+                     _motionCompleteEvent( StepError.NoError );
                      return;
                   }
                }
@@ -479,7 +479,7 @@ namespace TalvoTor
                _movingArmed = ( ( ( coords.Status & MotionStatus.Moving ) == MotionStatus.Moving ) ||
                                 ( ( coords.Status & MotionStatus.Homing ) == MotionStatus.Homing ) );
 
-            if ( bd != null ) bd();
+            if ( _motionStateChangeEvent != null ) _motionStateChangeEvent();
          }
          catch ( Exception exc )
          {

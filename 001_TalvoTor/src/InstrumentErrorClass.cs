@@ -104,7 +104,7 @@ namespace TalvoTor
         /// <summary>
         /// Contains the error for when the side door is opened.
         /// </summary>
-        public static genericStepError SideDoorError = new genericStepError("JalreNo", 0x00080000, "The Instrument Side Door is opened");
+        public static genericStepError SideDoorError = new genericStepError("JalreNo", 0x00100000, "The Instrument Side Door is opened");
 		//Comms
         /// <summary>
         /// Contains the error for when an unexpected command is received.

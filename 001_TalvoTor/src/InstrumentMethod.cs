@@ -9,8 +9,6 @@
  * calls CheckForResume to clear Pause once the fault has gone.
  */
 using BitFactory.Logging;
-using TalvoTor.ScriptSteps;
-using TaldarixMethodApp.Forms;
 using ScriptEngine;
 using System;
 using System.Collections;
@@ -87,6 +85,8 @@ namespace TalvoTor
 		/// Every setting takes the defaults from Init, and the method has no steps until CopyFrom,
 		/// Parse or an Insert call fills it.
 		/// </summary>
+		public InstrumentMethod() : this( string.Empty ) { }
+
 		public InstrumentMethod( string name )
 	  : base( "Method" )
 		{

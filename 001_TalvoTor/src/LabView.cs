@@ -184,7 +184,7 @@ namespace TalvoTor {
                     ColLabels.Format = e1.Choice[index];
                 }
                 break;
-            case "TalvoTor.LVVariantType":
+            case "TalvoTor.LvVariantType":
                 lvt = o as LvVariantType;
                 subTable = new Hashtable();
                 _tables.Add(subTable);

@@ -7,8 +7,6 @@ using System.Xml;
 using System.Windows.Forms;
 using System.Collections;
 using System.Xml.Serialization;
-using PWSXmlConvert;
-using LabView;
 
 
 namespace TalvoTor
@@ -17,7 +15,7 @@ namespace TalvoTor
     /// Loads a method file into this LabView base, then turns the base's sorted cell dictionaries
     /// into LabViewCell objects held in _cells, which Cells exposes as an array.
     /// </summary>
-    public class LabViewMethod : LabView.LabView
+    public class LabViewMethod : LabView
     {
         // PUBLIC DATA: name, path, and full name that includes path and name
 
@@ -115,7 +113,7 @@ namespace TalvoTor
                     // create an XmlTextReader to use when deserializing it
                     using (XmlReader reader = XmlReader.Create(
                         new StringReader(
-                            LabView.LabView.FixLabViewXml(Plate.XmlDocument.InnerXml))))
+                            LabView.FixLabViewXml(Plate.XmlDocument.InnerXml))))
                     {
                         // check and make sure it is a labview file
                         reader.MoveToContent();

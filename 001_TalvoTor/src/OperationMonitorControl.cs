@@ -18,7 +18,7 @@ using Telerik.WinControls.Themes;
 
 namespace TalvoTor
 {
- public class OperationMonitorControl : UserControl
+ public partial class OperationMonitorControl : UserControl
  {
   private System.ComponentModel.IContainer components;
   private RadProgressBar radProgressBar1;

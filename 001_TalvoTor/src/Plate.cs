@@ -301,7 +301,7 @@ namespace TalvoTor
                 _z_offset = orig._z_offset; ;
                 _z_prime_offset = orig._z_prime_offset;
 
-                _plateDefinition.InitFrom(orig);
+                _plateDefinition.InitFrom(orig.Definition);
             }
         }
 
@@ -334,7 +334,7 @@ namespace TalvoTor
                 this.RowLabels = new LabViewLabel();
 
             if (pd.UseLettersToLabelRows)
-                this.RowLabels.Format = "aplha";
+                this.RowLabels.Format = "alpha";
             else
                 this.RowLabels.Format = "number";
 

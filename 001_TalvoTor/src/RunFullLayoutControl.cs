@@ -439,7 +439,7 @@ namespace TalvoTor
                             statusPanel.AutoUpdateStatus = false;
 							statusPanel.ReadyToRunEvent -= new StatusPanel.ReadyToRunHandler(this.statusPanel_ReadyToRunEvent);
 							statusPanelE220.AutoUpdateStatus = true;
-							statusPanelE220.ReadyToRunEvent += new StatusPanelE220.ReadyToRunHandler(this.statusPanel_ReadyToRunEvent);
+							statusPanelE220.ReadyToRunEvent += new StatusPanel.ReadyToRunHandler(this.statusPanel_ReadyToRunEvent);
                         }
                         else
                         {
@@ -447,7 +447,7 @@ namespace TalvoTor
                             // removing first keeps the handler from being attached twice over
                             // repeated model changes.
                             statusPanelE220.AutoUpdateStatus = false;
-							statusPanelE220.ReadyToRunEvent -= new StatusPanelE220.ReadyToRunHandler(this.statusPanel_ReadyToRunEvent);
+							statusPanelE220.ReadyToRunEvent -= new StatusPanel.ReadyToRunHandler(this.statusPanel_ReadyToRunEvent);
 							statusPanel.AutoUpdateStatus = true;
                             statusPanel.ReadyToRunEvent += new StatusPanel.ReadyToRunHandler(statusPanel_ReadyToRunEvent);
                         }
@@ -2701,7 +2701,7 @@ namespace TalvoTor
 		/// </summary>
 		void InitializeStatusPanelE220()
 		{
-			statusPanelE220 = new StatusPanelE220();
+			statusPanelE220 = new StatusPanel();
 			statusPanelE220.Dock = DockStyle.Fill;
 
 			statusPanelE220.EnableDegasPump = true;
@@ -2728,7 +2728,7 @@ namespace TalvoTor
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel5;
         private Telerik.WinControls.UI.RadButton radButtonRun;
         private StatusPanel statusPanel;
-        private StatusPanelE220 statusPanelE220;
+        private StatusPanel statusPanelE220;
         private Telerik.WinControls.UI.RadButton radButtonPause;
         private Telerik.WinControls.UI.RadLabel radLabelNoMethods;
         private Telerik.WinControls.UI.RadPanel radPanelPreviousMethods;

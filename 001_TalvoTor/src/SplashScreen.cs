@@ -95,7 +95,7 @@ namespace TalvoTor {
 		]
 		public string Message {
 			get {
-				return this.radLabelMessage.Text;
+				return this.labelMessage.Text;
 			}
 			set {
 				if (this.DesignMode)

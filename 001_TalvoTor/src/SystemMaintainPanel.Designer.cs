@@ -2,6 +2,1261 @@ namespace TalvoTor
 {
     partial class SystemMaintainPanel
     {
+		private void InitializeComponent()
+		{
+			this.radSpinEditorFrequencySweepingExcursion = new Telerik.WinControls.UI.RadSpinEditor();
+			this.radSpinEditorFrequencySweepingPeriod = new Telerik.WinControls.UI.RadSpinEditor();
+			this.radLabel28 = new Telerik.WinControls.UI.RadLabel();
+			this.radCheckBoxSafeFrequencySweeping = new Telerik.WinControls.UI.RadCheckBox();
+			this.radLabel29 = new Telerik.WinControls.UI.RadLabel();
+			this.radSpinEditorTransducerCenterFrequency = new Telerik.WinControls.UI.RadSpinEditor();
+			this.radLabelTransducerOnTime = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel17 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel16 = new Telerik.WinControls.UI.RadLabel();
+			this.radButtonResetTransducerOnTime = new Telerik.WinControls.UI.RadButton();
+			this.radLabel19 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel4 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel5 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel6 = new Telerik.WinControls.UI.RadLabel();
+			this.radTextBoxPumpSerialNumber = new Telerik.WinControls.UI.RadTextBox();
+			this.radTextBoxInstrumentSerialNumber = new Telerik.WinControls.UI.RadTextBox();
+			this.radComboBoxInstrumentModel = new Telerik.WinControls.UI.RadComboBox();
+			this.radTextBoxTransducerSerialNumber = new Telerik.WinControls.UI.RadTextBox();
+			this.radComboBoxTransducerModel = new Telerik.WinControls.UI.RadComboBox();
+			this.radComboBoxItem4 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radComboBoxItem5 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radLabel7 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel8 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel9 = new Telerik.WinControls.UI.RadLabel();
+			this.radComboBoxItem6 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radComboBoxItem7 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radSpinEditorCalibImpedance = new Telerik.WinControls.UI.RadSpinEditor();
+			this.radComboBoxItem3 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radComboBoxItem8 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.tm_H104 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.tm_H114 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.tm_H159 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radButtonWriteTransducerInfoToFlash = new Telerik.WinControls.UI.RadButton();
+			this.office2007SilverTheme1 = new Telerik.WinControls.Themes.Office2007SilverTheme();
+			this.radLabel1 = new Telerik.WinControls.UI.RadLabel();
+			this.radTabStrip1 = new Telerik.WinControls.UI.RadTabStrip();
+			this.tabItemInstInfo = new Telerik.WinControls.UI.TabItem();
+			this.radLabel3 = new Telerik.WinControls.UI.RadLabel();
+			this.tabItemFreqSweep = new Telerik.WinControls.UI.TabItem();
+			this.radLabel12 = new Telerik.WinControls.UI.RadLabel();
+			this.tabItemTransducer = new Telerik.WinControls.UI.TabItem();
+			this.radListBox1 = new Telerik.WinControls.UI.RadListBox();
+			this.radListBoxItemInstInfo = new Telerik.WinControls.UI.RadListBoxItem();
+			this.radListBoxItemFreqSweep = new Telerik.WinControls.UI.RadListBoxItem();
+			this.radListBoxItemTransducer = new Telerik.WinControls.UI.RadListBoxItem();
+			this.radLabel10 = new Telerik.WinControls.UI.RadLabel();
+			this.windows7Theme1 = new Telerik.WinControls.Themes.Windows7Theme();
+			this.tabItemFirmwareUpdate = new Telerik.WinControls.UI.TabItem();
+			this.radButtonStartUpdate = new Telerik.WinControls.UI.RadButton();
+			this.radListBoxItemFirmwareUpdate = new Telerik.WinControls.UI.RadListBoxItem();
+			this.radComboBoxItem12 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radComboBoxItem13 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radLabel11 = new Telerik.WinControls.UI.RadLabel();
+			this.radSpinEditorImpedance = new Telerik.WinControls.UI.RadSpinEditor();
+			this.radLabel2 = new Telerik.WinControls.UI.RadLabel();
+			this.radTextBoxRFControllerBoardSerialNo = new Telerik.WinControls.UI.RadTextBox();
+			this.radLabel18 = new Telerik.WinControls.UI.RadLabel();
+			this.tabItemPowerBoard = new Telerik.WinControls.UI.TabItem();
+			this.radTextBoxPowerBoardSerialNo = new Telerik.WinControls.UI.RadTextBox();
+			this.radLabel20 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabel21 = new Telerik.WinControls.UI.RadLabel();
+			this.gvCalibrationData = new System.Windows.Forms.DataGridView();
+			this.radButtonSaveToFile = new Telerik.WinControls.UI.RadButton();
+			this.radButtonLoadFromFile = new Telerik.WinControls.UI.RadButton();
+			this.radButtonWritePowerBoardDataToFLash = new Telerik.WinControls.UI.RadButton();
+			this.radButtonWriteFrequencySweepingToFlash = new Telerik.WinControls.UI.RadButton();
+			this.radButtonWriteSerialNumberToFlash = new Telerik.WinControls.UI.RadButton();
+			this.Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.Gain = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.Offset = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.radLabel27 = new Telerik.WinControls.UI.RadLabel();
+			this.radLabelDegasPumpOnTime = new Telerik.WinControls.UI.RadLabel();
+			this.radButtonResetDegasPumpOnTime = new Telerik.WinControls.UI.RadButton();
+			this.centeredLayoutPanel1 = new CenteredLayoutPanel();
+			this.radButtonRestoreDefaults = new Telerik.WinControls.UI.RadButton();
+			this.radButtonDiscardChanges = new Telerik.WinControls.UI.RadButton();
+			this.radListBoxItemRFPowerBoard = new Telerik.WinControls.UI.RadListBoxItem();
+			this.richTextBoxOutput = new System.Windows.Forms.RichTextBox();
+			this.radLabel13 = new Telerik.WinControls.UI.RadLabel();
+			this.radSpinEditorWatchdogHaltThreshold = new Telerik.WinControls.UI.RadSpinEditor();
+			this.radLabel14 = new Telerik.WinControls.UI.RadLabel();
+			this.radButtonSaveSettings = new Telerik.WinControls.UI.RadButton();
+			this.radComboBoxItem1 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radComboBoxItem2 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radComboBoxItem14 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.radComboBoxItem15 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.tm_H101 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.checkBoxSimulateRuntimeData = new System.Windows.Forms.CheckBox();
+			this.panelStatus = new System.Windows.Forms.Panel();
+			this.TEMP_CONTROL_FAULT = new System.Windows.Forms.CheckBox();
+			this.TEMP_UNREGULATED = new System.Windows.Forms.CheckBox();
+			this.DEGAS_IS_OFF = new System.Windows.Forms.CheckBox();
+			this.MOTORS_DISABLED = new System.Windows.Forms.CheckBox();
+			this.RF_ERROR = new System.Windows.Forms.CheckBox();
+			this.STOP_SWITCH_PRESSED = new System.Windows.Forms.CheckBox();
+			this.DOOR_OPEN_FAULT = new System.Windows.Forms.CheckBox();
+			this.WATER_TEMP_TOO_LOW = new System.Windows.Forms.CheckBox();
+			this.WATER_TEMP_TOO_HIGH = new System.Windows.Forms.CheckBox();
+			this.LOW_WATER_LEVEL = new System.Windows.Forms.CheckBox();
+			this.WATER_TANK2_FAULT = new System.Windows.Forms.CheckBox();
+			this.WATER_TANK1_FAULT = new System.Windows.Forms.CheckBox();
+			this.RF_DISABLED_BY_DTR = new System.Windows.Forms.CheckBox();
+			this.WATER_NOT_DEGASSED = new System.Windows.Forms.CheckBox();
+			this.INTERLOCK_FAULT = new System.Windows.Forms.CheckBox();
+			this.COMM_ERROR = new System.Windows.Forms.CheckBox();
+			this.SAFE_TO_RUN = new System.Windows.Forms.CheckBox();
+			this.tabItemPlates = new Telerik.WinControls.UI.TabItem();
+			this.platePanel1 = new PlatePanel();
+			this.radListBoxItemPlates = new Telerik.WinControls.UI.RadListBoxItem();
+			this.panelStatus2 = new System.Windows.Forms.Panel();
+			this.TEMP_CONTROL_FAULT_2 = new System.Windows.Forms.CheckBox();
+			this.TEMP_UNREGULATED_2 = new System.Windows.Forms.CheckBox();
+			this.DEGAS_IS_OFF_2 = new System.Windows.Forms.CheckBox();
+			this.MOTORS_DISABLED_2 = new System.Windows.Forms.CheckBox();
+			this.RF_ERROR_2 = new System.Windows.Forms.CheckBox();
+			this.STOP_SWITCH_PRESSED_2 = new System.Windows.Forms.CheckBox();
+			this.DOOR_OPEN_FAULT_2 = new System.Windows.Forms.CheckBox();
+			this.WATER_TEMP_TOO_LOW_2 = new System.Windows.Forms.CheckBox();
+			this.WATER_TEMP_TOO_HIGH_2 = new System.Windows.Forms.CheckBox();
+			this.LOW_WATER_LEVEL_2 = new System.Windows.Forms.CheckBox();
+			this.WATER_TANK2_FAULT_2 = new System.Windows.Forms.CheckBox();
+			this.WATER_TANK1_FAULT_2 = new System.Windows.Forms.CheckBox();
+			this.RF_DISABLED_BY_DTR_2 = new System.Windows.Forms.CheckBox();
+			this.WATER_NOT_DEGASSED_2 = new System.Windows.Forms.CheckBox();
+			this.INTERLOCK_FAULT_2 = new System.Windows.Forms.CheckBox();
+			this.COMM_ERROR_2 = new System.Windows.Forms.CheckBox();
+			this.SAFE_TO_RUN_2 = new System.Windows.Forms.CheckBox();
+			this.tabItemMotion = new Telerik.WinControls.UI.TabItem();
+			this.radListBoxItemMotion = new Telerik.WinControls.UI.RadListBoxItem();
+			this.labelInfo = new System.Windows.Forms.Label();
+			this.SIDE_DOOR_OPEN_2 = new System.Windows.Forms.CheckBox();
+			this.MOTION_ERROR_2 = new System.Windows.Forms.CheckBox();
+			this.TEMP_DEFAULT_SETPOINT_2 = new System.Windows.Forms.CheckBox();
+			this.SIDE_DOOR_OPEN = new System.Windows.Forms.CheckBox();
+			this.MOTION_ERROR = new System.Windows.Forms.CheckBox();
+			this.TEMP_DEFAULT_SETPOINT = new System.Windows.Forms.CheckBox();
+			this.radSpinEditorAcousticEfficiency = new Telerik.WinControls.UI.RadSpinEditor();
+			this.radLabel15 = new Telerik.WinControls.UI.RadLabel();
+			this.panelMotion = new System.Windows.Forms.Panel();
+			this.panelJog = new System.Windows.Forms.Panel();
+			this.panelShuttle = new System.Windows.Forms.Panel();
+			this.labelUpdateRevision = new System.Windows.Forms.Label();
+			this.labelCurrentRevisionNumber = new System.Windows.Forms.Label();
+			this.labelCurrentRevision = new System.Windows.Forms.Label();
+			this.comboBoxRevisions = new System.Windows.Forms.ComboBox();
+			this.tm_H191 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.tm_H192 = new Telerik.WinControls.UI.RadComboBoxItem();
+			this.SuspendLayout();
+			// 
+			// radSpinEditorFrequencySweepingExcursion
+			// 
+			this.radSpinEditorFrequencySweepingExcursion.Name = "radSpinEditorFrequencySweepingExcursion";
+			// 
+			// radSpinEditorFrequencySweepingPeriod
+			// 
+			this.radSpinEditorFrequencySweepingPeriod.Name = "radSpinEditorFrequencySweepingPeriod";
+			// 
+			// radLabel28
+			// 
+			this.radLabel28.Name = "radLabel28";
+			this.radLabel28.Text = "";
+			// 
+			// radCheckBoxSafeFrequencySweeping
+			// 
+			this.radCheckBoxSafeFrequencySweeping.Name = "radCheckBoxSafeFrequencySweeping";
+			this.radCheckBoxSafeFrequencySweeping.Text = "Safe Frequency Sweeping";
+			// 
+			// radLabel29
+			// 
+			this.radLabel29.Name = "radLabel29";
+			this.radLabel29.Text = "";
+			// 
+			// radSpinEditorTransducerCenterFrequency
+			// 
+			this.radSpinEditorTransducerCenterFrequency.Name = "radSpinEditorTransducerCenterFrequency";
+			// 
+			// radLabelTransducerOnTime
+			// 
+			this.radLabelTransducerOnTime.Name = "radLabelTransducerOnTime";
+			this.radLabelTransducerOnTime.Text = "Transducer On Time";
+			// 
+			// radLabel17
+			// 
+			this.radLabel17.Name = "radLabel17";
+			this.radLabel17.Text = "";
+			// 
+			// radLabel16
+			// 
+			this.radLabel16.Name = "radLabel16";
+			this.radLabel16.Text = "";
+			// 
+			// radButtonResetTransducerOnTime
+			// 
+			this.radButtonResetTransducerOnTime.Name = "radButtonResetTransducerOnTime";
+			this.radButtonResetTransducerOnTime.Text = "Reset Transducer On Time";
+			// 
+			// radLabel19
+			// 
+			this.radLabel19.Name = "radLabel19";
+			this.radLabel19.Text = "";
+			// 
+			// radLabel4
+			// 
+			this.radLabel4.Name = "radLabel4";
+			this.radLabel4.Text = "";
+			// 
+			// radLabel5
+			// 
+			this.radLabel5.Name = "radLabel5";
+			this.radLabel5.Text = "";
+			// 
+			// radLabel6
+			// 
+			this.radLabel6.Name = "radLabel6";
+			this.radLabel6.Text = "";
+			// 
+			// radTextBoxPumpSerialNumber
+			// 
+			this.radTextBoxPumpSerialNumber.Name = "radTextBoxPumpSerialNumber";
+			// 
+			// radTextBoxInstrumentSerialNumber
+			// 
+			this.radTextBoxInstrumentSerialNumber.Name = "radTextBoxInstrumentSerialNumber";
+			// 
+			// radComboBoxInstrumentModel
+			// 
+			this.radComboBoxInstrumentModel.Name = "radComboBoxInstrumentModel";
+			// 
+			// radTextBoxTransducerSerialNumber
+			// 
+			this.radTextBoxTransducerSerialNumber.Name = "radTextBoxTransducerSerialNumber";
+			// 
+			// radComboBoxTransducerModel
+			// 
+			this.radComboBoxTransducerModel.Name = "radComboBoxTransducerModel";
+			// 
+			// radComboBoxItem4
+			// 
+			this.radComboBoxItem4.Text = "radComboBoxItem4";
+			// 
+			// radComboBoxItem5
+			// 
+			this.radComboBoxItem5.Text = "radComboBoxItem5";
+			// 
+			// radLabel7
+			// 
+			this.radLabel7.Name = "radLabel7";
+			this.radLabel7.Text = "";
+			// 
+			// radLabel8
+			// 
+			this.radLabel8.Name = "radLabel8";
+			this.radLabel8.Text = "";
+			// 
+			// radLabel9
+			// 
+			this.radLabel9.Name = "radLabel9";
+			this.radLabel9.Text = "";
+			// 
+			// radComboBoxItem6
+			// 
+			this.radComboBoxItem6.Text = "radComboBoxItem6";
+			// 
+			// radComboBoxItem7
+			// 
+			this.radComboBoxItem7.Text = "radComboBoxItem7";
+			// 
+			// radSpinEditorCalibImpedance
+			// 
+			this.radSpinEditorCalibImpedance.Name = "radSpinEditorCalibImpedance";
+			// 
+			// radComboBoxItem3
+			// 
+			this.radComboBoxItem3.Text = "radComboBoxItem3";
+			// 
+			// radComboBoxItem8
+			// 
+			this.radComboBoxItem8.Text = "radComboBoxItem8";
+			// 
+			// tm_H104
+			// 
+			this.tm_H104.Text = "H104";
+			// 
+			// tm_H114
+			// 
+			this.tm_H114.Text = "H114";
+			// 
+			// tm_H159
+			// 
+			this.tm_H159.Text = "H159";
+			// 
+			// radButtonWriteTransducerInfoToFlash
+			// 
+			this.radButtonWriteTransducerInfoToFlash.Name = "radButtonWriteTransducerInfoToFlash";
+			this.radButtonWriteTransducerInfoToFlash.Text = "Write Transducer Info To Flash";
+			// 
+			// office2007SilverTheme1
+			// 
+			// 
+			// radLabel1
+			// 
+			this.radLabel1.Name = "radLabel1";
+			this.radLabel1.Text = "";
+			// 
+			// radTabStrip1
+			// 
+			this.radTabStrip1.Name = "radTabStrip1";
+			this.radTabStrip1.Dock = System.Windows.Forms.DockStyle.Fill;
+			// 
+			// tabItemInstInfo
+			// 
+			this.tabItemInstInfo.Text = "Inst Info";
+			// 
+			// radLabel3
+			// 
+			this.radLabel3.Name = "radLabel3";
+			this.radLabel3.Text = "";
+			// 
+			// tabItemFreqSweep
+			// 
+			this.tabItemFreqSweep.Text = "Freq Sweep";
+			// 
+			// radLabel12
+			// 
+			this.radLabel12.Name = "radLabel12";
+			this.radLabel12.Text = "";
+			// 
+			// tabItemTransducer
+			// 
+			this.tabItemTransducer.Text = "Transducer";
+			// 
+			// radListBox1
+			// 
+			this.radListBox1.Name = "radListBox1";
+			this.radListBox1.Dock = System.Windows.Forms.DockStyle.Left;
+			this.radListBox1.Width = 180;
+			// 
+			// radListBoxItemInstInfo
+			// 
+			this.radListBoxItemInstInfo.Text = "Inst Info";
+			// 
+			// radListBoxItemFreqSweep
+			// 
+			this.radListBoxItemFreqSweep.Text = "Freq Sweep";
+			// 
+			// radListBoxItemTransducer
+			// 
+			this.radListBoxItemTransducer.Text = "Transducer";
+			// 
+			// radLabel10
+			// 
+			this.radLabel10.Name = "radLabel10";
+			this.radLabel10.Text = "";
+			// 
+			// windows7Theme1
+			// 
+			// 
+			// tabItemFirmwareUpdate
+			// 
+			this.tabItemFirmwareUpdate.Text = "Firmware Update";
+			// 
+			// radButtonStartUpdate
+			// 
+			this.radButtonStartUpdate.Name = "radButtonStartUpdate";
+			this.radButtonStartUpdate.Text = "Start Update";
+			// 
+			// radListBoxItemFirmwareUpdate
+			// 
+			this.radListBoxItemFirmwareUpdate.Text = "Firmware Update";
+			// 
+			// radComboBoxItem12
+			// 
+			this.radComboBoxItem12.Text = "radComboBoxItem12";
+			// 
+			// radComboBoxItem13
+			// 
+			this.radComboBoxItem13.Text = "radComboBoxItem13";
+			// 
+			// radLabel11
+			// 
+			this.radLabel11.Name = "radLabel11";
+			this.radLabel11.Text = "";
+			// 
+			// radSpinEditorImpedance
+			// 
+			this.radSpinEditorImpedance.Name = "radSpinEditorImpedance";
+			// 
+			// radLabel2
+			// 
+			this.radLabel2.Name = "radLabel2";
+			this.radLabel2.Text = "";
+			// 
+			// radTextBoxRFControllerBoardSerialNo
+			// 
+			this.radTextBoxRFControllerBoardSerialNo.Name = "radTextBoxRFControllerBoardSerialNo";
+			// 
+			// radLabel18
+			// 
+			this.radLabel18.Name = "radLabel18";
+			this.radLabel18.Text = "";
+			// 
+			// tabItemPowerBoard
+			// 
+			this.tabItemPowerBoard.Text = "Power Board";
+			// 
+			// radTextBoxPowerBoardSerialNo
+			// 
+			this.radTextBoxPowerBoardSerialNo.Name = "radTextBoxPowerBoardSerialNo";
+			// 
+			// radLabel20
+			// 
+			this.radLabel20.Name = "radLabel20";
+			this.radLabel20.Text = "";
+			// 
+			// radLabel21
+			// 
+			this.radLabel21.Name = "radLabel21";
+			this.radLabel21.Text = "";
+			// 
+			// gvCalibrationData
+			// 
+			this.gvCalibrationData.Name = "gvCalibrationData";
+			this.gvCalibrationData.Size = new System.Drawing.Size(500, 300);
+			// 
+			// radButtonSaveToFile
+			// 
+			this.radButtonSaveToFile.Name = "radButtonSaveToFile";
+			this.radButtonSaveToFile.Text = "Save To File";
+			// 
+			// radButtonLoadFromFile
+			// 
+			this.radButtonLoadFromFile.Name = "radButtonLoadFromFile";
+			this.radButtonLoadFromFile.Text = "Load From File";
+			// 
+			// radButtonWritePowerBoardDataToFLash
+			// 
+			this.radButtonWritePowerBoardDataToFLash.Name = "radButtonWritePowerBoardDataToFLash";
+			this.radButtonWritePowerBoardDataToFLash.Text = "Write Power Board Data To FLash";
+			// 
+			// radButtonWriteFrequencySweepingToFlash
+			// 
+			this.radButtonWriteFrequencySweepingToFlash.Name = "radButtonWriteFrequencySweepingToFlash";
+			this.radButtonWriteFrequencySweepingToFlash.Text = "Write Frequency Sweeping To Flash";
+			// 
+			// radButtonWriteSerialNumberToFlash
+			// 
+			this.radButtonWriteSerialNumberToFlash.Name = "radButtonWriteSerialNumberToFlash";
+			this.radButtonWriteSerialNumberToFlash.Text = "Write Serial Number To Flash";
+			// 
+			// Column1
+			// 
+			this.Column1.HeaderText = "Power";
+			// 
+			// Gain
+			// 
+			this.Gain.HeaderText = "Gain";
+			// 
+			// Offset
+			// 
+			this.Offset.HeaderText = "Offset";
+			// 
+			// radLabel27
+			// 
+			this.radLabel27.Name = "radLabel27";
+			this.radLabel27.Text = "";
+			// 
+			// radLabelDegasPumpOnTime
+			// 
+			this.radLabelDegasPumpOnTime.Name = "radLabelDegasPumpOnTime";
+			this.radLabelDegasPumpOnTime.Text = "Degas Pump On Time";
+			// 
+			// radButtonResetDegasPumpOnTime
+			// 
+			this.radButtonResetDegasPumpOnTime.Name = "radButtonResetDegasPumpOnTime";
+			this.radButtonResetDegasPumpOnTime.Text = "Reset Degas Pump On Time";
+			// 
+			// centeredLayoutPanel1
+			// 
+			this.centeredLayoutPanel1.Name = "centeredLayoutPanel1";
+			this.centeredLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Bottom;
+			this.centeredLayoutPanel1.Height = 44;
+			// 
+			// radButtonRestoreDefaults
+			// 
+			this.radButtonRestoreDefaults.Name = "radButtonRestoreDefaults";
+			this.radButtonRestoreDefaults.Text = "Restore Defaults";
+			// 
+			// radButtonDiscardChanges
+			// 
+			this.radButtonDiscardChanges.Name = "radButtonDiscardChanges";
+			this.radButtonDiscardChanges.Text = "Discard";
+			// 
+			// radListBoxItemRFPowerBoard
+			// 
+			this.radListBoxItemRFPowerBoard.Text = "RFPower Board";
+			// 
+			// richTextBoxOutput
+			// 
+			this.richTextBoxOutput.Name = "richTextBoxOutput";
+			this.richTextBoxOutput.Size = new System.Drawing.Size(420, 120);
+			// 
+			// radLabel13
+			// 
+			this.radLabel13.Name = "radLabel13";
+			this.radLabel13.Text = "";
+			// 
+			// radSpinEditorWatchdogHaltThreshold
+			// 
+			this.radSpinEditorWatchdogHaltThreshold.Name = "radSpinEditorWatchdogHaltThreshold";
+			// 
+			// radLabel14
+			// 
+			this.radLabel14.Name = "radLabel14";
+			this.radLabel14.Text = "";
+			// 
+			// radButtonSaveSettings
+			// 
+			this.radButtonSaveSettings.Name = "radButtonSaveSettings";
+			this.radButtonSaveSettings.Text = "Save";
+			// 
+			// radComboBoxItem1
+			// 
+			this.radComboBoxItem1.Text = "radComboBoxItem1";
+			// 
+			// radComboBoxItem2
+			// 
+			this.radComboBoxItem2.Text = "radComboBoxItem2";
+			// 
+			// radComboBoxItem14
+			// 
+			this.radComboBoxItem14.Text = "radComboBoxItem14";
+			// 
+			// radComboBoxItem15
+			// 
+			this.radComboBoxItem15.Text = "radComboBoxItem15";
+			// 
+			// tm_H101
+			// 
+			this.tm_H101.Text = "H101";
+			// 
+			// checkBoxSimulateRuntimeData
+			// 
+			this.checkBoxSimulateRuntimeData.Name = "checkBoxSimulateRuntimeData";
+			this.checkBoxSimulateRuntimeData.Text = "Simulate Runtime Data";
+			// 
+			// panelStatus
+			// 
+			this.panelStatus.Name = "panelStatus";
+			this.panelStatus.Size = new System.Drawing.Size(220, 480);
+			// 
+			// TEMP_CONTROL_FAULT
+			// 
+			this.TEMP_CONTROL_FAULT.Name = "TEMP_CONTROL_FAULT";
+			this.TEMP_CONTROL_FAULT.Text = "TEMP_CONTROL_FAULT";
+			this.TEMP_CONTROL_FAULT.Size = new System.Drawing.Size(200, 20);
+			// 
+			// TEMP_UNREGULATED
+			// 
+			this.TEMP_UNREGULATED.Name = "TEMP_UNREGULATED";
+			this.TEMP_UNREGULATED.Text = "TEMP_UNREGULATED";
+			this.TEMP_UNREGULATED.Size = new System.Drawing.Size(200, 20);
+			// 
+			// DEGAS_IS_OFF
+			// 
+			this.DEGAS_IS_OFF.Name = "DEGAS_IS_OFF";
+			this.DEGAS_IS_OFF.Text = "DEGAS_IS_OFF";
+			this.DEGAS_IS_OFF.Size = new System.Drawing.Size(200, 20);
+			// 
+			// MOTORS_DISABLED
+			// 
+			this.MOTORS_DISABLED.Name = "MOTORS_DISABLED";
+			this.MOTORS_DISABLED.Text = "MOTORS_DISABLED";
+			this.MOTORS_DISABLED.Size = new System.Drawing.Size(200, 20);
+			// 
+			// RF_ERROR
+			// 
+			this.RF_ERROR.Name = "RF_ERROR";
+			this.RF_ERROR.Text = "RF_ERROR";
+			this.RF_ERROR.Size = new System.Drawing.Size(200, 20);
+			// 
+			// STOP_SWITCH_PRESSED
+			// 
+			this.STOP_SWITCH_PRESSED.Name = "STOP_SWITCH_PRESSED";
+			this.STOP_SWITCH_PRESSED.Text = "STOP_SWITCH_PRESSED";
+			this.STOP_SWITCH_PRESSED.Size = new System.Drawing.Size(200, 20);
+			// 
+			// DOOR_OPEN_FAULT
+			// 
+			this.DOOR_OPEN_FAULT.Name = "DOOR_OPEN_FAULT";
+			this.DOOR_OPEN_FAULT.Text = "DOOR_OPEN_FAULT";
+			this.DOOR_OPEN_FAULT.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TEMP_TOO_LOW
+			// 
+			this.WATER_TEMP_TOO_LOW.Name = "WATER_TEMP_TOO_LOW";
+			this.WATER_TEMP_TOO_LOW.Text = "WATER_TEMP_TOO_LOW";
+			this.WATER_TEMP_TOO_LOW.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TEMP_TOO_HIGH
+			// 
+			this.WATER_TEMP_TOO_HIGH.Name = "WATER_TEMP_TOO_HIGH";
+			this.WATER_TEMP_TOO_HIGH.Text = "WATER_TEMP_TOO_HIGH";
+			this.WATER_TEMP_TOO_HIGH.Size = new System.Drawing.Size(200, 20);
+			// 
+			// LOW_WATER_LEVEL
+			// 
+			this.LOW_WATER_LEVEL.Name = "LOW_WATER_LEVEL";
+			this.LOW_WATER_LEVEL.Text = "LOW_WATER_LEVEL";
+			this.LOW_WATER_LEVEL.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TANK2_FAULT
+			// 
+			this.WATER_TANK2_FAULT.Name = "WATER_TANK2_FAULT";
+			this.WATER_TANK2_FAULT.Text = "WATER_TANK2_FAULT";
+			this.WATER_TANK2_FAULT.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TANK1_FAULT
+			// 
+			this.WATER_TANK1_FAULT.Name = "WATER_TANK1_FAULT";
+			this.WATER_TANK1_FAULT.Text = "WATER_TANK1_FAULT";
+			this.WATER_TANK1_FAULT.Size = new System.Drawing.Size(200, 20);
+			// 
+			// RF_DISABLED_BY_DTR
+			// 
+			this.RF_DISABLED_BY_DTR.Name = "RF_DISABLED_BY_DTR";
+			this.RF_DISABLED_BY_DTR.Text = "RF_DISABLED_BY_DTR";
+			this.RF_DISABLED_BY_DTR.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_NOT_DEGASSED
+			// 
+			this.WATER_NOT_DEGASSED.Name = "WATER_NOT_DEGASSED";
+			this.WATER_NOT_DEGASSED.Text = "WATER_NOT_DEGASSED";
+			this.WATER_NOT_DEGASSED.Size = new System.Drawing.Size(200, 20);
+			// 
+			// INTERLOCK_FAULT
+			// 
+			this.INTERLOCK_FAULT.Name = "INTERLOCK_FAULT";
+			this.INTERLOCK_FAULT.Text = "INTERLOCK_FAULT";
+			this.INTERLOCK_FAULT.Size = new System.Drawing.Size(200, 20);
+			// 
+			// COMM_ERROR
+			// 
+			this.COMM_ERROR.Name = "COMM_ERROR";
+			this.COMM_ERROR.Text = "COMM_ERROR";
+			this.COMM_ERROR.Size = new System.Drawing.Size(200, 20);
+			// 
+			// SAFE_TO_RUN
+			// 
+			this.SAFE_TO_RUN.Name = "SAFE_TO_RUN";
+			this.SAFE_TO_RUN.Text = "SAFE_TO_RUN";
+			this.SAFE_TO_RUN.Size = new System.Drawing.Size(200, 20);
+			// 
+			// tabItemPlates
+			// 
+			this.tabItemPlates.Text = "Plates";
+			// 
+			// platePanel1
+			// 
+			this.platePanel1.Name = "platePanel1";
+			this.platePanel1.Dock = System.Windows.Forms.DockStyle.Fill;
+			// 
+			// radListBoxItemPlates
+			// 
+			this.radListBoxItemPlates.Text = "Plates";
+			// 
+			// panelStatus2
+			// 
+			this.panelStatus2.Name = "panelStatus2";
+			this.panelStatus2.Size = new System.Drawing.Size(220, 480);
+			// 
+			// TEMP_CONTROL_FAULT_2
+			// 
+			this.TEMP_CONTROL_FAULT_2.Name = "TEMP_CONTROL_FAULT_2";
+			this.TEMP_CONTROL_FAULT_2.Text = "TEMP_CONTROL_FAULT_2";
+			this.TEMP_CONTROL_FAULT_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// TEMP_UNREGULATED_2
+			// 
+			this.TEMP_UNREGULATED_2.Name = "TEMP_UNREGULATED_2";
+			this.TEMP_UNREGULATED_2.Text = "TEMP_UNREGULATED_2";
+			this.TEMP_UNREGULATED_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// DEGAS_IS_OFF_2
+			// 
+			this.DEGAS_IS_OFF_2.Name = "DEGAS_IS_OFF_2";
+			this.DEGAS_IS_OFF_2.Text = "DEGAS_IS_OFF_2";
+			this.DEGAS_IS_OFF_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// MOTORS_DISABLED_2
+			// 
+			this.MOTORS_DISABLED_2.Name = "MOTORS_DISABLED_2";
+			this.MOTORS_DISABLED_2.Text = "MOTORS_DISABLED_2";
+			this.MOTORS_DISABLED_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// RF_ERROR_2
+			// 
+			this.RF_ERROR_2.Name = "RF_ERROR_2";
+			this.RF_ERROR_2.Text = "RF_ERROR_2";
+			this.RF_ERROR_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// STOP_SWITCH_PRESSED_2
+			// 
+			this.STOP_SWITCH_PRESSED_2.Name = "STOP_SWITCH_PRESSED_2";
+			this.STOP_SWITCH_PRESSED_2.Text = "STOP_SWITCH_PRESSED_2";
+			this.STOP_SWITCH_PRESSED_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// DOOR_OPEN_FAULT_2
+			// 
+			this.DOOR_OPEN_FAULT_2.Name = "DOOR_OPEN_FAULT_2";
+			this.DOOR_OPEN_FAULT_2.Text = "DOOR_OPEN_FAULT_2";
+			this.DOOR_OPEN_FAULT_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TEMP_TOO_LOW_2
+			// 
+			this.WATER_TEMP_TOO_LOW_2.Name = "WATER_TEMP_TOO_LOW_2";
+			this.WATER_TEMP_TOO_LOW_2.Text = "WATER_TEMP_TOO_LOW_2";
+			this.WATER_TEMP_TOO_LOW_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TEMP_TOO_HIGH_2
+			// 
+			this.WATER_TEMP_TOO_HIGH_2.Name = "WATER_TEMP_TOO_HIGH_2";
+			this.WATER_TEMP_TOO_HIGH_2.Text = "WATER_TEMP_TOO_HIGH_2";
+			this.WATER_TEMP_TOO_HIGH_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// LOW_WATER_LEVEL_2
+			// 
+			this.LOW_WATER_LEVEL_2.Name = "LOW_WATER_LEVEL_2";
+			this.LOW_WATER_LEVEL_2.Text = "LOW_WATER_LEVEL_2";
+			this.LOW_WATER_LEVEL_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TANK2_FAULT_2
+			// 
+			this.WATER_TANK2_FAULT_2.Name = "WATER_TANK2_FAULT_2";
+			this.WATER_TANK2_FAULT_2.Text = "WATER_TANK2_FAULT_2";
+			this.WATER_TANK2_FAULT_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_TANK1_FAULT_2
+			// 
+			this.WATER_TANK1_FAULT_2.Name = "WATER_TANK1_FAULT_2";
+			this.WATER_TANK1_FAULT_2.Text = "WATER_TANK1_FAULT_2";
+			this.WATER_TANK1_FAULT_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// RF_DISABLED_BY_DTR_2
+			// 
+			this.RF_DISABLED_BY_DTR_2.Name = "RF_DISABLED_BY_DTR_2";
+			this.RF_DISABLED_BY_DTR_2.Text = "RF_DISABLED_BY_DTR_2";
+			this.RF_DISABLED_BY_DTR_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// WATER_NOT_DEGASSED_2
+			// 
+			this.WATER_NOT_DEGASSED_2.Name = "WATER_NOT_DEGASSED_2";
+			this.WATER_NOT_DEGASSED_2.Text = "WATER_NOT_DEGASSED_2";
+			this.WATER_NOT_DEGASSED_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// INTERLOCK_FAULT_2
+			// 
+			this.INTERLOCK_FAULT_2.Name = "INTERLOCK_FAULT_2";
+			this.INTERLOCK_FAULT_2.Text = "INTERLOCK_FAULT_2";
+			this.INTERLOCK_FAULT_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// COMM_ERROR_2
+			// 
+			this.COMM_ERROR_2.Name = "COMM_ERROR_2";
+			this.COMM_ERROR_2.Text = "COMM_ERROR_2";
+			this.COMM_ERROR_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// SAFE_TO_RUN_2
+			// 
+			this.SAFE_TO_RUN_2.Name = "SAFE_TO_RUN_2";
+			this.SAFE_TO_RUN_2.Text = "SAFE_TO_RUN_2";
+			this.SAFE_TO_RUN_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// tabItemMotion
+			// 
+			this.tabItemMotion.Text = "Motion";
+			// 
+			// radListBoxItemMotion
+			// 
+			this.radListBoxItemMotion.Text = "Motion";
+			// 
+			// labelInfo
+			// 
+			this.labelInfo.Name = "labelInfo";
+			this.labelInfo.Text = "";
+			// 
+			// SIDE_DOOR_OPEN_2
+			// 
+			this.SIDE_DOOR_OPEN_2.Name = "SIDE_DOOR_OPEN_2";
+			this.SIDE_DOOR_OPEN_2.Text = "SIDE_DOOR_OPEN_2";
+			this.SIDE_DOOR_OPEN_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// MOTION_ERROR_2
+			// 
+			this.MOTION_ERROR_2.Name = "MOTION_ERROR_2";
+			this.MOTION_ERROR_2.Text = "MOTION_ERROR_2";
+			this.MOTION_ERROR_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// TEMP_DEFAULT_SETPOINT_2
+			// 
+			this.TEMP_DEFAULT_SETPOINT_2.Name = "TEMP_DEFAULT_SETPOINT_2";
+			this.TEMP_DEFAULT_SETPOINT_2.Text = "TEMP_DEFAULT_SETPOINT_2";
+			this.TEMP_DEFAULT_SETPOINT_2.Size = new System.Drawing.Size(200, 20);
+			// 
+			// SIDE_DOOR_OPEN
+			// 
+			this.SIDE_DOOR_OPEN.Name = "SIDE_DOOR_OPEN";
+			this.SIDE_DOOR_OPEN.Text = "SIDE_DOOR_OPEN";
+			this.SIDE_DOOR_OPEN.Size = new System.Drawing.Size(200, 20);
+			// 
+			// MOTION_ERROR
+			// 
+			this.MOTION_ERROR.Name = "MOTION_ERROR";
+			this.MOTION_ERROR.Text = "MOTION_ERROR";
+			this.MOTION_ERROR.Size = new System.Drawing.Size(200, 20);
+			// 
+			// TEMP_DEFAULT_SETPOINT
+			// 
+			this.TEMP_DEFAULT_SETPOINT.Name = "TEMP_DEFAULT_SETPOINT";
+			this.TEMP_DEFAULT_SETPOINT.Text = "TEMP_DEFAULT_SETPOINT";
+			this.TEMP_DEFAULT_SETPOINT.Size = new System.Drawing.Size(200, 20);
+			// 
+			// radSpinEditorAcousticEfficiency
+			// 
+			this.radSpinEditorAcousticEfficiency.Name = "radSpinEditorAcousticEfficiency";
+			// 
+			// radLabel15
+			// 
+			this.radLabel15.Name = "radLabel15";
+			this.radLabel15.Text = "";
+			// 
+			// panelMotion
+			// 
+			this.panelMotion.Name = "panelMotion";
+			this.panelMotion.Size = new System.Drawing.Size(520, 420);
+			// 
+			// panelJog
+			// 
+			this.panelJog.Name = "panelJog";
+			this.panelJog.Size = new System.Drawing.Size(300, 420);
+			// 
+			// panelShuttle
+			// 
+			this.panelShuttle.Name = "panelShuttle";
+			this.panelShuttle.Size = new System.Drawing.Size(300, 200);
+			// 
+			// labelUpdateRevision
+			// 
+			this.labelUpdateRevision.Name = "labelUpdateRevision";
+			this.labelUpdateRevision.Text = "Update Revision";
+			// 
+			// labelCurrentRevisionNumber
+			// 
+			this.labelCurrentRevisionNumber.Name = "labelCurrentRevisionNumber";
+			this.labelCurrentRevisionNumber.Text = "Current Revision Number";
+			// 
+			// labelCurrentRevision
+			// 
+			this.labelCurrentRevision.Name = "labelCurrentRevision";
+			this.labelCurrentRevision.Text = "Current Revision";
+			// 
+			// comboBoxRevisions
+			// 
+			this.comboBoxRevisions.Name = "comboBoxRevisions";
+			// 
+			// tm_H191
+			// 
+			this.tm_H191.Text = "H191";
+			// 
+			// tm_H192
+			// 
+			this.tm_H192.Text = "H192";
+			this.Controls.Add(this.radListBox1);
+			this.Controls.Add(this.radTabStrip1);
+			this.Controls.Add(this.centeredLayoutPanel1);
+			this.radTabStrip1.Items.Add(this.tabItemInstInfo);
+			this.radTabStrip1.Items.Add(this.tabItemFreqSweep);
+			this.radTabStrip1.Items.Add(this.tabItemTransducer);
+			this.radTabStrip1.Items.Add(this.tabItemFirmwareUpdate);
+			this.radTabStrip1.Items.Add(this.tabItemPowerBoard);
+			this.radTabStrip1.Items.Add(this.tabItemPlates);
+			this.radTabStrip1.Items.Add(this.tabItemMotion);
+			this.radListBoxItemInstInfo.Size = new System.Drawing.Size(200, 120);
+			this.radListBoxItemInstInfo.Location = new System.Drawing.Point(6, 6);
+			this.radListBox1.Items.Add(this.radListBoxItemInstInfo);
+			this.radListBoxItemFreqSweep.Size = new System.Drawing.Size(200, 120);
+			this.radListBoxItemFreqSweep.Location = new System.Drawing.Point(212, 6);
+			this.radListBox1.Items.Add(this.radListBoxItemFreqSweep);
+			this.radListBoxItemTransducer.Size = new System.Drawing.Size(200, 120);
+			this.radListBoxItemTransducer.Location = new System.Drawing.Point(418, 6);
+			this.radListBox1.Items.Add(this.radListBoxItemTransducer);
+			this.radListBoxItemFirmwareUpdate.Size = new System.Drawing.Size(200, 120);
+			this.radListBoxItemFirmwareUpdate.Location = new System.Drawing.Point(6, 132);
+			this.radListBox1.Items.Add(this.radListBoxItemFirmwareUpdate);
+			this.radListBoxItemRFPowerBoard.Size = new System.Drawing.Size(200, 120);
+			this.radListBoxItemRFPowerBoard.Location = new System.Drawing.Point(212, 132);
+			this.radListBox1.Items.Add(this.radListBoxItemRFPowerBoard);
+			this.radListBoxItemPlates.Size = new System.Drawing.Size(200, 120);
+			this.radListBoxItemPlates.Location = new System.Drawing.Point(418, 132);
+			this.radListBox1.Items.Add(this.radListBoxItemPlates);
+			this.radListBoxItemMotion.Size = new System.Drawing.Size(200, 120);
+			this.radListBoxItemMotion.Location = new System.Drawing.Point(6, 258);
+			this.radListBox1.Items.Add(this.radListBoxItemMotion);
+			this.radButtonRestoreDefaults.Size = new System.Drawing.Size(100, 28);
+			this.radButtonRestoreDefaults.Location = new System.Drawing.Point(6, 6);
+			this.centeredLayoutPanel1.Controls.Add(this.radButtonRestoreDefaults);
+			this.radButtonDiscardChanges.Size = new System.Drawing.Size(100, 28);
+			this.radButtonDiscardChanges.Location = new System.Drawing.Point(112, 6);
+			this.centeredLayoutPanel1.Controls.Add(this.radButtonDiscardChanges);
+			this.radButtonSaveSettings.Size = new System.Drawing.Size(100, 28);
+			this.radButtonSaveSettings.Location = new System.Drawing.Point(218, 6);
+			this.centeredLayoutPanel1.Controls.Add(this.radButtonSaveSettings);
+			this.TEMP_CONTROL_FAULT.Location = new System.Drawing.Point(6, 6);
+			this.panelStatus.Controls.Add(this.TEMP_CONTROL_FAULT);
+			this.TEMP_UNREGULATED.Location = new System.Drawing.Point(6, 32);
+			this.panelStatus.Controls.Add(this.TEMP_UNREGULATED);
+			this.DEGAS_IS_OFF.Location = new System.Drawing.Point(6, 58);
+			this.panelStatus.Controls.Add(this.DEGAS_IS_OFF);
+			this.MOTORS_DISABLED.Location = new System.Drawing.Point(6, 84);
+			this.panelStatus.Controls.Add(this.MOTORS_DISABLED);
+			this.RF_ERROR.Location = new System.Drawing.Point(6, 110);
+			this.panelStatus.Controls.Add(this.RF_ERROR);
+			this.STOP_SWITCH_PRESSED.Location = new System.Drawing.Point(6, 136);
+			this.panelStatus.Controls.Add(this.STOP_SWITCH_PRESSED);
+			this.DOOR_OPEN_FAULT.Location = new System.Drawing.Point(6, 162);
+			this.panelStatus.Controls.Add(this.DOOR_OPEN_FAULT);
+			this.WATER_TEMP_TOO_LOW.Location = new System.Drawing.Point(6, 188);
+			this.panelStatus.Controls.Add(this.WATER_TEMP_TOO_LOW);
+			this.WATER_TEMP_TOO_HIGH.Location = new System.Drawing.Point(6, 214);
+			this.panelStatus.Controls.Add(this.WATER_TEMP_TOO_HIGH);
+			this.LOW_WATER_LEVEL.Location = new System.Drawing.Point(6, 240);
+			this.panelStatus.Controls.Add(this.LOW_WATER_LEVEL);
+			this.WATER_TANK2_FAULT.Location = new System.Drawing.Point(6, 266);
+			this.panelStatus.Controls.Add(this.WATER_TANK2_FAULT);
+			this.WATER_TANK1_FAULT.Location = new System.Drawing.Point(6, 292);
+			this.panelStatus.Controls.Add(this.WATER_TANK1_FAULT);
+			this.RF_DISABLED_BY_DTR.Location = new System.Drawing.Point(6, 318);
+			this.panelStatus.Controls.Add(this.RF_DISABLED_BY_DTR);
+			this.WATER_NOT_DEGASSED.Location = new System.Drawing.Point(6, 344);
+			this.panelStatus.Controls.Add(this.WATER_NOT_DEGASSED);
+			this.INTERLOCK_FAULT.Location = new System.Drawing.Point(6, 370);
+			this.panelStatus.Controls.Add(this.INTERLOCK_FAULT);
+			this.COMM_ERROR.Location = new System.Drawing.Point(6, 396);
+			this.panelStatus.Controls.Add(this.COMM_ERROR);
+			this.SAFE_TO_RUN.Location = new System.Drawing.Point(6, 422);
+			this.panelStatus.Controls.Add(this.SAFE_TO_RUN);
+			this.SIDE_DOOR_OPEN.Location = new System.Drawing.Point(6, 448);
+			this.panelStatus.Controls.Add(this.SIDE_DOOR_OPEN);
+			this.MOTION_ERROR.Location = new System.Drawing.Point(6, 474);
+			this.panelStatus.Controls.Add(this.MOTION_ERROR);
+			this.TEMP_DEFAULT_SETPOINT.Location = new System.Drawing.Point(6, 500);
+			this.panelStatus.Controls.Add(this.TEMP_DEFAULT_SETPOINT);
+			this.TEMP_CONTROL_FAULT_2.Location = new System.Drawing.Point(6, 6);
+			this.panelStatus2.Controls.Add(this.TEMP_CONTROL_FAULT_2);
+			this.TEMP_UNREGULATED_2.Location = new System.Drawing.Point(6, 32);
+			this.panelStatus2.Controls.Add(this.TEMP_UNREGULATED_2);
+			this.DEGAS_IS_OFF_2.Location = new System.Drawing.Point(6, 58);
+			this.panelStatus2.Controls.Add(this.DEGAS_IS_OFF_2);
+			this.MOTORS_DISABLED_2.Location = new System.Drawing.Point(6, 84);
+			this.panelStatus2.Controls.Add(this.MOTORS_DISABLED_2);
+			this.RF_ERROR_2.Location = new System.Drawing.Point(6, 110);
+			this.panelStatus2.Controls.Add(this.RF_ERROR_2);
+			this.STOP_SWITCH_PRESSED_2.Location = new System.Drawing.Point(6, 136);
+			this.panelStatus2.Controls.Add(this.STOP_SWITCH_PRESSED_2);
+			this.DOOR_OPEN_FAULT_2.Location = new System.Drawing.Point(6, 162);
+			this.panelStatus2.Controls.Add(this.DOOR_OPEN_FAULT_2);
+			this.WATER_TEMP_TOO_LOW_2.Location = new System.Drawing.Point(6, 188);
+			this.panelStatus2.Controls.Add(this.WATER_TEMP_TOO_LOW_2);
+			this.WATER_TEMP_TOO_HIGH_2.Location = new System.Drawing.Point(6, 214);
+			this.panelStatus2.Controls.Add(this.WATER_TEMP_TOO_HIGH_2);
+			this.LOW_WATER_LEVEL_2.Location = new System.Drawing.Point(6, 240);
+			this.panelStatus2.Controls.Add(this.LOW_WATER_LEVEL_2);
+			this.WATER_TANK2_FAULT_2.Location = new System.Drawing.Point(6, 266);
+			this.panelStatus2.Controls.Add(this.WATER_TANK2_FAULT_2);
+			this.WATER_TANK1_FAULT_2.Location = new System.Drawing.Point(6, 292);
+			this.panelStatus2.Controls.Add(this.WATER_TANK1_FAULT_2);
+			this.RF_DISABLED_BY_DTR_2.Location = new System.Drawing.Point(6, 318);
+			this.panelStatus2.Controls.Add(this.RF_DISABLED_BY_DTR_2);
+			this.WATER_NOT_DEGASSED_2.Location = new System.Drawing.Point(6, 344);
+			this.panelStatus2.Controls.Add(this.WATER_NOT_DEGASSED_2);
+			this.INTERLOCK_FAULT_2.Location = new System.Drawing.Point(6, 370);
+			this.panelStatus2.Controls.Add(this.INTERLOCK_FAULT_2);
+			this.COMM_ERROR_2.Location = new System.Drawing.Point(6, 396);
+			this.panelStatus2.Controls.Add(this.COMM_ERROR_2);
+			this.SAFE_TO_RUN_2.Location = new System.Drawing.Point(6, 422);
+			this.panelStatus2.Controls.Add(this.SAFE_TO_RUN_2);
+			this.SIDE_DOOR_OPEN_2.Location = new System.Drawing.Point(6, 448);
+			this.panelStatus2.Controls.Add(this.SIDE_DOOR_OPEN_2);
+			this.MOTION_ERROR_2.Location = new System.Drawing.Point(6, 474);
+			this.panelStatus2.Controls.Add(this.MOTION_ERROR_2);
+			this.TEMP_DEFAULT_SETPOINT_2.Location = new System.Drawing.Point(6, 500);
+			this.panelStatus2.Controls.Add(this.TEMP_DEFAULT_SETPOINT_2);
+			this.radLabel4.Size = new System.Drawing.Size(140, 20);
+			this.radLabel4.Location = new System.Drawing.Point(6, 6);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel4);
+			this.radLabel5.Size = new System.Drawing.Size(140, 20);
+			this.radLabel5.Location = new System.Drawing.Point(152, 6);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel5);
+			this.radLabel6.Size = new System.Drawing.Size(140, 20);
+			this.radLabel6.Location = new System.Drawing.Point(298, 6);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel6);
+			this.radTextBoxPumpSerialNumber.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxPumpSerialNumber.Location = new System.Drawing.Point(444, 6);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxPumpSerialNumber);
+			this.radTextBoxInstrumentSerialNumber.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxInstrumentSerialNumber.Location = new System.Drawing.Point(6, 34);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxInstrumentSerialNumber);
+			this.radComboBoxInstrumentModel.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxInstrumentModel.Location = new System.Drawing.Point(192, 34);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radComboBoxInstrumentModel);
+			this.radTextBoxTransducerSerialNumber.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxTransducerSerialNumber.Location = new System.Drawing.Point(358, 34);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxTransducerSerialNumber);
+			this.radLabel7.Size = new System.Drawing.Size(140, 20);
+			this.radLabel7.Location = new System.Drawing.Point(544, 34);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel7);
+			this.radLabel2.Size = new System.Drawing.Size(140, 20);
+			this.radLabel2.Location = new System.Drawing.Point(6, 62);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel2);
+			this.radTextBoxRFControllerBoardSerialNo.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxRFControllerBoardSerialNo.Location = new System.Drawing.Point(152, 62);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxRFControllerBoardSerialNo);
+			this.radLabel18.Size = new System.Drawing.Size(140, 20);
+			this.radLabel18.Location = new System.Drawing.Point(338, 62);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel18);
+			this.radTextBoxPowerBoardSerialNo.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxPowerBoardSerialNo.Location = new System.Drawing.Point(484, 62);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxPowerBoardSerialNo);
+			this.radLabel20.Size = new System.Drawing.Size(140, 20);
+			this.radLabel20.Location = new System.Drawing.Point(6, 90);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel20);
+			this.radButtonWriteSerialNumberToFlash.Size = new System.Drawing.Size(100, 28);
+			this.radButtonWriteSerialNumberToFlash.Location = new System.Drawing.Point(152, 90);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radButtonWriteSerialNumberToFlash);
+			this.radLabel27.Size = new System.Drawing.Size(140, 20);
+			this.radLabel27.Location = new System.Drawing.Point(258, 90);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel27);
+			this.radLabelDegasPumpOnTime.Size = new System.Drawing.Size(140, 20);
+			this.radLabelDegasPumpOnTime.Location = new System.Drawing.Point(404, 90);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabelDegasPumpOnTime);
+			this.radButtonResetDegasPumpOnTime.Size = new System.Drawing.Size(100, 28);
+			this.radButtonResetDegasPumpOnTime.Location = new System.Drawing.Point(550, 90);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radButtonResetDegasPumpOnTime);
+			this.richTextBoxOutput.Location = new System.Drawing.Point(6, 124);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.richTextBoxOutput);
+			this.radLabel13.Size = new System.Drawing.Size(140, 20);
+			this.radLabel13.Location = new System.Drawing.Point(432, 124);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel13);
+			this.radSpinEditorWatchdogHaltThreshold.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorWatchdogHaltThreshold.Location = new System.Drawing.Point(578, 124);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radSpinEditorWatchdogHaltThreshold);
+			this.radLabel14.Size = new System.Drawing.Size(140, 20);
+			this.radLabel14.Location = new System.Drawing.Point(6, 250);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel14);
+			this.checkBoxSimulateRuntimeData.Size = new System.Drawing.Size(180, 22);
+			this.checkBoxSimulateRuntimeData.Location = new System.Drawing.Point(152, 250);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.checkBoxSimulateRuntimeData);
+			this.panelStatus.Location = new System.Drawing.Point(338, 250);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.panelStatus);
+			this.panelStatus2.Location = new System.Drawing.Point(6, 736);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.panelStatus2);
+			this.labelInfo.Size = new System.Drawing.Size(140, 20);
+			this.labelInfo.Location = new System.Drawing.Point(232, 736);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.labelInfo);
+			this.radSpinEditorFrequencySweepingExcursion.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorFrequencySweepingExcursion.Location = new System.Drawing.Point(6, 6);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingExcursion);
+			this.radSpinEditorFrequencySweepingPeriod.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorFrequencySweepingPeriod.Location = new System.Drawing.Point(92, 6);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingPeriod);
+			this.radLabel28.Size = new System.Drawing.Size(140, 20);
+			this.radLabel28.Location = new System.Drawing.Point(178, 6);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radLabel28);
+			this.radCheckBoxSafeFrequencySweeping.Size = new System.Drawing.Size(180, 22);
+			this.radCheckBoxSafeFrequencySweeping.Location = new System.Drawing.Point(324, 6);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radCheckBoxSafeFrequencySweeping);
+			this.radLabel29.Size = new System.Drawing.Size(140, 20);
+			this.radLabel29.Location = new System.Drawing.Point(510, 6);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radLabel29);
+			this.radButtonWriteFrequencySweepingToFlash.Size = new System.Drawing.Size(100, 28);
+			this.radButtonWriteFrequencySweepingToFlash.Location = new System.Drawing.Point(6, 34);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radButtonWriteFrequencySweepingToFlash);
+			this.radSpinEditorTransducerCenterFrequency.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorTransducerCenterFrequency.Location = new System.Drawing.Point(6, 6);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorTransducerCenterFrequency);
+			this.radLabelTransducerOnTime.Size = new System.Drawing.Size(140, 20);
+			this.radLabelTransducerOnTime.Location = new System.Drawing.Point(92, 6);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabelTransducerOnTime);
+			this.radLabel17.Size = new System.Drawing.Size(140, 20);
+			this.radLabel17.Location = new System.Drawing.Point(238, 6);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel17);
+			this.radLabel16.Size = new System.Drawing.Size(140, 20);
+			this.radLabel16.Location = new System.Drawing.Point(384, 6);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel16);
+			this.radButtonResetTransducerOnTime.Size = new System.Drawing.Size(100, 28);
+			this.radButtonResetTransducerOnTime.Location = new System.Drawing.Point(530, 6);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radButtonResetTransducerOnTime);
+			this.radLabel19.Size = new System.Drawing.Size(140, 20);
+			this.radLabel19.Location = new System.Drawing.Point(6, 40);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel19);
+			this.radComboBoxTransducerModel.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxTransducerModel.Location = new System.Drawing.Point(152, 40);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radComboBoxTransducerModel);
+			this.radLabel8.Size = new System.Drawing.Size(140, 20);
+			this.radLabel8.Location = new System.Drawing.Point(318, 40);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel8);
+			this.radLabel9.Size = new System.Drawing.Size(140, 20);
+			this.radLabel9.Location = new System.Drawing.Point(464, 40);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel9);
+			this.radSpinEditorCalibImpedance.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorCalibImpedance.Location = new System.Drawing.Point(610, 40);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorCalibImpedance);
+			this.radButtonWriteTransducerInfoToFlash.Size = new System.Drawing.Size(100, 28);
+			this.radButtonWriteTransducerInfoToFlash.Location = new System.Drawing.Point(6, 68);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radButtonWriteTransducerInfoToFlash);
+			this.radLabel12.Size = new System.Drawing.Size(140, 20);
+			this.radLabel12.Location = new System.Drawing.Point(112, 68);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel12);
+			this.radLabel10.Size = new System.Drawing.Size(140, 20);
+			this.radLabel10.Location = new System.Drawing.Point(258, 68);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel10);
+			this.radLabel11.Size = new System.Drawing.Size(140, 20);
+			this.radLabel11.Location = new System.Drawing.Point(404, 68);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel11);
+			this.radSpinEditorImpedance.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorImpedance.Location = new System.Drawing.Point(550, 68);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorImpedance);
+			this.radSpinEditorAcousticEfficiency.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorAcousticEfficiency.Location = new System.Drawing.Point(636, 68);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorAcousticEfficiency);
+			this.radLabel15.Size = new System.Drawing.Size(140, 20);
+			this.radLabel15.Location = new System.Drawing.Point(6, 102);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel15);
+			this.radButtonStartUpdate.Size = new System.Drawing.Size(100, 28);
+			this.radButtonStartUpdate.Location = new System.Drawing.Point(6, 6);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.radButtonStartUpdate);
+			this.labelUpdateRevision.Size = new System.Drawing.Size(140, 20);
+			this.labelUpdateRevision.Location = new System.Drawing.Point(112, 6);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelUpdateRevision);
+			this.labelCurrentRevisionNumber.Size = new System.Drawing.Size(140, 20);
+			this.labelCurrentRevisionNumber.Location = new System.Drawing.Point(258, 6);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelCurrentRevisionNumber);
+			this.labelCurrentRevision.Size = new System.Drawing.Size(140, 20);
+			this.labelCurrentRevision.Location = new System.Drawing.Point(404, 6);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelCurrentRevision);
+			this.comboBoxRevisions.Size = new System.Drawing.Size(160, 22);
+			this.comboBoxRevisions.Location = new System.Drawing.Point(550, 6);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.comboBoxRevisions);
+			this.radLabel3.Size = new System.Drawing.Size(140, 20);
+			this.radLabel3.Location = new System.Drawing.Point(6, 6);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radLabel3);
+			this.radLabel21.Size = new System.Drawing.Size(140, 20);
+			this.radLabel21.Location = new System.Drawing.Point(152, 6);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radLabel21);
+			this.gvCalibrationData.Location = new System.Drawing.Point(6, 32);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.gvCalibrationData);
+			this.radButtonSaveToFile.Size = new System.Drawing.Size(100, 28);
+			this.radButtonSaveToFile.Location = new System.Drawing.Point(512, 32);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radButtonSaveToFile);
+			this.radButtonLoadFromFile.Size = new System.Drawing.Size(100, 28);
+			this.radButtonLoadFromFile.Location = new System.Drawing.Point(618, 32);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radButtonLoadFromFile);
+			this.radButtonWritePowerBoardDataToFLash.Size = new System.Drawing.Size(100, 28);
+			this.radButtonWritePowerBoardDataToFLash.Location = new System.Drawing.Point(6, 338);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radButtonWritePowerBoardDataToFLash);
+			this.gvCalibrationData.Columns.Add(this.Column1);
+			this.gvCalibrationData.Columns.Add(this.Gain);
+			this.gvCalibrationData.Columns.Add(this.Offset);
+			this.tabItemPlates.ContentPanel.Controls.Add(this.platePanel1);
+			this.panelMotion.Location = new System.Drawing.Point(6, 6);
+			this.tabItemMotion.ContentPanel.Controls.Add(this.panelMotion);
+			this.panelJog.Location = new System.Drawing.Point(6, 432);
+			this.tabItemMotion.ContentPanel.Controls.Add(this.panelJog);
+			this.panelShuttle.Location = new System.Drawing.Point(312, 432);
+			this.tabItemMotion.ContentPanel.Controls.Add(this.panelShuttle);
+			this.radComboBoxItem4.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem4.Location = new System.Drawing.Point(6, 6);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem4);
+			this.radComboBoxItem5.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem5.Location = new System.Drawing.Point(172, 6);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem5);
+			this.radComboBoxItem6.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem6.Location = new System.Drawing.Point(338, 6);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem6);
+			this.radComboBoxItem7.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem7.Location = new System.Drawing.Point(504, 6);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem7);
+			this.radComboBoxItem3.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem3.Location = new System.Drawing.Point(6, 34);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem3);
+			this.radComboBoxItem8.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem8.Location = new System.Drawing.Point(172, 34);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem8);
+			this.radComboBoxItem12.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem12.Location = new System.Drawing.Point(338, 34);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem12);
+			this.radComboBoxItem13.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem13.Location = new System.Drawing.Point(504, 34);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem13);
+			this.radComboBoxItem1.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem1.Location = new System.Drawing.Point(6, 62);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem1);
+			this.radComboBoxItem2.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem2.Location = new System.Drawing.Point(172, 62);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem2);
+			this.radComboBoxItem14.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem14.Location = new System.Drawing.Point(338, 62);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem14);
+			this.radComboBoxItem15.Size = new System.Drawing.Size(160, 22);
+			this.radComboBoxItem15.Location = new System.Drawing.Point(504, 62);
+			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem15);
+			this.tm_H104.Size = new System.Drawing.Size(160, 22);
+			this.tm_H104.Location = new System.Drawing.Point(6, 6);
+			this.radComboBoxTransducerModel.Items.Add(this.tm_H104);
+			this.tm_H114.Size = new System.Drawing.Size(160, 22);
+			this.tm_H114.Location = new System.Drawing.Point(172, 6);
+			this.radComboBoxTransducerModel.Items.Add(this.tm_H114);
+			this.tm_H159.Size = new System.Drawing.Size(160, 22);
+			this.tm_H159.Location = new System.Drawing.Point(338, 6);
+			this.radComboBoxTransducerModel.Items.Add(this.tm_H159);
+			this.tm_H101.Size = new System.Drawing.Size(160, 22);
+			this.tm_H101.Location = new System.Drawing.Point(504, 6);
+			this.radComboBoxTransducerModel.Items.Add(this.tm_H101);
+			this.tm_H191.Size = new System.Drawing.Size(160, 22);
+			this.tm_H191.Location = new System.Drawing.Point(6, 34);
+			this.radComboBoxTransducerModel.Items.Add(this.tm_H191);
+			this.tm_H192.Size = new System.Drawing.Size(160, 22);
+			this.tm_H192.Location = new System.Drawing.Point(172, 34);
+			this.radComboBoxTransducerModel.Items.Add(this.tm_H192);
+			this.radButtonSaveSettings.Click += this.radButtonSaveSettings_Click;
+			this.radButtonDiscardChanges.Click += this.radButtonDiscardChanges_Click;
+			this.radButtonRestoreDefaults.Click += this.radButtonRestoreDefaults_Click;
+			this.radListBox1.SelectedItemChanged += this.radListBox1_SelectedItemChanged;
+			this.radTabStrip1.TabSelected += this.radTabStrip1_TabSelected;
+			this.radButtonWriteFrequencySweepingToFlash.Click += this.radButtonWriteFrequencySweepingToFlash_Click;
+			this.radButtonWriteTransducerInfoToFlash.Click += this.radButtonWriteTransducerInfoToFlash_Click;
+			this.radButtonResetTransducerOnTime.Click += this.radButtonResetTransducerOnTime_Click;
+			this.radButtonResetDegasPumpOnTime.Click += this.radButtonResetDegasPumpOnTime_Click;
+			this.radButtonWriteSerialNumberToFlash.Click += this.radButtonWriteSerialNumberToFlash_Click;
+			this.radButtonStartUpdate.Click += this.radButtonStartUpdate_Click;
+			this.radButtonWritePowerBoardDataToFLash.Click += this.radButtonWritePowerBoardDataToFLash_Click;
+			this.radButtonLoadFromFile.Click += this.radButtonLoadFromFile_Click;
+			this.radButtonSaveToFile.Click += this.radButtonSaveToFile_Click;
+			this.radSpinEditorWatchdogHaltThreshold.ValueChanged += this.radSpinEditorWatchdogHaltThreshold_ValueChanged;
+			this.checkBoxSimulateRuntimeData.CheckedChanged += this.checkBoxSimulateRuntimeData_CheckedChanged;
+			this.Load += this.SystemMaintainPanel_Load;
+			this.tabItemMotion.ContentPanel.Enter += this.tabItemMotion_ContentPanel_Enter;
+			this.tabItemMotion.ContentPanel.Leave += this.tabItemMotion_ContentPanel_Leave;
+			this.Size = new System.Drawing.Size(900, 560);
+			this.Name = "SystemMaintainPanel";
+			this.ResumeLayout(false);
+			this.PerformLayout();
+		}
+
         private System.ComponentModel.IContainer components = null;
 
         protected override void Dispose(bool disposing)

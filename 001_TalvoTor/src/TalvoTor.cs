@@ -12,10 +12,9 @@ using System.Linq;
 using System.IO.Ports;
 using System.Windows.Forms;
 
-using Enforcer.LogFramework;
-using ScriptStep;
+using BitFactory.Logging;
 using Utilities;
-using MotionControl;
+using WelriNia;
 using ScriptEngine;
 using TaskSchedulerUtil;
 using SerialCommHandler;
@@ -42,6 +41,8 @@ namespace TalvoTor
         FREQUENCY_CONTROL_OFF = 0,
         LEGACY_FREQUENCY_SWEEPING = 1,
         FAST_FREQUENCY_SWEEPING = 2,
+        Fixed = FREQUENCY_CONTROL_OFF,
+        PsuedoRandom = FAST_FREQUENCY_SWEEPING,
     };
     /// <summary>
     /// Bit flags laid out like hostMode. STANDARD_OP_MODE is the all-clear value 0, and
@@ -86,7 +87,11 @@ namespace TalvoTor
     {
         Flat = 0,
         Spherical = 1,
-        Line = 2
+        Line = 2,
+        cup_horn = Flat,
+        Prime = Spherical,
+        LINEAR_XY = Line,
+        line_transducer = Line
     };
     public enum DacId
     {
@@ -115,6 +120,10 @@ namespace TalvoTor
         Intensity=116,    // intensity setting 
         VoltageAdc=118,                    // voltage, like 100, maybe corrected for PCA voltage
         InputPowerAdc=119,                  // ADC for input power - should be power delivered from supply
+        RfPowerPort = RfPowerAdc,
+        BathTempPort = 98,
+        FlowRatePort = 102,
+        WaterLevelPort = 108,
     }; 
 
     /// <summary>
@@ -162,8 +171,23 @@ namespace TalvoTor
         CYCLES_PER_BURST_TOO_HIGH = 0x2000,
         RF_SHUTDOWN_ERROR = 0x4000, /* Same as BAV_SHUTDOWN_FAULT but device in unit is now PA not AID */
         ERROR_IN_VOLTAGE = 0x8000,
-        MAX_RF_ERRORS = 0xFFFF        // 16 binary bits
+        MAX_RF_ERRORS = 0xFFFF,        // 16 binary bits
+        // the power amplifier shuts down when the reflected power trips
+        ReflectedPowerTrip = RF_SHUTDOWN_ERROR,
+        ReflectObjDoorOpen = RF_SHUTDOWN_ERROR
     };
+
+    /// <summary>
+    /// Instrument system faults by their bits in the instrument error word (InstrumentErrorNumber).
+    /// </summary>
+    public enum InstSysErrors
+    {
+        deBubblerOrVacuumFault = InstrumentErrorNumber.WATER_NOT_DEGASSED,
+        mcTemperatureControlCommunicationsFault = InstrumentErrorNumber.TEMP_CONTROL_FAULT,
+        ppTemperatureLow = InstrumentErrorNumber.WATER_TEMP_TOO_LOW,
+        ppTemperatureHigh = InstrumentErrorNumber.WATER_TEMP_TOO_HIGH,
+        ppTemperatureOutOfRange = InstrumentErrorNumber.TEMP_UNREGULATED
+    }
 
     /*
      * Command Error codes
@@ -261,6 +285,31 @@ namespace TalvoTor
         TEMP_DEFAULT_SETPOINT = (1<<18),
         MOTION_ERROR = (1<<19),   // gantry is out of position.
         SIDE_DOOR_OPENED = (1 << 20),
+        NoError = SAFE_TO_RUN, None = SAFE_TO_RUN, none = SAFE_TO_RUN,
+        notInitialized = -1,
+        DoorOpenFault = DOOR_OPEN_FAULT, Door1Fault = DOOR_OPEN_FAULT,
+        WaterTank1Fault = WATER_TANK1_FAULT, WaterTank2Fault = WATER_TANK2_FAULT,
+        DegasOff = DEGAS_IS_OFF, DECGAS_ERROR = DEGAS_IS_OFF,
+        BelowMinWaterLevel = LOW_WATER_LEVEL,
+        StopSwitch = STOP_SWITCH_PRESSED,
+        MotorsDisabled = MOTORS_DISABLED,
+        RfError = RF_ERROR,
+        MinTempNotReached = WATER_TEMP_TOO_LOW,
+        MaxTempExceeded = WATER_TEMP_TOO_HIGH, PUMP_TEMP_ABOVE_MAX_ERROR = WATER_TEMP_TOO_HIGH,
+        WaterNotDegassed = WATER_NOT_DEGASSED,
+        InterlockFault = INTERLOCK_FAULT, OPERATING_INTERLOCK_ERROR = INTERLOCK_FAULT,
+        CommError = COMM_ERROR, ERR_SupervisorTimeout = COMM_ERROR,
+        TempNotRegulated = TEMP_UNREGULATED,
+        TempControllerFault = TEMP_CONTROL_FAULT, ERR_PRESSOR = TEMP_CONTROL_FAULT,
+        MotionError = MOTION_ERROR,
+        SideDoorError = SIDE_DOOR_OPENED, SideDoorInterlockFault = SIDE_DOOR_OPENED,
+        WATER_NOT_DEGASSED_FAULT = DEGAS_IS_OFF, CHILLER_LOW_WATER_LEVEL_FAULT = LOW_WATER_LEVEL, LowWaterLevel = LOW_WATER_LEVEL,
+        AUTO_RUN_DISABLED = MOTORS_DISABLED, RF_NOT_READY = RF_ERROR, RF_DISABLED_BY_TOOL_CHANGER_FAULT = RF_DISABLED_BY_DTR,
+        StopSwitchPressed = STOP_SWITCH_PRESSED, WaterTempTooLow = WATER_TEMP_TOO_LOW, WaterTempTooHigh = WATER_TEMP_TOO_HIGH,
+        TemperatureFault = TEMP_CONTROL_FAULT, WaterNotAtTemp = TEMP_UNREGULATED,
+        // RF board error bits (RfErrorNumber, ERROR_STATE) as read from RfBoardErrorNumber
+        ERR_WD = RfErrorNumber.WATCHDOG_ERROR, ERR_HTBT = RfErrorNumber.HEARTBEAT_ERROR,
+        ERR_COMM = RfErrorNumber.RF_COMMUNICATIONS_ERROR, ERR_RFOVF = ERROR_STATE.ERROR_RF_OVER_TEMPERATURE,
         // masks 
         OK_TO_RUN_MASK =         ~(MOTORS_DISABLED | RF_DISABLED_BY_DTR | SIDE_DOOR_OPENED),
         /// <summary>
@@ -281,7 +330,10 @@ namespace TalvoTor
         /// Same as OK_TO_ENABLE_MASK except that TEMP_UNREGULATED is kept. A status of 65536 gives
         /// 65536 here but 0 under OK_TO_ENABLE_MASK.
         /// </summary>
-        OK_TO_ENABLE_MASK2 =     ~(MOTORS_DISABLED | WATER_NOT_DEGASSED | RF_DISABLED_BY_DTR | MOTION_ERROR | SIDE_DOOR_OPENED)
+        OK_TO_ENABLE_MASK2 =     ~(MOTORS_DISABLED | WATER_NOT_DEGASSED | RF_DISABLED_BY_DTR | MOTION_ERROR | SIDE_DOOR_OPENED),
+        // faults that do not stop a run, with and without temperature control
+        Run_Not_Allowed_If_Temp_Control = ~OK_TO_ENABLE_MASK,
+        Safe_To_Run_Missing_Temp_Control = ~OK_TO_ENABLE_MASK2
     };
     public enum InstrumentModeOption
     {
@@ -292,7 +344,13 @@ namespace TalvoTor
         Null = 0,
         Simulation,
         Disconnect,
-        Connect
+        Connect,
+        InstrumentModeDryRun,
+        FileLogMode,
+        Bootloader,
+        Simulator = Simulation, InstrumentModeSimulation = Simulation, Simulated = Simulation, SimulationMode = Simulation,
+        Disconnected = Disconnect, DisConnected = Disconnect, NoInstrument = Disconnect, Offline = Disconnect,
+        Instrument = Connect, Ready = Connect
     }
     public enum ConnectionModeOption
     {
@@ -302,7 +360,12 @@ namespace TalvoTor
          /// </summary>
          NormalMode,
         NoPowerBoard,
-        UnProgrammed
+        UnProgrammed,
+        Unprogrammed = UnProgrammed,
+        E = NoPowerBoard,
+        S = NormalMode,
+        LS = UnProgrammed + 1,
+        LRS = UnProgrammed + 2
     }
     public enum InstrumentStatus
     {
@@ -440,13 +503,6 @@ namespace TalvoTor
         RF_ERROR = (1 << 7)                            //128        
     };
 
-    public enum ConnectionState
-    {
-        Open = 0,
-        Wait = 1,
-        Close = 2
-    }
-
     public enum PanelType
     {
         StepPanel = 0,
@@ -471,7 +527,9 @@ namespace TalvoTor
         Abort = 3,
         Update = 4,
         Resume = 5,
-        InMotion = 6
+        InMotion = 6,
+        Stopped = Idle,
+        Aborting = Abort
     }
 
     public enum SampleSelectionStatus
@@ -542,7 +600,6 @@ namespace TalvoTor
     public delegate void MouseMoveDelegate(object sender, MouseEventArgs e);
     public delegate void MoveButtonClickedEventHandler();
     public delegate void RunningModeDelegate(RunningMode runningMode);
-    public delegate void SaveEnabledHandler(bool bEnabled);
     public delegate void ScrollDelegate(object sender, EventArgs e);
     public delegate void SearchDelegate(int index);
     public delegate void SelectedIndexChangedDDLDelegate(object sender, Telerik.WinControls.UI.Data.PositionChangedEventArgs e);

@@ -1,8 +1,8 @@
 /*
  * Holds the set point, the PID gains and the readings and limits for temperature regulation. The
- * set point and gains can always be written. Every other setter keeps its value only while
- * SimulateInstrument is true and otherwise silently ignores the write, so SimulateInstrument must
- * be turned on before simulated readings are assigned.
+ * set point, gains and limits can always be written. Every reading setter keeps its value only
+ * while SimulateInstrument is true and otherwise silently ignores the write, so SimulateInstrument
+ * must be turned on before simulated readings are assigned.
  */
 namespace TalvoTor
 {
@@ -112,36 +112,36 @@ namespace TalvoTor
 		public virtual double MinimumTemperature
 		{
 			get { return _minTemperature; }
-			set { if (SimulateInstrument) _minTemperature = value; }
+			set { _minTemperature = value; }
 		}
 		public virtual double MaximumTemperature
 		{
 			get { return _maxTemperature; }
-			set { if (SimulateInstrument) _maxTemperature = value; }
+			set { _maxTemperature = value; }
 		}
 
 		public virtual double ResumeMinimumTemperature
 		{
 			get { return _resMinTemperature; }
-			set { if (SimulateInstrument) _resMinTemperature = value; }
+			set { _resMinTemperature = value; }
 		}
 
 		public virtual double ResumeMaximumTemperature
 		{
 			get { return _resMaxTemperature; }
-			set { if (SimulateInstrument) _resMaxTemperature = value; }
+			set { _resMaxTemperature = value; }
 		}
 
 		public virtual double FaultMinimumTemperature
 		{
 			get { return _faultMinTemperature; }
-			set { if (SimulateInstrument) _faultMinTemperature = value; }
+			set { _faultMinTemperature = value; }
 		}
 
 		public virtual double FaultMaximumTemperature
 		{
 			get { return _faultMaxTemperature; }
-			set { if (SimulateInstrument) _faultMaxTemperature = value; }
+			set { _faultMaxTemperature = value; }
 		}
 
 		public virtual bool Regulated

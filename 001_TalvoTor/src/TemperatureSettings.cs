@@ -13,7 +13,7 @@ using System.Drawing.Drawing2D;
 
 using WelriNia;   
 using TalvoTor;
-using TaldarixSerialCommHandler;
+using SerialCommHandler;
 
 using Utilities;
 using BitFactory.Logging;

@@ -5,7 +5,6 @@
  * Apply flags decide which settings are taken from another treatment or process step. Only the
  * three stored values go to XML, and they alone, with the base state, decide equality.
  */
-using OperationStepsCommon;
 using System;
 using System.Text;
 using System.Xml.Serialization;

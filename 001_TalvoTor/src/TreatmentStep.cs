@@ -2,9 +2,9 @@
  * Holds one treatment step's sample set and energy settings, seeded by Init from both constructors
  * with 50 cycles per burst, duty factor 1.0, intensity 1.0 and duration 1. Peak and average power
  * are computed on each read from intensity and duty factor, so they follow the latest settings.
- * Running the step passes straight to the base step's Run.
+ * The treatment itself is run by the derived Treatment step; this base runs nothing.
  */
-using LogFramework;
+using BitFactory.Logging;
 using System;
 using System.Windows.Forms;
 using ScriptEngine;
@@ -166,11 +166,11 @@ namespace TalvoTor
         #region Overrides
 
         /// <summary>
-        /// The mode argument is not passed on; the base Run is called without it.
+        /// Runs nothing; Treatment overrides this with the treatment run.
         /// </summary>
         public override genericStepError Run(StepMode mode)
         {
-            return base.Run();
+            return StepError.NoError;
         }
         #endregion Overrides
     }

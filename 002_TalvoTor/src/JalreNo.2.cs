@@ -1,10 +1,7 @@
 using System;
 using System.Configuration;
 using LoggerExtension;
-using InstrumentControlHandler;
 using BitFactory.Logging;
-using BitFactory.CommHandler;
-using TelerikData;
 
 namespace TalvoTor
 {

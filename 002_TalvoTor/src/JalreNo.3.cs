@@ -305,7 +305,7 @@ namespace TalvoTor
         // new functions that fully generalizes functions that write or read commands
         protected override object SendCommand(string cmd, object defaultVal)
         {
-            if (InstrumentMode == InstrumentControl.InstrumentModeOption.Offline || InstrumentMode == InstrumentControl.InstrumentModeOption.Simulator)
+            if (InstrumentMode == InstrumentModeOption.Offline || InstrumentMode == InstrumentModeOption.Simulator)
                 return defaultVal;
 
             return SendBinaryCommand(cmd, _terminatedMessage);
@@ -327,7 +327,7 @@ namespace TalvoTor
             string retval = null;
             string valueCmd = cmd;
 
-            if (InstrumentMode == InstrumentControl.InstrumentModeOption.Offline || InstrumentMode == InstrumentControl.InstrumentModeOption.Simulator || _simulateInstrument)
+            if (InstrumentMode == InstrumentModeOption.Offline || InstrumentMode == InstrumentModeOption.Simulator || _simulateInstrument)
                 return value;
 
             object original = value;
@@ -397,7 +397,7 @@ namespace TalvoTor
                     // while we find more copies of the original command
                     // move to the end of it and continue trying
                     while (retval.Contains(cmd))
-                        retval = retval.Remove(0, (reply.IndexOf(cmd) + cmd.Length + 1));
+                        retval = retval.Remove(0, (retval.IndexOf(cmd) + cmd.Length));
                     retval = retval.TrimStart(new char[] { });
                 }
 
@@ -523,7 +523,7 @@ namespace TalvoTor
             string retval = null;
             string valueCmd = cmd;
 
-            if (InstrumentMode == InstrumentControl.InstrumentModeOption.Offline || InstrumentMode == InstrumentControl.InstrumentModeOption.Simulator || _simulateInstrument)
+            if (InstrumentMode == InstrumentModeOption.Offline || InstrumentMode == InstrumentModeOption.Simulator || _simulateInstrument)
                 return value;
 
             object original = value;
@@ -593,7 +593,7 @@ namespace TalvoTor
                     // while we find more copies of the original command
                     // move to the end of it and continue trying
                     while (retval.Contains(cmd))
-                        retval = retval.Remove(0, (reply.IndexOf(cmd) + cmd.Length + 1));
+                        retval = retval.Remove(0, (retval.IndexOf(cmd) + cmd.Length));
                     retval = retval.TrimStart(new char[] { });
                 }
 
@@ -719,7 +719,7 @@ namespace TalvoTor
             string retval = null;
             string valueCmd = cmd;
 
-            if (InstrumentMode == InstrumentControl.InstrumentModeOption.Offline || InstrumentMode == InstrumentControl.InstrumentModeOption.Simulator || _simulateInstrument)
+            if (InstrumentMode == InstrumentModeOption.Offline || InstrumentMode == InstrumentModeOption.Simulator || _simulateInstrument)
                 return value;
 
             object original = value;
@@ -789,7 +789,7 @@ namespace TalvoTor
                     // while we find more copies of the original command
                     // move to the end of it and continue trying
                     while (retval.Contains(cmd))
-                        retval = retval.Remove(0, (reply.IndexOf(cmd) + cmd.Length + 1));
+                        retval = retval.Remove(0, (retval.IndexOf(cmd) + cmd.Length));
                     retval = retval.TrimStart(new char[] { });
                 }
 

@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using BitFactory.Logging;
 using LoggerExtension;
 using SerialCommHandler;
-using ExampleStep;
-using TaskScheduler;
 using TaskSchedulerUtil;
 using StringMethods;
 using ScriptEngine;
@@ -109,7 +107,7 @@ namespace TalvoTor
                     // Data sent from the instrument comes back with an echo back of the command sent, followed by the response
                     while (res.Contains(cmd))
                     {
-                        res = res.Remove(0, reply.IndexOf(cmd) + cmd.Length + 1);
+                        res = res.Remove(0, res.IndexOf(cmd) + cmd.Length);
                     }
                     char[] cga = new char[0];
                     res = res.TrimStart(cga);
@@ -608,7 +606,7 @@ namespace TalvoTor
                 {
                     WarningMessage += InstrumentErrorClass.RfError.Message + "\r\n";
                     uint RfError = (uint)RfBoardErrorNumber;
-                    if ((RfError & (uint)RfBoardError.ReflectedPowerTrip) > 0 || (RfError & (uint)RfBoardError.ReflectObjDoorOpen) > 0)
+                    if ((RfError & (uint)TalvoTor.RfBoardErrorNumber.ReflectedPowerTrip) > 0 || (RfError & (uint)TalvoTor.RfBoardErrorNumber.ReflectObjDoorOpen) > 0)
                     {
                         WarningMessage = "Reflected Acoustic Power Exceeds Limits\r\n";
                         WarningMessage += "InstrumentMethod Stopped to Protect Instrument\r\n";

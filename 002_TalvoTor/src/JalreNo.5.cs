@@ -4,8 +4,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using SerialCommHandler;
 using LoggerExtension;
-using LogFramework;
-using ExampleStep;
+using BitFactory.Logging;
 using TalvoTor;
 
 namespace TalvoTor
@@ -27,7 +26,7 @@ namespace TalvoTor
 			{
 				if (UserHasFactoryServiceRights())
 				{
-					SendCommand("SVB", value);
+					WriteCmdAndIgnoreHandling("SVB", value);
 
 					// Update the stored value
 					_controllerBoardSerialNumber = ReadControllerBoardSerialNumber();
@@ -59,7 +58,7 @@ namespace TalvoTor
 			{
 				if (UserHasFactoryServiceRights())
 				{
-					SendCommand("BSss", value);
+					WriteCmdAndIgnoreHandling("BSss", value);
 
 					// Update the stored value
 					_powerBoardSerialNumber = ReadPowerBoardSerialNumber();
@@ -103,360 +102,6 @@ namespace TalvoTor
 						FireDeviceConnectedEvent();
 					}
 
-				}
-			}
-		}
-
-		public override string ComPort71
-		{
-			get => _comPort;
-			set
-			{
-				uint numBytes = 0;
-
-				if (value == null)
-					value = "";
-
-				string response;
-				string targetReplySettingString = "SVR5";
-				int i;
-
-				//***********************************
-				// First take care of closing the port
-				//***********************************
-				if (!SimulateInstrument && _comPort != "" && value == "")
-				{
-					if (_instrumentComm != null)
-					{
-						_pauseMonitorThread = true;
-						i = 50;
-						do
-						{
-							Thread.Sleep(10);
-							System.Windows.Forms.Application.DoEvents();
-							i--;
-						} while (_monitorThreadActive && !_monitorThreadPaused && i > 0);
-
-						if (_monitorThreadActive && !_monitorThreadPaused)
-						{
-							_logger.LogError("ComPort: Unable to pause Monitor Thread. Disconnect port anyway.");
-						}
-
-						_logger.LogInfo("Restore instrument to the original host communications mode setting");
-						if (_originalTargetReplySetting.Contains("SVR") &&
-							!(_originalTargetReplySetting.Contains("SVR5") || _originalTargetReplySetting.Contains("SVR13")))
-						{
-							response = SendCommand(_originalTargetReplySetting);
-						}
-						else
-						{
-							response = SendCommand("SVR1");
-						}
-						if (!response.Contains("SVR"))
-						{
-							SendCommand("SVR1");
-						}
-
-						_logger.LogInfo("ComPort Disconnect Request");
-						_instrumentComm.Disconnect();
-						_logger.LogInfo("ComPort is Disconnected");
-
-						_pauseMonitorThread = false;
-					}
-
-					// always close and clear the "comPort" property
-					_comPort = value;
-
-				}
-				// if not disconnecting the instrument via a null setting of the Comport, then it must be a reconnect request
-				else
-				{
-
-					//Wait until the monitor thread is safely paused before changing comport otherwise we could end up with a
-					//mismatch in TryToMatchBaud baud settings
-					while(!Monitor.TryEnter(_monitorThreadBusy, 50))
-					{
-						System.Windows.Forms.Application.DoEvents();
-					}
-
-					//
-					// decide what device to connect to and attempt to connect
-					//
-					if (value == null || value == "")
-					{
-						if (_instrumentComm != null && SimulateInstrument)
-							_instrumentComm.ClosePort();
-					}
-					else
-					{
-						//************************
-						//   Open the port
-						//************************
-
-						if (value == _comPort && InstrumentMode == InstrumentModeOption.Ready)
-						{
-							_logger.LogInfo("Request to open the same port again (" + _comPort + ")");
-						}
-						else
-						{
-							_instrumentModel = "";
-
-							if (_instrumentComm != null)
-							{
-								_instrumentComm.ClosePort();
-							}
-							else
-							{
-								// comm object does not exist, create it
-								_instrumentComm = new SCommHdlr(_logger);
-								_instrumentComm.PortClosedEvent += this.InstrumentControl_OnPortClosed;
-							}
-
-							if (_instrumentPort != null)
-							{
-								_instrumentPort.DtrEnable = false;
-
-								if (_instrumentPort.IsOpen)
-								{
-									_instrumentPort.Close();
-								}
-
-								_instrumentPort = null;
-							}
-
-							_logger.LogInfo("Open Comport to port " + value);
-							if (_comPort != value)
-							{
-								// anytime we deviate from the port that is an extreme odd event
-								_logger.LogWarning("ComPort property: Set Comport to a different port. Orig was " + _comPort + " new is " + value);
-								_comPort = value;
-								_appSettings.Settings["ComPort"].Value = _comPort;
-								_configChanged = true;
-							}
-							_instrumentPort = new SerialPort(_comPort, (int)BaudRate);
-							_instrumentPort.ReadTimeout = 5000;
-
-							// if we are not in programmed mode do not handshake with the instrument.  Just open the port
-							if(_connectionMode == ConnectionModeOption.UnProgrammed)
-							{
-								_instrumentComm.OpenPort(_instrumentPort);
-								_logger.LogInfo("Open the Instrument Port in UnProgrammed Mode");
-								Monitor.Exit(_monitorThreadBusy);
-								return;
-							}
-
-							//**************************************
-							// See if it is an instrument and if it
-							// is a Legacy or new style instrument
-							//**************************************
-
-							int attempts = 0;
-
-							// loop until we get a reply or tried 3 times.
-							bool saveUseProtocol = _useProtocol;
-							eProtocol saveRTProtocol = _rtProtocol;
-							_useProtocol = true;
-							_rtProtocol = eProtocol.VSSP1;
-							do
-							{
-								attempts++;
-
-								try
-								{
-									// first set the port up for VSSP
-									_instrumentPort.ReadTimeout = 250;
-									if (_instrumentComm.OpenPort(_instrumentPort))
-									{
-										// Set the protocol before entering programmed mode because                                       
-										// the protocol must go through VSSP1 Protocol filter before receiving SVR command
-										// Otherwise we would get <SVR:010>. The filter knows to inject a carriage return for Legacy
-										//                           Instruments
-										_instrumentComm.SetProtocol(_rtProtocol);
-										_instrumentComm.SetRetries(0);
-
-										// in NoPowerBoard mode, send the handshake to instrument board
-										if (_connectionMode == ConnectionModeOption.NoPowerBoard)
-										{
-											targetReplySettingString = "SVR 13";
-											response = SendCommand(targetReplySettingString);
-											if (!response.Contains("13"))
-											{
-												_logger.LogWarning("Incorrect reply to SVR 10 in NoPowerBoard Mode");
-											}
-										}
-
-										response = SendCommand("CW");
-										if (response.Contains("CW"))
-											_logger.LogInfo("Successfully clear watchdog");
-										else
-										{
-											// wait some time for the reply
-											_logger.LogWarning("No Response to watchdog clear");
-											if (string.IsNullOrEmpty(response) || response.Contains("No Reply"))
-											{
-												_logger.LogWarning("Wait longer for reply to CW");
-												Thread.Sleep(500);
-												if (_instrumentPort.BytesToRead > 0)
-												{
-													_instrumentComm.SetReplyTimeout(5000);
-													_instrumentComm.ReceiveMessage(ref response, ref numBytes);
-												}
-											}
-
-											if (!response.Contains("CW"))
-												_logger.LogError("Could not clear watchdog!!!");
-										}
-										_instrumentComm.SetReplyTimeout(1000);
-
-										response = SendCommand("SVR");
-										if (response.Contains("SVR"))
-											_originalTargetReplySetting = response;
-
-										if (response.Contains("10") || response.Contains("9") || response.Contains("13"))
-										{
-											targetReplySettingString = "SVR13";
-										}
-
-
-										response = SendCommand(targetReplySettingString);
-										if (response.Contains("CF"))
-										{
-											response = SendCommand("CW");
-											response = SendCommand(targetReplySettingString);  //this line was added after a report that is some cases it is necessary to clear the ALC ERROR before performing this step
-										}
-										else if(!response.Contains(targetReplySettingString.Substring(3)))
-										{
-											throw new Exception($"No Reply from {targetReplySettingString} Command");
-										}
-									}
-									else
-									{
-										_logger.LogError("Unable to open port " + _comPort);
-										// allow some time for altered pin states to settle down
-										for (int j = 0; j < 20; j++)
-											Thread.Sleep(50);
-									}
-								}
-								catch (Exception exc)
-								{
-									_logger.LogWarning(exc.Message);
-									_logger.LogWarning("Exception attempting to open port " + _comPort + " with Baud Rate " + BaudRate);
-									_logger.LogWarning("Try changing the baud rate to " + BaudRate);
-									_instrumentComm.ClosePort();
-									if (BaudRate == 9600)
-									{
-										BaudRate = 115200;
-									}
-									else
-									{
-										BaudRate = 9600;
-									}
-									_instrumentPort = new SerialPort(_comPort, (int)BaudRate);
-								}
-							} while (!_instrumentComm.IsPortOpen() && attempts < 3);
-
-							_useProtocol = saveUseProtocol;
-							_rtProtocol = saveRTProtocol;
-
-							if (!_instrumentComm.IsPortOpen())
-							{
-								_logger.LogInfo("Failed Multiple Tries at opening the port");
-								_logger.LogWarning("Unable to open port " + _comPort + " with Baud Rate " + BaudRate);
-								_instrumentPort = null;
-							}
-							else
-							{
-								try
-								{
-
-									// reset the normally higher timeout value for rt communications
-									_instrumentComm.SetReplyTimeout(1000);
-									_instrumentPort.DtrEnable = false;
-
-									//*************************
-									//   Read the device model
-									//*************************
-
-									_logger.LogInfo("open Port " + _comPort + " with Baud Rate " + BaudRate);
-									if (_useProtocol)
-									{
-										_rtProtocol = eProtocol.VSSP1;
-										_instrumentComm.SetRetries(3);
-
-										_logger.LogInfo("Set protocol to VSSP1");
-									}
-									else
-									{
-										_rtProtocol = eProtocol.Binary;
-
-										_logger.LogInfo("Set protocol to Binary");
-									}
-									_instrumentComm.SetProtocol(_rtProtocol);
-
-									//***********************************
-									// Bring the COMM16 object into proper mode
-									//***********************************
-
-									// inform the instrument to place for a programmed comms maintenance session 
-									// (repply to SVR command always with carriage return)
-									SendCommand(targetReplySettingString);
-
-                                    //***********************************
-                                    // Force these commands to be legacy legacy
-                                    //***********************************
-
-                                    // Get the instrument type
-                                    SendCommand("SE1");
-									_instrumentModel = ReadInstrumentModel();
-									_caps = new Capabilities(_instrumentModel);
-									_requireDegasPumpOnToRun = _caps.RequiresDegas;
-
-									// Fill in the dictionary with proper instrument commands. 
-									BuildLegacyCommandTable(_instrumentModel);
-
-									// Read the firmware revision
-									string firmware = ControllerFirmwareRevision;
-
-									// after reading defaults from the instrument, clear any legacy errors
-									_logger.LogInfo("Send ClearError Request to Instrument");
-									ClearError();
-
-									// Set up the "host communications mode" to send carriage returns with each reply
-									_logger.LogInfo("Set up Instrument to send a <Carriage Return> with each reply");
-									SendCommand(targetReplySettingString);
-
-									// Configure Instrument to fail on Watchdog Error
-									_logger.LogInfo("Configure Instrument to fail on Watchdog Error");
-									SendCommand("SE1");
-
-									_logger.LogInfo("Check Instrument Status.");
-									if (!_caps.HasMotion && _requireDegasPumpOnToRun && SafeToTurnDegasOn)
-									{
-										DegasPump = true;
-
-									}
-								}
-								catch (Exception exc)
-								{
-									_logger.LogError("Error - " + exc.Message + " opening port " + _comPort);
-									if (!SimulateInstrument)
-									{
-										_instrumentComm.Disconnect();
-									}
-									else
-									{
-										_instrumentComm.ClosePort();
-									}
-									_instrumentModel = "";
-
-								}
-							}
-						}
-
-					}
-
-					_logger.LogInfo("Done Setting up Com Port " + _comPort);
-					Monitor.Exit(_monitorThreadBusy);
 				}
 			}
 		}
@@ -820,6 +465,7 @@ namespace TalvoTor
 					}
 					else if(SimulateInstrument)
 					{
+						InstrumentMode = InstrumentModeOption.Simulation;
 						if (_theMotionController != null)
 							MotionCleanup();
 
@@ -846,6 +492,7 @@ namespace TalvoTor
 					{
 
 						Logger.LogInfo("Done Setting up Com Port " + value);
+						InstrumentMode = InstrumentModeOption.Connect;
 						FirePortOpenEvent();
 						_instrumentComm.PortClosedEvent += InstrumentControl_OnPortClosed;
 
@@ -931,8 +578,8 @@ namespace TalvoTor
 			set
 			{
 				double newDuration = Clip(value, _durationMinValue, _durationMaxValue);
-				PostCommand("SWT", newDuration);
-				_duration = GetReply("SWT", ref newDuration);
+				WriteCmdAndIgnoreHandling("SWT", newDuration);
+				_duration = ReadCmdAndIgnoreHandling("SWT", ref newDuration);
 			}
 		}
 
@@ -962,7 +609,7 @@ namespace TalvoTor
 			set
 			{
 				double newIntensity = Clip(value, _intensityMinValue, _intensityMaxValue);
-				SendCommand("SWI", newIntensity);
+				WriteCmdAndIgnoreHandling("SWI", newIntensity);
 				_intensity = newIntensity;
 				_peakIncidentPower = _intensity * 50.0;
 			}
@@ -999,7 +646,7 @@ namespace TalvoTor
 				{
 					newPIP = 100.0 * _averageIncidentPowerMaxValue / (DutyFactor);
 				}
-				SendCommand("SWP", newPIP);
+				WriteCmdAndIgnoreHandling("SWP", newPIP);
 				_peakIncidentPower = newPIP;
 			}
 		}
@@ -1030,7 +677,7 @@ namespace TalvoTor
 			set
 			{
 				double val = Clip(value, _cyclesPerBurstMinValue, _cyclesPerBurstMaxValue);
-				SendCommand("SWC", val);
+				WriteCmdAndIgnoreHandling("SWC", val);
 				_cyclesPerBurst = val;
 			}
 		}
@@ -1070,7 +717,7 @@ namespace TalvoTor
 					newDutyFactor = 100.0 * _averageIncidentPowerMaxValue / PeakIncidentPower;
 					Logger.LogError("AIP exceeded max value of " + _averageIncidentPowerMaxValue + ". Setting to duty factor to " + newDutyFactor);
 				}
-				SendCommand("SWD", newDutyFactor);
+				WriteCmdAndIgnoreHandling("SWD", newDutyFactor);
 				_dutyFactor = newDutyFactor;
 			}
 		}

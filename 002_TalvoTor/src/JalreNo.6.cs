@@ -124,8 +124,8 @@ namespace TalvoTor
             }
             else if( !(SimulateInstrument || (InstrumentMode == InstrumentModeOption.Simulated)))
             {
-                double power_reply = v("RW",ref power);
-                double temp_reply = v("RB",ref bathTemp);
+                double power_reply = ReadCommand("RW",ref power);
+                double temp_reply = ReadCommand("RB",ref bathTemp);
 
                 _rtEventTime = DateTime.Now;
 
@@ -147,8 +147,8 @@ namespace TalvoTor
                 _power = power_reply;
                 _bathTemperature = temp_reply;
 
-                _degasPumpSpeedFeedback = v("GD", ref _degasPumpSpeedFeedback);
-                _fountainPumpSpeedFeedback = v("GF", ref _fountainPumpSpeedFeedback);
+                _degasPumpSpeedFeedback = ReadCommand("GD", ref _degasPumpSpeedFeedback);
+                _fountainPumpSpeedFeedback = ReadCommand("GF", ref _fountainPumpSpeedFeedback);
 
                 if (SimulateRunTimeData == true)
                 {
@@ -261,7 +261,7 @@ namespace TalvoTor
                         }
                         Logger.LogInfo("Turn Acoustics " + logString);
                     }
-                    if ((InstrumentErrorCode & 0x80) == 0x80)
+                    if (((int)InstrumentErrorCode & 0x80) == 0x80)
                     {
 
                         Logger.LogError("RF error present after starting treatment. Ending treatment.");
@@ -313,8 +313,8 @@ namespace TalvoTor
             {
                 if (this.UserHasIntegrationRights()) // Users can move system
                 {
-                    ac("SM", value);
-                    _motorsEnabled = w("SM", ref value);
+                    WriteCmdAndIgnoreHandling("SM", value);
+                    _motorsEnabled = ReadCmdAndIgnoreHandling("SM", ref value);
                 }
             }
         }//motorEnable.set
@@ -362,7 +362,7 @@ namespace TalvoTor
                     }
                     Logger.LogInfo(safeFlagState);
 
-                    if ((this.InstrumentErrorCode & 0x02) == 0x02) //Cannot prime without the tank
+                    if (((int)this.InstrumentErrorCode & 0x02) == 0x02) //Cannot prime without the tank
                     {
                         Logger.LogWarning("Cannot Prime Degas Pump. Water tank missing");
                         return;
@@ -421,13 +421,13 @@ namespace TalvoTor
         {
             get
             {
-                bool enable = w("SH", ref _enableHeartbeat);
+                bool enable = ReadCmdAndIgnoreHandling("SH", ref _enableHeartbeat);
                 return enable;
             }
             set
             {
                 _enableHeartbeat = value;
-                ac("SH", _enableHeartbeat);
+                WriteCmdAndIgnoreHandling("SH", _enableHeartbeat);
             }            
         }
 
@@ -450,7 +450,7 @@ namespace TalvoTor
                 {   
                     if (SafeToTurnDegasOn == false && SimulateInstrument == false)
                     {
-                        if ((this.InstrumentErrorCode & 0x02) == 0x02) //Cannot prime without the tank
+                        if (((int)this.InstrumentErrorCode & 0x02) == 0x02) //Cannot prime without the tank
                         {
                             Logger.LogWarning("Cannot Prime Fountain Pump. Water tank missing");
                             return;
@@ -497,8 +497,8 @@ namespace TalvoTor
             {
                 if (this.UserHasDevelopmentRights()) // Only power users can change the command.
                 {
-                    ab("SD", value);
-                    _degasPumpSpeedSetpoint = v("SD", ref value);
+                    WriteCmdAndIgnoreHandling("SD", value);
+                    _degasPumpSpeedSetpoint = ReadCommand("SD", ref value);
                 }
             }
         }//degasPumpSpeedSetpoint.set
@@ -514,8 +514,8 @@ namespace TalvoTor
             {
                 if (this.UserHasDevelopmentRights()) // Only power users can change the command.
                 {
-                    ab("SF", value);
-                    _fountainPumpSpeedSetpoint = v("SF", ref value);
+                    WriteCmdAndIgnoreHandling("SF", value);
+                    _fountainPumpSpeedSetpoint = ReadCommand("SF", ref value);
                 }
             }
         }//fountainPumpSpeedSetpoint.set
@@ -630,13 +630,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.SetPoint;
-                val = v("TCS", ref val);
+                val = ReadCommand("TCS", ref val);
                 return val;
             }
             set
             {
                 _tempController.SetPoint = value;
-                ab("TCS", value);
+                WriteCmdAndIgnoreHandling("TCS", value);
             }
         }
        //-------------------------------------------------------------------------------
@@ -645,13 +645,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.MinimumTemperature;
-                val = v("TCN", ref val);
+                val = ReadCommand("TCN", ref val);
                 return val;
             }
             set
             {
                 _tempController.MinimumTemperature = value;
-                ab("TCN", value);
+                WriteCmdAndIgnoreHandling("TCN", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -660,13 +660,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.MaximumTemperature;
-                val = v("TCH", ref val);
+                val = ReadCommand("TCH", ref val);
                 return val;
             }
             set
             {
                 _tempController.MaximumTemperature = value;
-                ab("TCH", value);
+                WriteCmdAndIgnoreHandling("TCH", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -675,13 +675,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.ResumeMinimumTemperature;
-                val = v("TCU", ref val);
+                val = ReadCommand("TCU", ref val);
                 return val;
             }
             set
             {
                 _tempController.ResumeMinimumTemperature = value;
-                ab("TCU", value);
+                WriteCmdAndIgnoreHandling("TCU", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -690,13 +690,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.ResumeMaximumTemperature;
-                val = v("TCV", ref val);
+                val = ReadCommand("TCV", ref val);
                 return val;
             }
             set
             {
                 _tempController.ResumeMaximumTemperature = value;
-                ab("TCV", value);
+                WriteCmdAndIgnoreHandling("TCV", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -705,13 +705,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.FaultMinimumTemperature;
-                val = v("TCF", ref val);
+                val = ReadCommand("TCF", ref val);
                 return val;
             }
             set
             {
                 _tempController.FaultMinimumTemperature = value;
-                ab("TCF", value);
+                WriteCmdAndIgnoreHandling("TCF", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -720,13 +720,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.FaultMaximumTemperature;
-                val = v("TCX", ref val);
+                val = ReadCommand("TCX", ref val);
                 return val;
             }
             set
             {
                 _tempController.FaultMaximumTemperature = value;
-                ab("TCX", value);
+                WriteCmdAndIgnoreHandling("TCX", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -735,13 +735,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.Kp;
-                val = v("TCP", ref val);
+                val = ReadCommand("TCP", ref val);
                 return val;
             }
             set
             {
                 _tempController.Kp = value;
-                ab("TCP", value);
+                WriteCmdAndIgnoreHandling("TCP", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -750,13 +750,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.Ki;
-                val = v("TCI", ref val);
+                val = ReadCommand("TCI", ref val);
                 return val;
             }
             set
             {
                 _tempController.Ki = value;
-                ab("TCI", value);
+                WriteCmdAndIgnoreHandling("TCI", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -765,13 +765,13 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.Kd;
-                val = v("TCD", ref val);
+                val = ReadCommand("TCD", ref val);
                 return val;
             }
             set
             {
                 _tempController.Kd = value;
-                ab("TCD", value);
+                WriteCmdAndIgnoreHandling("TCD", value);
             }
         }
         //-------------------------------------------------------------------------------
@@ -780,7 +780,7 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.Temperature;
-                val = v("TCB", ref val);
+                val = ReadCommand("TCB", ref val);
                 return val;
             }
         }
@@ -790,7 +790,7 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.Error;
-                val = v("TCE", ref val);
+                val = ReadCommand("TCE", ref val);
                 return val;
             }
         }
@@ -800,7 +800,7 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.UpdateRate;
-                val = v("TCT", ref val);
+                val = ReadCommand("TCT", ref val);
                 return val;
             }
         }
@@ -810,7 +810,7 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.Command;
-                val = v("TCC", ref val);
+                val = ReadCommand("TCC", ref val);
                 return val;
             }
         }
@@ -820,7 +820,7 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.IntegratorSum;
-                val = v("TCM", ref val);
+                val = ReadCommand("TCM", ref val);
                 return val;
             }
         }
@@ -830,7 +830,7 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.Derivative;
-                val = v("TCR", ref val);
+                val = ReadCommand("TCR", ref val);
                 return val;
             }
         }
@@ -840,7 +840,7 @@ namespace TalvoTor
             get
             {
                 double val = _tempController.TreatmentPower;
-                val = v("TCW", ref val);
+                val = ReadCommand("TCW", ref val);
                 return val;
             }
         }
@@ -850,7 +850,7 @@ namespace TalvoTor
             get
             {
                 bool val = _tempController.Regulated;
-                val = w("TCA", ref val);
+                val = ReadCmdAndIgnoreHandling("TCA", ref val);
                 return val;
             }
         }

@@ -63,7 +63,7 @@ namespace TalvoTor
             object value_type;
             bool retval = value;
 
-            if ((_instrumentMode == InstrumentModeOption.SimulationMode) || (_instrumentMode == InstrumentModeOption.FileLogMode))
+            if ((InstrumentMode == InstrumentModeOption.SimulationMode) || (InstrumentMode == InstrumentModeOption.FileLogMode))
             {
                 return value;
             }
@@ -130,7 +130,7 @@ namespace TalvoTor
             int idx;
             object value_type;
             double retval = value;
-            if ((_instrumentMode == InstrumentModeOption.SimulationMode) || (_instrumentMode == InstrumentModeOption.FileLogMode))
+            if ((InstrumentMode == InstrumentModeOption.SimulationMode) || (InstrumentMode == InstrumentModeOption.FileLogMode))
             {
                 return value;
             }
@@ -197,7 +197,7 @@ namespace TalvoTor
             int idx;
             object value_type;
             string retval = value;
-            if ((_instrumentMode == InstrumentModeOption.SimulationMode) || (_instrumentMode == InstrumentModeOption.FileLogMode))
+            if ((InstrumentMode == InstrumentModeOption.SimulationMode) || (InstrumentMode == InstrumentModeOption.FileLogMode))
             {
                 return value;
             }
@@ -274,7 +274,7 @@ namespace TalvoTor
             {
                 if (UserHasFieldServiceRights())
                 {
-                    this.aa("SVD", value);
+                    this.WriteCmdAndIgnoreHandling("SVD", value);
 
                     // Read back in case write failed
                     _degasPumpSerialNumber = ReadDegasPumpSerialNumber();
@@ -380,7 +380,7 @@ namespace TalvoTor
             }
             set
             {
-                if (_instrumentMode == InstrumentModeOption.FileLogMode)
+                if (InstrumentMode == InstrumentModeOption.FileLogMode)
                     return;
 
                 // First send write command in case instrument is in RT mode
@@ -399,7 +399,7 @@ namespace TalvoTor
 
         public override sealed double ReadAcousticEfficiency()
         {
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _acousticEfficiency = 1.0;
             }
@@ -429,10 +429,10 @@ namespace TalvoTor
                     p = 0;
                     try
                     {
-                        p = this.t("GR", ref p);
+                        p = this.ReadCmdAndIgnoreHandling("GR", ref p);
                         if (p == 0)
                         {
-                            p = this.t("CN", ref p);
+                            p = this.ReadCmdAndIgnoreHandling("CN", ref p);
                         }
                     }
                     catch (System.Exception ex)
@@ -463,7 +463,7 @@ namespace TalvoTor
                     if (set_count-- <= 0)
                         break;
 
-                    this._instrumentLightOn = this.ac("ST", value);
+                    this._instrumentLightOn = this.WriteCmdAndIgnoreHandling("ST", value);
                     System.Threading.Thread.Sleep(20);
                 }
             }
@@ -539,7 +539,7 @@ namespace TalvoTor
         // Defined in Shared Base Class
         public override double get_PowerBoardGain(PowerBoardAnalogPort port)
         {
-            if ((_instrumentMode == InstrumentModeOption.FileLogMode))
+            if ((InstrumentMode == InstrumentModeOption.FileLogMode))
             {
                 return 0;
             }
@@ -553,7 +553,7 @@ namespace TalvoTor
 
         public override void set_PowerBoardGain(PowerBoardAnalogPort port, double val)
         {
-            if ((_instrumentMode == InstrumentModeOption.FileLogMode))
+            if ((InstrumentMode == InstrumentModeOption.FileLogMode))
             {
                 return;
             }
@@ -566,7 +566,7 @@ namespace TalvoTor
         {
             get
             {
-                if ((_instrumentMode == InstrumentModeOption.FileLogMode))
+                if ((InstrumentMode == InstrumentModeOption.FileLogMode))
                 {
                     return 0;
                 }
@@ -579,7 +579,7 @@ namespace TalvoTor
             }
             set
             {
-                if ((_instrumentMode == InstrumentModeOption.FileLogMode))
+                if ((InstrumentMode == InstrumentModeOption.FileLogMode))
                 {
                     return;
                 }
@@ -839,37 +839,37 @@ namespace TalvoTor
         // Methods
         public sealed override double ReadPower()
         {
-            _power = this.v("RW", ref this._power);
+            _power = this.ReadCommand("RW", ref this._power);
             return _power;
         }
 
         public sealed override double ReadBathTemperature()
         {
-            _bathTemperature = this.v("RB", ref this._bathTemperature);
+            _bathTemperature = this.ReadCommand("RB", ref this._bathTemperature);
             return _bathTemperature;
         }
 
         public sealed override double ReadDegasPumpSpeed()
         {
-            _degasPumpSpeedFeedback = this.v("GD", ref this._degasPumpSpeedFeedback);
+            _degasPumpSpeedFeedback = this.ReadCommand("GD", ref this._degasPumpSpeedFeedback);
             return _degasPumpSpeedFeedback;
         }
 
         public sealed override double ReadFountainPumpSpeed()
         {
-            _fountainPumpSpeedFeedback = this.v("GF", ref this._fountainPumpSpeedFeedback);
+            _fountainPumpSpeedFeedback = this.ReadCommand("GF", ref this._fountainPumpSpeedFeedback);
             return _fountainPumpSpeedFeedback;
         }
 
         public sealed override string ReadInstrumentSerialNumber()
         {
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _instrumentSerialNumber = "";
             }
             else
             {
-                _instrumentSerialNumber = this.u("SN", ref _simulation);
+                _instrumentSerialNumber = this.ReadCmdAndIgnoreHandling("SN", ref _simulation);
             }
 
             return _instrumentSerialNumber;
@@ -900,13 +900,13 @@ namespace TalvoTor
 
         public sealed override string ReadControllerBoardSerialNumber()
         {
-            if (this._instrumentMode == InstrumentModeOption.FileLogMode)
+            if (this.InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _controllerBoardSerialNumber = "";
             }
             else
             {
-                _controllerBoardSerialNumber = this.u("SVB", ref _simulation);
+                _controllerBoardSerialNumber = this.ReadCmdAndIgnoreHandling("SVB", ref _simulation);
             }
 
             return _controllerBoardSerialNumber;
@@ -927,7 +927,7 @@ namespace TalvoTor
                 _powerBoardVersion = versionStr;
             }
 
-            if (this._instrumentMode == InstrumentModeOption.FileLogMode)
+            if (this.InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _powerBoardFirmwareRevision = "";
             }
@@ -936,7 +936,7 @@ namespace TalvoTor
 
         public sealed override string ReadPowerBoardSerialNumber()
         {
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _powerBoardSerialNumber = "";
             }
@@ -950,58 +950,58 @@ namespace TalvoTor
 
         public sealed override double ReadDuration()
         {
-            _duration = this.v("SWT", ref this._duration);
+            _duration = this.ReadCommand("SWT", ref this._duration);
             return _duration;
         }
 
         public sealed override double ReadIntensity()
         {
-            _intensity = this.p("SWI", ref this._intensity);
+            _intensity = this.ReadCmdAndIgnoreHandling("SWI", ref this._intensity);
             _peakIncidentPower = _intensity * 50;
             return _intensity;
         }
 
         public sealed override double ReadPeakIncidentPower()
         {
-            _intensity = this.p("SWI", ref this._intensity);
+            _intensity = this.ReadCmdAndIgnoreHandling("SWI", ref this._intensity);
             _peakIncidentPower = _intensity * 50;
             return _peakIncidentPower;
         }
 
         public sealed override double ReadCyclesPerBurst()
         {
-            _cyclesPerBurst = this.p("SWC", ref this._cyclesPerBurst);
+            _cyclesPerBurst = this.ReadCmdAndIgnoreHandling("SWC", ref this._cyclesPerBurst);
             return _cyclesPerBurst;
         }
 
         public sealed override double ReadDutyFactor()
         {
-            _dutyFactor = this.p("SWD", ref this._dutyFactor);
+            _dutyFactor = this.ReadCmdAndIgnoreHandling("SWD", ref this._dutyFactor);
             return _dutyFactor;
         }
 
         public sealed override bool ReadMotorsEnabled()
         {
-            _motorsEnabled = this.w("SM", ref this._motorsEnabled);
+            _motorsEnabled = this.ReadCmdAndIgnoreHandling("SM", ref this._motorsEnabled);
             return _motorsEnabled;
         }
 
         public sealed override double ReadDegasPumpSpeedSetpoint()
         {
-            _degasPumpSpeedSetpoint = this.v("SD", ref this._degasPumpSpeedSetpoint);
+            _degasPumpSpeedSetpoint = this.ReadCommand("SD", ref this._degasPumpSpeedSetpoint);
             return _degasPumpSpeedSetpoint;
         }
 
         public sealed override double ReadFountainPumpSpeedSetpoint()
         {
-            _fountainPumpSpeedSetpoint = this.v("SF", ref this._fountainPumpSpeedSetpoint);
+            _fountainPumpSpeedSetpoint = this.ReadCommand("SF", ref this._fountainPumpSpeedSetpoint);
             return _fountainPumpSpeedSetpoint;
         }
 
         public sealed override double ReadPumpOnTime()
         {
-            if (_instrumentMode == InstrumentModeOption.SimulationMode ||
-                _instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.SimulationMode ||
+                InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _pumpOnTime = 0;
                 return _pumpOnTime;
@@ -1018,7 +1018,7 @@ namespace TalvoTor
                 {
                     double value = 0.0;
 
-                    retval = this.v("GP", ref value);
+                    retval = this.ReadCommand("GP", ref value);
                     retval = retval / 3600;
                     this._pumpOnTime = retval;
                 }
@@ -1034,8 +1034,8 @@ namespace TalvoTor
 
         public sealed override double ReadTransducerOnTime()
         {
-            if (_instrumentMode == InstrumentModeOption.SimulationMode ||
-                _instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.SimulationMode ||
+                InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _transducerOnTime = 0.0;
                 return _transducerOnTime;
@@ -1086,7 +1086,7 @@ namespace TalvoTor
                     {
                         double value = 0.0;
 
-                        timeInHrs = this.v("GT", ref value);
+                        timeInHrs = this.ReadCommand("GT", ref value);
                         timeInHrs = timeInHrs / 3600;
                         this._transducerOnTime = timeInHrs;
                     }
@@ -1106,7 +1106,7 @@ namespace TalvoTor
             uint value = 0;
             int treatDone;
 
-            value = this.t("GA", ref value);
+            value = this.ReadCmdAndIgnoreHandling("GA", ref value);
 
             if ((value & 0x04) == 0x04)
             {
@@ -1122,13 +1122,13 @@ namespace TalvoTor
 
         public sealed override string ReadDegasPumpSerialNumber()
         {
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _degasPumpSerialNumber = "";
             }
             else
             {
-                _degasPumpSerialNumber = this.u("SVD", ref _simulation);
+                _degasPumpSerialNumber = this.ReadCmdAndIgnoreHandling("SVD", ref _simulation);
             }
 
             return _degasPumpSerialNumber;
@@ -1136,7 +1136,7 @@ namespace TalvoTor
 
         public sealed override string ReadTransducerModel()
         {
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _transducerModel = "";
             }
@@ -1149,7 +1149,7 @@ namespace TalvoTor
 
         public sealed override string ReadTransducerSerialNumber()
         {
-            if (this._instrumentMode == InstrumentModeOption.FileLogMode)
+            if (this.InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 this._transducerSerialNumber = "";
             }
@@ -1163,7 +1163,7 @@ namespace TalvoTor
         public sealed override double ReadTransducerFrequency()
         {
             double retval = 0.0;
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _transducerFrequency = retval;
             }
@@ -1178,7 +1178,7 @@ namespace TalvoTor
         public sealed override double ReadTransducerImpedance()
         {
             double retval = 0.0;
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _transducerImpedance = retval;
             }
@@ -1193,7 +1193,7 @@ namespace TalvoTor
         public sealed override double ReadCalibrationImpedance()
         {
             double retval = 0.0;
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _calibrationImpedance = retval;
             }
@@ -1207,7 +1207,7 @@ namespace TalvoTor
 
         public sealed override bool ReadInstrumentLightOn()
         {
-            this._instrumentLightOn = this.w("ST", ref this._instrumentLightOn);
+            this._instrumentLightOn = this.ReadCmdAndIgnoreHandling("ST", ref this._instrumentLightOn);
             return _instrumentLightOn;
         }
 
@@ -1215,7 +1215,7 @@ namespace TalvoTor
         {
             if (!_simulateInstrument)
             {
-                _doorLightOn = (this.w("LD", ref _doorLightOn) == false ? true : false);
+                _doorLightOn = (this.ReadCmdAndIgnoreHandling("LD", ref _doorLightOn) == false ? true : false);
             }
             return _doorLightOn;
         }
@@ -1224,7 +1224,7 @@ namespace TalvoTor
         {
             double retval = 0.500;
 
-            if (_instrumentMode == InstrumentModeOption.FileLogMode)
+            if (InstrumentMode == InstrumentModeOption.FileLogMode)
             {
                 _frequencySweepPeriod = retval;
             }

@@ -28,7 +28,7 @@ namespace TalvoTor
             }
             else
             {
-                _frequencySweepExcursion = ReadControlSetting("vs", ref val);
+                _frequencySweepExcursion = ReadCmdAndIgnoreHandling("vs", ref val);
             }
 
             return _frequencySweepExcursion;
@@ -88,7 +88,7 @@ namespace TalvoTor
             }
             else
             {
-                _instrumentModel = ReadSystemStatus("SU", ref modelForSimulation);
+                _instrumentModel = ReadCmdAndIgnoreHandling("SU", ref modelForSimulation);
             }
 
             return _instrumentModel;
@@ -109,7 +109,7 @@ namespace TalvoTor
             }
             else
             {
-                _instrumentModel = ReadSystemStatus("SU", ref _disconnected);
+                _instrumentModel = ReadCmdAndIgnoreHandling("SU", ref _disconnected);
             }
 
             _appSettings.Settings["InstrumentModel"].Value = _instrumentModel;
@@ -131,12 +131,12 @@ namespace TalvoTor
             else if (InstrumentMode == InstrumentModeOption.Simulated)
             {
                 double val = 20.0;
-                _temperatureControlSetpoint = ReadControlSetting("TCS", ref val);
+                _temperatureControlSetpoint = ReadCmdAndIgnoreHandling("TCS", ref val);
             }
             else
             {
                 double val = 20.0;
-                _temperatureControlSetpoint = ReadControlSetting("TCS", ref val);
+                _temperatureControlSetpoint = ReadCmdAndIgnoreHandling("TCS", ref val);
             }
 
             return _temperatureControlSetpoint;
@@ -155,7 +155,7 @@ namespace TalvoTor
             int length = value.Length;
             if (length > 20) length = 20;
 
-            return WriteToPowerBoard("TO", value.Substring(0, length)) == value;
+            return WriteCmdAndIgnoreHandling("TO", value.Substring(0, length)) == value;
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace TalvoTor
         protected sealed override string RecvPowerBoardRaw()
         {
             string noReply = "No Reply";
-            string ans = ReadSystemStatus("TI", ref noReply);
+            string ans = ReadCmdAndIgnoreHandling("TI", ref noReply);
             return ans;
         }
 
@@ -231,36 +231,10 @@ namespace TalvoTor
 
             if (!_simulateInstrument)
             {
-                _doorLightOn = SetInstrumentControlsOnOff("DL", _doorLightOn);
+                _doorLightOn = WriteCmdAndIgnoreHandling("DL", _doorLightOn);
             }
         }
 
-        #region IDisposable
-
-        protected sealed override void Dispose(bool disposing)
-        {
-            #region Standard Disposable pattern
-            if (disposing)
-            {
-                try
-                {
-                    StopConnectionCheckTimer();
-                }
-                finally
-                {
-                    base.Dispose(true);
-                }
-            }
-
-            else
-            {
-                base.Dispose(false);
-            }
-            #endregion
-        }
-
-
-        #endregion
 
         #endregion
     }

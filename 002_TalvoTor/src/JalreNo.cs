@@ -12,8 +12,6 @@ using BitFactory.Logging;
 using LoggerExtension;
 using Utilities;
 using ScriptEngine;
-using ScriptStep;
-using SampleProcessing;
 
 namespace TalvoTor
 {
@@ -344,10 +342,10 @@ namespace TalvoTor
 
             _portEnum = new List<PowerBoardAnalogPort>();
 
-            _portEnum.Add(Utilities.PowerBoardAnalogPort.RfPowerPort);
-            _portEnum.Add(Utilities.PowerBoardAnalogPort.BathTempPort);
-            _portEnum.Add(Utilities.PowerBoardAnalogPort.FlowRatePort);
-            _portEnum.Add(Utilities.PowerBoardAnalogPort.WaterLevelPort);
+            _portEnum.Add(PowerBoardAnalogPort.RfPowerPort);
+            _portEnum.Add(PowerBoardAnalogPort.BathTempPort);
+            _portEnum.Add(PowerBoardAnalogPort.FlowRatePort);
+            _portEnum.Add(PowerBoardAnalogPort.WaterLevelPort);
 
             _calibDataTitle = new List<string>();
             _calibDataTitle.Add(_voltageDacScaling);
@@ -389,7 +387,7 @@ namespace TalvoTor
             _currentMethod.Instrument = this;
             TalvoTor.Method.SetInstrumentControl(this);
 
-            ScriptStep.Treatment treatment = new ScriptStep.Treatment();
+            Treatment treatment = new Treatment();
             Treatment.SetInstrumentControl(this);
 
             //Setup the script
@@ -445,7 +443,7 @@ namespace TalvoTor
             {
                 if (type == "Treatment")
                 {
-                    newStep = new ScriptStep.TreatmentRunStep();
+                    newStep = new TreatmentRunStep();
                 }
                 else if (type == "SampleProcessingStep")
                 {

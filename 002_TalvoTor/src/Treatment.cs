@@ -8,13 +8,12 @@ using System.Windows.Forms;
 using System.Threading;
 using BitFactory.Logging;
 using Utilities;
-using ESeriesMotion;
+using WelriNia;
 
 using ScriptEngine;
 
 namespace TalvoTor
 {
-    public delegate ScriptEngine.genericStepError TreatmentRuntimeHandler(TreatmentFeedback e);
 
     public class Treatment : TreatmentStep, TaldarixInitializer
     {
@@ -533,6 +532,47 @@ namespace TalvoTor
                 _logger.LogStatus(rv.Message);
                 _treatmentActive = false;
             }
+            return rv;
+        }
+
+        /// <summary>
+        /// Sends the step's settings to the instrument and keeps acoustics on for Duration seconds,
+        /// not counting time paused. Every TreatmentSampleRate ms the instrument's run-time values
+        /// are read and passed to TreatmentUpdate, the method's checks may pause or abort the run,
+        /// and acoustics are started again after a resume. Acoustics are off at the end.
+        /// </summary>
+        public override genericStepError Run(StepMode mode)
+        {
+            theInstrument.Intensity = Intensity;
+            theInstrument.DutyFactor = DutyFactor;
+            theInstrument.CyclesPerBurst = CyclesPerBurst;
+            theInstrument.Duration = Duration;
+
+            DateTime start = DateTime.Now;
+            _stepElapsedTime = 0;
+            PauseInit();
+            genericStepError rv = StartTreatment();
+            while (rv == StepError.NoError && _stepElapsedTime < Duration)
+            {
+                Thread.Sleep((int)Math.Max(1, Math.Min(_treatmentSampleRate, (Duration - _stepElapsedTime) * 1000)));
+                theInstrument.IssueRTCommand();
+                Feedback.Time = DateTime.Now;
+                Feedback.Power = theInstrument.Power;
+                Feedback.BathTemperature = theInstrument.BathTemperature;
+                Feedback.Status = (uint)theInstrument.LastErrorCodeNumber;
+                if (_treatmentUpdate != null) _treatmentUpdate(Feedback);
+
+                CheckPoint(this);
+                rv = CheckForPauseOrAbort();
+                if (rv == StepError.NoError && !theInstrument.AcousticsOn)
+                    rv = StartTreatment();
+                _stepElapsedTime = (DateTime.Now - start - (TimeSpan)_pauseElapsed).TotalSeconds;
+                ScriptContainer container = _parent as ScriptContainer;
+                if (container != null)
+                    container.raiseElapsedTime(_stepElapsedTime);
+            }
+            theInstrument.AcousticsOn = false;
+            _treatmentActive = false;
             return rv;
         }
 

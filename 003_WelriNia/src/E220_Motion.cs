@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using TalvoTor;
 using BitFactory.Logging;
-using ScriptStep;
 using ScriptEngine;
 using Utilities; 
 

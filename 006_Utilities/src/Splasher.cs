@@ -198,12 +198,12 @@ namespace Utilities
         {
             string[] strings = HelpUtility.ParseLine(line, ",");
 
-            if (strings.Length < 7)
+            if (strings.Length < 8)
                 return false;
             else
             {
                 int ival = -1; double val = 0;
-                if (strings.Length < 7)
+                if (strings.Length < 8)
                     return false;
                 else
                 {

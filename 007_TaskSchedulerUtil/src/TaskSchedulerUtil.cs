@@ -109,8 +109,8 @@ namespace TaskSchedulerUtil
                             (tr as StartableTrigger).StartMinute = min;
                         }
                     }
+                    task_.Save();
                 }
-                task_.Save();
             }
             catch(Exception e)
             {
@@ -170,9 +170,9 @@ namespace TaskSchedulerUtil
                 {
                     foreach(Trigger tr in task_.Triggers)
                     {
-                        tr.Disabled = value;
+                        tr.Disabled = !value;
                     }
-                    task_.Flags = TaskFlags.Disabled;
+                    task_.Flags = value ? (task_.Flags & ~TaskFlags.Disabled) : (task_.Flags | TaskFlags.Disabled);
                     task_.Save();
                 }
             }
@@ -188,5 +188,6 @@ namespace TaskSchedulerUtil
     public enum TriggerType : int
     {
         Daily = 0, Weekly = 1, Monthly = 2,
+        NONE = -1,
     }
 }

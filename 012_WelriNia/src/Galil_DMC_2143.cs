@@ -121,9 +121,9 @@ namespace WelriNia
         /// </summary>
         ~Galil_DMC_2143()
         {
-            // Disconnect skips the port close when _serialPort is already null, so running the
-            // finalizer after an explicit Disconnect only repeats the base call.
-            Disconnect();
+            // Only a connected controller is disconnected: the status and monitor flags are shared,
+            // so a discarded prototype or loaded copy must leave them to the live controller.
+            if (_isConnected) Disconnect();
         }
         #endregion
 
@@ -535,7 +535,7 @@ namespace WelriNia
             }
 
             if (!isStartSuccess)
-                return MotionError.FailToStartMove;
+                return MotionError.FailToStopMove;
             else
                 return MotionError.NoError;
         }
@@ -1254,7 +1254,7 @@ namespace WelriNia
                 }
 
                 retryAttempts--;
-            } while (!result && retryAttempts > 3);
+            } while (!result && retryAttempts > 0);
             _logger.LogInfo("Reply = " + reply);
 
             // The reply is cut at its first colon, e.g. 12.5: becomes 12.5; a reply with no colon,

@@ -23,14 +23,16 @@ using LoggerExtension;
 
 namespace WelriNia
 {
-    // Delegates used in event publishing
-    public delegate void PositionUpdateDelegate(Object sender, MotionEventArgs e);
-    
     #region Abstract class Motion Control
 
     [Serializable]
     public abstract class MotionController : FactoryClass, ISerializable
     {
+        /// <summary>
+        /// Axis argument of Stop for a running controller program: 0 stops every axis.
+        /// </summary>
+        public enum ProfileSelect { Program = 0 }
+
         #region Static data members
 
         // Current system status
@@ -213,7 +215,7 @@ namespace WelriNia
             CurrentLimit            = null;
 
             // Initialize the motion control variables
-            StepsPerMM              = new ArrayIndexer<double>(initArray, new ArrayIndexer<double>.GetMethod(UpdateStepsPerMM));
+            StepsPerMM              = new ArrayIndexer<double>(initArray, new ArrayIndexer<double>.GetMethod(UpdateStepsPerMM), null);
             EncoderCountsPerMM      = new ArrayIndexer<double>(initArray);
             MMPerRev                = new ArrayIndexer<double>(initArray,null, new ArrayIndexer<double>.SetMethod(UpdateStepsPerMM));
             MicroStepsPerStep       = new ArrayIndexer<double>(initArray,null, new ArrayIndexer<double>.SetMethod(UpdateStepsPerMM));
@@ -256,6 +258,14 @@ namespace WelriNia
 
         #endregion
     
+        /// <summary>
+        /// Controllers are built from a config file name only; no initializer creates one.
+        /// </summary>
+        public override FactoryClass Create(TaldarixInitializer Initializer)
+        {
+            return null;
+        }
+
         #region Properties
 
         public Logger Logger
@@ -1189,6 +1199,8 @@ namespace WelriNia
 
                 // Builds the full path for the settings file
                 string fullPath = Path.Combine(SystemSettings.GetApplicationDataPath(), filename);
+                // A file not saved by the user yet is read from the one shipped beside the program.
+                if (!File.Exists(fullPath)) fullPath = Path.Combine(SystemSettings.GetApplicationInstallPath(), filename);
 
                 Stream storeStream = File.Open(fullPath, FileMode.Open);
                 doc = (MotionController)formatter.Deserialize(storeStream);

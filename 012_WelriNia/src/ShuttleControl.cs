@@ -120,7 +120,22 @@ namespace WelriNia
             JogUp = 4,
             JogDown = 5,
             LearnOpen = 6,
-            LearnClose = 7
+            LearnClose = 7,
+            HOME = Home, OPEN = Open, CLOSE = Close, CLEAR = ClearError,
+            shHome = Home, shOpen = Open, shClose = Close, shClearError = ClearError,
+            shSetOpen = LearnOpen, shSetClosed = LearnClose, shJogPositive = JogUp, shJogNegative = JogDown,
+            // No three-bit code is left for these two; only the low three bits reach the outputs.
+            STOP = 8,
+            CLEAROPEN = 9
+        }
+
+        public enum ExitStatus : int
+        {
+            Passed = (int)shuttleError.NoError,
+            GeneralFault = (int)shuttleError.ControllerError,
+            CellPresenceFault = (int)shuttleError.SideDoorClosed,
+            DockingAbortFault = (int)shuttleError.NotDocked,
+            GenericNetworkFault = (int)shuttleError.NoInstrument
         }
 
         public enum shuttleIo : int

@@ -431,6 +431,8 @@ namespace WelriNia
 				// converts _moveGoal.
 				_moveGoal = new MotionPoint(goal);
                 _currentGoal = new MotionPoint(goal);
+                // A new move starts without the last move's error, which the monitor takes as a fault.
+                _motionError = MotionError.NoError;
 
                 // Moving is set before the thread starts, so the blocking wait below cannot see an
                 // earlier Idle status and return at once.
@@ -470,6 +472,7 @@ namespace WelriNia
         {
             //Set status to Homing
             Status |= MotionStatus.Homing;
+            _motionError = MotionError.NoError;
 
             //Set the positions to 0
             for (int i = 0; i < Axes.Length; i++)

@@ -25,6 +25,7 @@ namespace WelriNia
 		Relative = 1,
 		Absolute = 2,
 		Jog = 3,
+		STATIC = Absolute,
 	}
 
     /// <summary>
@@ -39,7 +40,10 @@ namespace WelriNia
         /// == Idle means no flag is set, which is what MoveComplete checks.
         /// </summary>
         Idle = 0x0000,
+        Done = Idle,
+        Normal = Idle,
         Moving = 0x0001,
+        InMotion = Moving,
         Homing = 0x0002,
         Synchronous = 0x0004,
 
@@ -47,23 +51,30 @@ namespace WelriNia
 
         ForwardLimit = 0x0010,
         ReverseLimit = 0x0020,
+        PauseNotSafe = 0x0040,
+        RotatedPlateWalkaway = 0x0080,
 
         SafetyViolation = 0x0100,
+        Interlock = SafetyViolation,
 
         Aborted = 0x0200,
         Resume = 0x0400,
         Paused = 0x0800,
+        MovePaused = Paused,
+        GlobalPause = Paused,
         
         NotHomed = 0x1000,
         Disconnected = 0x2000,
+        Off = Disconnected,
         Uninitialized = 0x4000,
         Dithering = 0x8000,
         
         /// <summary>
         /// Unknown sets all sixteen bits, so when s is Unknown, a flag test such as (s &amp;
-        /// Moving) == Moving is true for every flag.
+        /// Moving) == Moving is true for every flag of those bits.
         /// </summary>
-        Unknown = 0xFFFF
+        Unknown = 0xFFFF,
+        MotorNotEnabled = 0x10000
     }
 
     //Possible error or status conditions of the system
@@ -73,22 +84,31 @@ namespace WelriNia
         /// Codes are bit values; Simulator returns one at a time and tests results with != NoError.
         /// </summary>
         NoError = 0x0000,
+        None = NoError,
         InvalidAxis =  0x0001,
         InvalidCommand = 0x0002,
         InvalidMotionType = 0x0004,
         HomingFailed = 0x0008,
+        HomingError = HomingFailed,
         FailToStartMove = 0x0010,
-        FailToStopMove = 0x0010,
+        FailToStopMove = 0x1000,
         ErrorSettingDestination = 0x0020,
         DestinationUnknown = 0x0040,
         AxisNotHomed = 0x0080,
+        NotHomed = AxisNotHomed,
         ForwardLimit = 0x0100,
         ReverseLimit = 0x0200,    
         MoveAborted = 0x0400,
+        UserAbort = MoveAborted,
         MovePaused = 0x0800,
         WorkspaceNotSafe = 0x2000,
+        SafetyFault = WorkspaceNotSafe,
+        InstrumentFault = WorkspaceNotSafe,
         NoMotionController = 0x4000,
-        Unknown = 0x8000
+        MotionNotAllowed = NoMotionController,
+        Unknown = 0x8000,
+        ShuttleError = 0x10000,
+        IllegalMoveDuringCommOutage = 0x20000
     }
 
     /// <summary>
@@ -109,7 +129,10 @@ namespace WelriNia
         /// as the move thread starts.
         /// </summary>
         Blocking = 0,
-        NonBlocking = 1
+        NonBlocking = 1,
+        modeSynchronous = Blocking,
+        Asynchronous = NonBlocking,
+        Resume = 2
     }
 
     /// <summary>
@@ -121,6 +144,18 @@ namespace WelriNia
         StepCount = 0,
         Encoder = 1,
         Units_mm = 2,
-        Units_inch = 3
+        Units_inch = 3,
+        MILLIMETERS = Units_mm,
+        Cycles = Units_mm
+    }
+
+    /// <summary>
+    /// Controller program threads the dither programs run on.
+    /// </summary>
+    public enum ProgramSelect
+    {
+        PROC = 1,
+        RDITHER = 2,
+        ZDITHER = 3
     }
 }

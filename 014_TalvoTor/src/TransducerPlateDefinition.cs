@@ -1,6 +1,5 @@
 #region Using Directives
 using System;
-using Controls;
 using WelriNia;
 using System.Windows.Forms;
 using System.Xml.Serialization;

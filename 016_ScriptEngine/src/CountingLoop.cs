@@ -7,8 +7,8 @@ namespace ScriptEngine
 		{
 			public CountingLoop(CountingLoop loop) : base("CountingLoop" + _instance, "Repeat")
 			{
-				this._iterations = loop._iterations;
 				Init();
+				this._iterations = loop._iterations;
 			}
 
 			public CountingLoop(uint iterations) : base("CountingLoop" + _instance, "Repeat")
@@ -129,7 +129,7 @@ namespace ScriptEngine
 
 			public override string Display(StepFormat format)
 			{
-				string content = base.Display(format);
+				string content = DisplayAsScriptStep(format);
 				content += _cmd + " " + _iterations + " times";
 				content += base.Display(format);
 				return content;
@@ -164,7 +164,7 @@ namespace ScriptEngine
 			{
 			genericStepError err = StepError.ParseError;
 
-				err = base.Parse(text, input);
+				err = ParseAsScriptStep(text, input);
 				if(err == StepError.NoError)
 				{
 					if( tokens[0] == _cmd &&

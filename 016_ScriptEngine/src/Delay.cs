@@ -11,6 +11,7 @@ using System.Linq;
 using BitFactory.Logging;
 using System.Windows.Forms;
 using System.IO;
+using System.Threading;
 
 namespace ScriptEngine
 {
@@ -128,6 +129,31 @@ namespace ScriptEngine
 		{
 			ScriptStep node = new Delay();
 			return node;
+		}
+
+		#endregion
+
+		#region: Run
+
+		/// <summary>
+		/// Wait Duration seconds, not counting time paused; ends early on abort
+		/// </summary>
+		public override genericStepError Run(StepMode mode)
+		{
+			genericStepError err = StepError.NoError;
+			DateTime start = DateTime.Now;
+			double elapsed = 0;
+			PauseInit();
+			while (elapsed < Duration && err == StepError.NoError)
+			{
+				Thread.Sleep((int)Math.Min(100, (Duration - elapsed) * 1000));
+				err = CheckForPauseOrAbort();
+				elapsed = (DateTime.Now - start - (TimeSpan)_pauseElapsed).TotalSeconds;
+				ScriptContainer container = _parent as ScriptContainer;
+				if (container != null)
+					container.raiseElapsedTime(elapsed);
+			}
+			return err;
 		}
 
 		#endregion

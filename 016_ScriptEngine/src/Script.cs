@@ -303,7 +303,7 @@ namespace ScriptEngine
 
 			public override string Display(StepFormat format)
 			{
-				string  content = base.Display(format);
+				string  content = DisplayAsScriptStep(format);
 				content += _cmd + " " + _name + " version " + _version;
 				content += base.Display(format);
 				
@@ -317,7 +317,7 @@ namespace ScriptEngine
 	        
 				while(!done)
 				{
-					err = base.Parse(text, input);
+					err = ParseAsScriptStep(text, input);
 					if(err == StepError.NoError)
 					{
 						if ( tokens[0] == _cmd &&
@@ -393,6 +393,7 @@ namespace ScriptEngine
 					source.Close();
 					this.Changed = false;
 					this.Saved = true;
+					result = this;
 				}
 				catch (Exception e)
 				{

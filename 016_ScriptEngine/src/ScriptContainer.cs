@@ -375,6 +375,11 @@ namespace ScriptEngine
 		/// </summary>
 		public override genericStepError Parse(string text, TextReader input)
 		{
+			return ParseAsScriptContainer(text, input);
+		}
+
+		public genericStepError ParseAsScriptContainer(string text, TextReader input)
+		{
 			string keyword = text;
 			string comment = null;
 			string line;

@@ -15,5 +15,16 @@ namespace ScriptEngine
         Aborted,
         Paused,
         ElapsedTimeUpdate,
+        Started = EnterStep,
+        Completed = ExitStep,
+        Running = ElapsedTimeUpdate,
+        EndStepCommands = ElapsedTimeUpdate,
+        Abort = Aborted,
+        SS_Aborted = Aborted,
+        SS_Error = Error,
+        ErrorInScript = Error,
+        SS_Paused = Paused,
+        PauseOnError = Paused,
+        SS_Resumed = ResumeStep,
     }
 }

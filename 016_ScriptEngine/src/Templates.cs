@@ -6,7 +6,6 @@ using Utilities;
 namespace ScriptEngine
 {
     public delegate void           ScriptDelegate(StepState state, string description);
-	public delegate genericStepError  ScriptHandler(StepState state, string description);
 	//****************************************
 	// STEP TYPES
 	//****************************************
@@ -18,7 +17,12 @@ namespace ScriptEngine
 		FlowControl,
 		Logic,
 		Application,
-		Motion
+		Motion,
+		ForLoop = FlowControl,
+		WhileLoop = FlowControl,
+		METHOD = Container,
+		TreatmentStep = Application,
+		StepFamily_Process = Motion
 	}
 
 	//****************************************

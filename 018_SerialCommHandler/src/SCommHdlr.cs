@@ -156,8 +156,8 @@ namespace SerialCommHandler
         public bool TerminateThreads;
 
         /// <summary>
-        /// ConstructorCommon creates this only when a parent logger is supplied. Every method that
-        /// logs writes through it, to both the session file and the parent logger.
+        /// ConstructorCommon always creates this; when a parent logger is supplied, every method that
+        /// logs writes through it to both the session file and the parent logger.
         /// </summary>
         protected threadedCompositeLogger _comLogger;
         private eProtocol Protocol;
@@ -325,6 +325,7 @@ namespace SerialCommHandler
             SPort = null;
 
             logger = aLogger;
+            _comLogger = new threadedCompositeLogger();
             if (aLogger != null)
             {
                 string logDir = SystemSettings.Only.LogFilesFolder;
@@ -339,7 +340,6 @@ namespace SerialCommHandler
                 fn = logDir + "\\Comm" + SessionTime_str + ".log";
                 fileLog = new BitFactory.Logging.FileLogger(fn);
 
-                _comLogger = new threadedCompositeLogger();
                 _comLogger.AddLogger("fileLog", fileLog);
                 _comLogger.AddLogger("parentLog", logger);
                 // The DEBUG threshold lets the byte-level traffic traces through to both sinks.
@@ -686,8 +686,6 @@ namespace SerialCommHandler
             // in the thread and execution proceeds here     
             SendMsgThr.Interrupt();       
 
-            // The counter advances once per call, however many retries the worker later needs.
-            SendMsgNo = (byte)(SendMsgNo + 1);
             return SendMsgState;
         }
 
@@ -859,7 +857,6 @@ namespace SerialCommHandler
             // NOTE: Any exceptions thrown in the second thread will be handled 
             // in the thread and execution proceeds here     
             SendMsgThr.Interrupt();
-            SendMsgNo = (byte)(SendMsgNo + 1);
 
             // if the expected receive length is required and the send thread 
             // did not return an error
@@ -1340,7 +1337,7 @@ namespace SerialCommHandler
 
                                                 _comLogger.LogWarning("Got unexpected PacketStart waiting for ACK/NAK");
                                                 // Read the remainder of the packet and discard it. 
-                                                UInt32 iRecvPktLen  = FindPacketEnd((Byte)ackNakStatus);
+                                                UInt32 iRecvPktLen  = FindPacketEnd((Byte)ackNakStatus, cRawPkt);
                                                 ePacketStatus iStatus = DecodeVSSP1Packet( cRawPkt,iRecvPktLen, ref sContent,ref iMsgNo);
                                                 if  (iStatus  == ePacketStatus.OK  && sContent.Contains(SendMsgStr))
                                                 {
@@ -1441,6 +1438,8 @@ namespace SerialCommHandler
                                     
                                 }
                         } // end switch
+                        // The counter advances once per message sent, however many retries it needed.
+                        SendMsgNo = (byte)(SendMsgNo + 1);
                         // The lock is released here only on the normal path. When an exception
                         // occurs, the catch below releases it.
                         SendMsgRWLock.ReleaseWriterLock();
@@ -2212,14 +2211,14 @@ namespace SerialCommHandler
         /// appear inside a body. It also stops when no input is waiting or the 260-byte buffer
         /// fills, and it returns the number of bytes held.
         /// </summary>
-        private UInt32 FindPacketEnd(Byte AckNakStatus)
+        private UInt32 FindPacketEnd(Byte AckNakStatus, byte[] aBuff = null)
         {
             byte[] CStrBuff = null;
             UInt32 CRxCharCounter;
             UInt32 RawPktLen;
             string DebugString = null;
             UInt32 PktSize = 260;
-            CStrBuff = new byte[PktSize];
+            CStrBuff = aBuff ?? new byte[PktSize];
             CRxCharCounter = 0;
             bool lookingForStart = true;
             Boolean SGK_Cmd = false;

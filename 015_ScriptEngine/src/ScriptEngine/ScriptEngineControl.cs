@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using BitFactory.Logging;
 using LoggerExtension;
-using ScriptStep;
 using Utilities;
 
 namespace ScriptEngine
@@ -54,7 +53,7 @@ namespace ScriptEngine
 
         protected static UserControl _editorControl = null;
 
-        public bool AddStep(ScriptStep.ScriptStep newStep)
+        public bool AddStep(ScriptStep newStep)
         {
             TabPage page = null;
             ScriptFactory.Add(newStep);
@@ -67,7 +66,7 @@ namespace ScriptEngine
             return true;
         }
 
-        public bool RemoveStep(ScriptStep.ScriptStep newStep)
+        public bool RemoveStep(ScriptStep newStep)
         {
             ScriptFactory.Remove(newStep);
             StepEditControl.Controls.Remove(newStep.editTab());
@@ -111,7 +110,7 @@ namespace ScriptEngine
             logger = new threadedCompositeLogger();
             logger.AddLogger("scriptLogFile", scriptLogger);
             logger.AddLogger("consoleLog", consoleLogger);
-            ScriptStep.ScriptStep.SetLogger(logger);
+            ScriptStep.SetLogger(logger);
 
             // create the script data path if it does not exist
             if (!Directory.Exists(SystemSettings.GetScriptDataPath()))
@@ -382,7 +381,7 @@ namespace ScriptEngine
 
         private void addStepButton_Click(object sender, EventArgs e)
         {
-            ScriptStep.ScriptStep step = null;
+            ScriptStep step = null;
             step = null;
 
             if (StepEditControl.SelectedIndex == StepEditControl.Controls.IndexOf(theScript.editTab()))
@@ -462,7 +461,7 @@ namespace ScriptEngine
         {
             Exception ex = null;
             // set the thread name
-            Thread.CurrentThread.Name = "Method " + theScript.Name;
+            try { Thread.CurrentThread.Name = "Method " + theScript.Name; } catch (InvalidOperationException) { }
             Monitor.Enter(runThread);
             try
             {
@@ -630,7 +629,7 @@ namespace ScriptEngine
         {
             if (theScript != null)
             {
-                ScriptStep.ScriptStep.Abort = false;
+                ScriptStep.Abort = false;
                 pauseButton.Enabled = true;
                 abortButton.Enabled = true;
                 this.Refresh();
@@ -657,12 +656,12 @@ namespace ScriptEngine
         private void abortButton_Click(object sender, EventArgs e)
         {
             pauseButton.Text = "Pause";
-            ScriptStep.ScriptStep.Abort = true;
+            ScriptStep.Abort = true;
         }
 
         private void pauseButton_Click(object sender, EventArgs e)
         {
-            if (ScriptStep.ScriptStep.Pause)
+            if (ScriptStep.Pause)
             {
                 pauseButton.Text = "Pause";
             }
@@ -671,7 +670,7 @@ namespace ScriptEngine
                 pauseButton.Text = "Resume";
             }
             pauseButton.Refresh();
-            ScriptStep.ScriptStep.Pause = ScriptStep.ScriptStep.Pause ? false : true;
+            ScriptStep.Pause = ScriptStep.Pause ? false : true;
         }
 
         public int OverrideEditControl(UserControl newControl)
