@@ -17,7 +17,7 @@ namespace TalvoTor
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AnimationControl));
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-            this.pictureAnimation = new PictureAnimationControl();
+            this.pictureAnimation = new Utilities.CustomerControls.AnimatedPicture();
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -61,6 +61,6 @@ namespace TalvoTor
         }
 
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-        private PictureAnimationControl pictureAnimation;
+        private Utilities.CustomerControls.AnimatedPicture pictureAnimation;
     }
 }

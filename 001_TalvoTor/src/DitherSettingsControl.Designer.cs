@@ -1,3 +1,7 @@
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+using Label = System.Windows.Forms.Label;
+
 namespace TalvoTor
 {
 	partial class DitherSettingsControl
@@ -39,7 +43,6 @@ namespace TalvoTor
 			// radGroupBoxDithering
 			// 
 			this.radGroupBoxDithering.Name = "radGroupBoxDithering";
-			this.radGroupBoxDithering.Text = "Dithering";
 			this.radGroupBoxDithering.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.radGroupBoxDithering.Text = "Dithering";
 			// 
@@ -144,42 +147,41 @@ namespace TalvoTor
 			// label8
 			// 
 			this.label8.Name = "label8";
-			this.label8.Text = "8";
+			this.label8.Text = "";
 			// 
 			// label12
 			// 
 			this.label12.Name = "label12";
-			this.label12.Text = "12";
+			this.label12.Text = "";
 			// 
 			// label7
 			// 
 			this.label7.Name = "label7";
-			this.label7.Text = "7";
+			this.label7.Text = "";
 			// 
 			// label6
 			// 
 			this.label6.Name = "label6";
-			this.label6.Text = "6";
+			this.label6.Text = "";
 			// 
 			// label11
 			// 
 			this.label11.Name = "label11";
-			this.label11.Text = "11";
+			this.label11.Text = "";
 			// 
 			// label10
 			// 
 			this.label10.Name = "label10";
-			this.label10.Text = "10";
+			this.label10.Text = "";
 			// 
 			// label9
 			// 
 			this.label9.Name = "label9";
-			this.label9.Text = "9";
+			this.label9.Text = "";
 			// 
 			// radGroupBox1
 			// 
 			this.radGroupBox1.Name = "radGroupBox1";
-			this.radGroupBox1.Text = "1";
 			this.radGroupBox1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.radGroupBox1.Text = "";
 			this.Controls.Add(this.radGroupBoxDithering);

@@ -1,3 +1,11 @@
+using System;
+using System.Windows.Forms;
+using System.ComponentModel;
+using Telerik.WinControls.UI;
+using ScriptEngine;
+using Utilities;
+using LoggerExtension;
+
 namespace TalvoTor
 {
 	partial class ErrorPanel

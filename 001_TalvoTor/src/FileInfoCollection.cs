@@ -222,8 +222,8 @@ namespace TalvoTor
         }
 
         /// <summary>
-        /// Does the same scan as the one-argument overload. The model argument is passed neither to
-        /// LoadFileObject nor to the recursive calls.
+        /// Does the same scan as the one-argument overload, passing the model to LoadFileObject and
+        /// to the recursive calls.
         /// </summary>
         public virtual void LoadFolder(DirectoryInfo dirInfo,string compatibleInstrumentModel)
         {
@@ -232,7 +232,7 @@ namespace TalvoTor
             FileInfo[] infos = dirInfo.GetFiles("*" + this.FileExtension);
             foreach (FileInfo info in infos)
             {
-                if (!this.LoadFileObject(info))
+                if (!this.LoadFileObject(info, compatibleInstrumentModel))
                     Global.Logger.LogError("Can't load " + this.ObjectType + " file " + info.FullName);
             }
 
@@ -240,7 +240,7 @@ namespace TalvoTor
             {
                 DirectoryInfo[] dis = dirInfo.GetDirectories();
                 foreach (DirectoryInfo di in dis)
-                    LoadFolder(di);
+                    LoadFolder(di, compatibleInstrumentModel);
             }
         }
 
@@ -356,7 +356,7 @@ namespace TalvoTor
                 // name. For example, with DataPath C:\D\ and file C:\D\Sub\a.prt, the result is
                 // root\Sub\, and the trailing separator is cut to give root\Sub. A file directly
                 // in DataPath gives root\ and then root.
-                string folderName = root + "\\" +
+                string folderName = root + Path.DirectorySeparatorChar +
                     fio.FileInfo.FullName.Replace(this.DataPath, "").
                     Replace(fio.FileInfo.Name, "").Trim();
 
@@ -364,7 +364,7 @@ namespace TalvoTor
                 {
                     // The trim needs the separator to be the last character and not at index 0, so
                     // a lone backslash (an empty root) is left as it is.
-                    int idx = folderName.LastIndexOf('\\');
+                    int idx = folderName.LastIndexOf(Path.DirectorySeparatorChar);
                     if (idx > 0 && idx == folderName.Length - 1)
                         folderName = folderName.Substring(0, idx);
                 }

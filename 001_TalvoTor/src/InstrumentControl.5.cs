@@ -604,7 +604,6 @@ namespace TalvoTor
             if (_saveMethodHistory)
             {
                 _historyCollection.SaveEndData(_operationHistory);
-                _historyCollection.Add(_operationHistory);
 
                 if (_loadedMethod != null)
                     _loadedMethod.HistoryPath = _operationHistory.FullName;

@@ -1260,11 +1260,12 @@ namespace TalvoTor
         protected ScriptEngine.genericStepError CurrentMethod_exitScript(ScriptEngine.StepState state, String description)
         {
             ScriptEngine.genericStepError error = ScriptEngine.StepError.NoError;
-            _methodState = state;
+            // The engine ends an aborted script with ExitScript and the Abort flag still set.
+            _methodState = ScriptEngine.ScriptStep.Abort ? ScriptEngine.StepState.SS_Aborted : state;
             _description = description;
             // A non-null description is stored as the operation's error text, and also becomes the
             // Status-field record's Alert until it is replaced by "Exit Script" below.
-            if (description != null)
+            if (description != null && _operationHistory != null)
                 _operationHistory.OperationData.Error = description;
 
             if (_saveMethodHistory)

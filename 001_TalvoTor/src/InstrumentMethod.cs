@@ -952,7 +952,7 @@ namespace TalvoTor
 			// extension, matching case exactly. For example, "c:\\m\\run1" followed by that
 			// extension gives "run1".
 			string name = fullPath;
-			int slash = name.LastIndexOf( "\\" );
+			int slash = name.LastIndexOf( Path.DirectorySeparatorChar );
 			if( slash >= 0 ) name = name.Substring( slash + 1 );
 			name = name.Replace( SystemSettings.FILE_EXTENSION.SCRIPT_FILE_EXTENSION, "" );
 			return name;

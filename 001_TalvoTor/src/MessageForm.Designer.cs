@@ -1,3 +1,10 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.ComponentModel;
+using BitFactory.Logging;
+using Telerik.WinControls.UI;
+
 namespace TalvoTor
 {
 	partial class MessageForm
@@ -20,7 +27,6 @@ namespace TalvoTor
 			// radLabelMessage
 			// 
 			this.radLabelMessage.Name = "radLabelMessage";
-			this.radLabelMessage.Text = "Message";
 			this.radLabelMessage.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.radLabelMessage.Text = "";
 			this.radLabelMessage.TextAlignment = System.Drawing.ContentAlignment.MiddleCenter;
@@ -40,7 +46,6 @@ namespace TalvoTor
 			// radButtonCancel
 			// 
 			this.radButtonCancel.Name = "radButtonCancel";
-			this.radButtonCancel.Text = "Cancel";
 			this.radButtonCancel.Text = "OK";
 			this.radButtonCancel.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.Controls.Add(this.radLabelMessage);

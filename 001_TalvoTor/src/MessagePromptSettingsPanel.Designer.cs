@@ -1,3 +1,10 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.ComponentModel;
+using BitFactory.Logging;
+using Telerik.WinControls.UI;
+
 namespace TalvoTor
 {
 	partial class MessagePromptSettingsPanel
@@ -17,7 +24,6 @@ namespace TalvoTor
 			// radGroupBoxMessage
 			// 
 			this.radGroupBoxMessage.Name = "radGroupBoxMessage";
-			this.radGroupBoxMessage.Text = "Message";
 			this.radGroupBoxMessage.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.radGroupBoxMessage.Text = "Message";
 			// 

@@ -147,7 +147,7 @@ namespace TalvoTor
 				//Delete Corresponding Script File
 				String methodName = method.Name;
 				// The script file shares the method's name and sits in the script data folder.
-				string scriptfullname = SystemSettings.GetScriptDataPath() + @"\" + methodName +
+				string scriptfullname = SystemSettings.GetScriptDataPath() + Path.DirectorySeparatorChar + methodName +
 								SystemSettings.FILE_EXTENSION.SCRIPT_FILE_EXTENSION;
 				FileInfo finfo = new FileInfo(scriptfullname);
 				if (finfo.Exists)
@@ -212,7 +212,7 @@ namespace TalvoTor
 
 			while (true)
 			{
-				result = SystemSettings.Only.MethodFilesFolder + "\\" + baseName +
+				result = SystemSettings.Only.MethodFilesFolder + Path.DirectorySeparatorChar + baseName +
 					Convert.ToString(nameSuffix) + SystemSettings.FILE_EXTENSION.METHOD_FILE_EXTENSION;
 				nameSuffix++;
 				loopBreakCounter--;
@@ -316,7 +316,7 @@ namespace TalvoTor
 			if (string.IsNullOrEmpty(methodFolder))
 				methodFolder = DataPath;
 			else
-				methodFolder = DataPath + methodFolder + @"\";
+				methodFolder = DataPath + methodFolder + Path.DirectorySeparatorChar;
 
 			string fullname = methodFolder + methodName + SystemSettings.FILE_EXTENSION.METHOD_FILE_EXTENSION;
 			if (File.Exists(fullname))

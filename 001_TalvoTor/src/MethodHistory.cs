@@ -57,7 +57,7 @@ namespace TalvoTor
         public static string GetNameFromPath(string fullPath)
         {
             string newName = fullPath;
-            int pos = newName.LastIndexOf("\\");
+            int pos = newName.LastIndexOf(Path.DirectorySeparatorChar);
             if (pos >= 0)
                 newName = newName.Substring(pos + 1);
             newName = newName.Replace(SystemSettings.FILE_EXTENSION.HISTORY_FILE_EXTENSION, "");
@@ -72,9 +72,9 @@ namespace TalvoTor
         public static string GetFolderFromPath(string fullPath)
         {
             string folder = fullPath;
-            folder = folder.Replace(SystemSettings.Only.HistoryFilesFolder + "\\", "");
+            folder = folder.Replace(SystemSettings.Only.HistoryFilesFolder + Path.DirectorySeparatorChar, "");
             folder = folder.Replace(SystemSettings.FILE_EXTENSION.HISTORY_FILE_EXTENSION, "");
-            int pos = folder.LastIndexOf("\\");
+            int pos = folder.LastIndexOf(Path.DirectorySeparatorChar);
             if (pos >= 0)
                 folder = folder.Substring(0, pos);
             else
@@ -88,7 +88,7 @@ namespace TalvoTor
         /// </summary>
         public static string GetPath(string name, string folder, string datetime)
         {
-            string path = SystemSettings.Only.HistoryFilesFolder + "\\";   // for now, the file name is the same as the date and time portion of the file name
+            string path = SystemSettings.Only.HistoryFilesFolder + Path.DirectorySeparatorChar;   // for now, the file name is the same as the date and time portion of the file name
             path += name;
             path += "_" + datetime;
             path += SystemSettings.FILE_EXTENSION.HISTORY_FILE_EXTENSION;
@@ -110,7 +110,7 @@ namespace TalvoTor
         /// </summary>
         public static string GetPath(string methodName, DateTime lastRunOn)
         {
-            string path = SystemSettings.Only.HistoryFilesFolder + "\\";
+            string path = SystemSettings.Only.HistoryFilesFolder + Path.DirectorySeparatorChar;
             // A LastRunOn of DateTime.MinValue, which ParseMethodInfo stores for n/a, is replaced
             // by the current time, so each call can give a different path for such a method.
             if (lastRunOn == DateTime.MinValue)

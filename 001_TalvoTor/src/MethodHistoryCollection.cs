@@ -102,7 +102,7 @@ namespace TalvoTor
 				// LastRunOn leaves the first entry in place.
 				if (method.LastRunOn > DateTime.MinValue)
 				{
-					if (!Table.ContainsKey(h.FullName))
+					if (!Table.ContainsKey(fio.ID))
 						Table.Add(fio.ID, fio);
 
 					if (!SortedTable.ContainsKey(method.LastRunOn))

@@ -1,3 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Diagnostics;
+using System.Windows.Forms;
+using ScriptEngine;
+using Utilities;
+
 namespace TalvoTor
 {
 	partial class MethodPanel
@@ -95,15 +104,18 @@ namespace TalvoTor
 			// radTabStripNotes
 			// 
 			this.radTabStripNotes.Name = "radTabStripNotes";
-			this.radTabStripNotes.Dock = System.Windows.Forms.DockStyle.Bottom;
-			this.radTabStripNotes.Height = 95;
+			this.radTabStripNotes.Location = new System.Drawing.Point(0, 104);
+			this.radTabStripNotes.Size = new System.Drawing.Size(700, 95);
+			this.radTabStripNotes.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			// 
 			// tabItemCreationNotes
 			// 
+			this.tabItemCreationNotes.Name = "tabItemCreationNotes";
 			this.tabItemCreationNotes.Text = "Creation Notes";
 			// 
 			// tabItemRunNotes
 			// 
+			this.tabItemRunNotes.Name = "tabItemRunNotes";
 			this.tabItemRunNotes.Text = "Run Notes";
 			// 
 			// office2007SilverTheme1
@@ -253,17 +265,17 @@ namespace TalvoTor
 			this.panelMethod.Controls.Add(this.radButtonChangeMethod);
 			this.radLabelTimeStatic.Location = new System.Drawing.Point(564, 6);
 			this.panelMethod.Controls.Add(this.radLabelTimeStatic);
-			this.radLabelTotalDuration.Location = new System.Drawing.Point(670, 6);
+			this.radLabelTotalDuration.Location = new System.Drawing.Point(6, 38);
 			this.panelMethod.Controls.Add(this.radLabelTotalDuration);
-			this.radButtonNotes.Location = new System.Drawing.Point(776, 6);
+			this.radButtonNotes.Location = new System.Drawing.Point(112, 38);
 			this.panelMethod.Controls.Add(this.radButtonNotes);
-			this.radLabelNotes.Location = new System.Drawing.Point(852, 6);
+			this.radLabelNotes.Location = new System.Drawing.Point(188, 38);
 			this.panelMethod.Controls.Add(this.radLabelNotes);
-			this.labelWarning.Location = new System.Drawing.Point(6, 38);
+			this.labelWarning.Location = new System.Drawing.Point(254, 38);
 			this.panelMethod.Controls.Add(this.labelWarning);
-			this.buttonShowAllSamples.Location = new System.Drawing.Point(212, 38);
+			this.buttonShowAllSamples.Location = new System.Drawing.Point(460, 38);
 			this.panelMethod.Controls.Add(this.buttonShowAllSamples);
-			this.panelTemp.Location = new System.Drawing.Point(298, 38);
+			this.panelTemp.Location = new System.Drawing.Point(6, 70);
 			this.panelMethod.Controls.Add(this.panelTemp);
 			this.panelMethod.Controls.Add(this.radTabStripNotes);
 			this.radLabelTemperatureRange.Location = new System.Drawing.Point(6, 6);

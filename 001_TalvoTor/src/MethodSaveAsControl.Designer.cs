@@ -55,7 +55,6 @@ namespace TalvoTor
 			// radLabelMethodName
 			// 
 			this.radLabelMethodName.Name = "radLabelMethodName";
-			this.radLabelMethodName.Text = "Method Name";
 			this.radLabelMethodName.Text = "Method Name:";
 			this.radLabelMethodName.Size = new System.Drawing.Size(100, 22);
 			// 
@@ -104,12 +103,10 @@ namespace TalvoTor
 			// 
 			this.radLabelFolders.Name = "radLabelFolders";
 			this.radLabelFolders.Text = "Folders";
-			this.radLabelFolders.Text = "Folders";
 			// 
 			// radLabelFiles
 			// 
 			this.radLabelFiles.Name = "radLabelFiles";
-			this.radLabelFiles.Text = "Files";
 			this.radLabelFiles.Text = "Methods";
 			// 
 			// radButtonDelete
@@ -119,35 +116,43 @@ namespace TalvoTor
 			// 
 			// XmlMethod
 			// 
+			this.XmlMethod.Name = "XmlMethod";
 			this.XmlMethod.HeaderText = "XmlMethod";
 			this.XmlMethod.Visible = false;
 			// 
 			// MethodName
 			// 
+			this.MethodName.Name = "MethodName";
 			this.MethodName.HeaderText = "Name";
 			// 
 			// LastRunOn
 			// 
+			this.LastRunOn.Name = "LastRunOn";
 			this.LastRunOn.HeaderText = "Last Run On";
 			// 
 			// UnitType
 			// 
+			this.UnitType.Name = "UnitType";
 			this.UnitType.HeaderText = "Unit Type";
 			// 
 			// Locked
 			// 
+			this.Locked.Name = "Locked";
 			this.Locked.HeaderText = "Locked";
 			// 
 			// CreatedBy
 			// 
+			this.CreatedBy.Name = "CreatedBy";
 			this.CreatedBy.HeaderText = "Created By";
 			// 
 			// CreatedOn
 			// 
+			this.CreatedOn.Name = "CreatedOn";
 			this.CreatedOn.HeaderText = "Created On";
 			// 
 			// Method
 			// 
+			this.Method.Name = "Method";
 			this.Method.HeaderText = "Method";
 			this.Method.Visible = false;
 			this.Controls.Add(this.radSplitContainer1);

@@ -1,3 +1,7 @@
+using System;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+
 namespace TalvoTor
 {
 	partial class MethodSaveAsForm
@@ -41,6 +45,7 @@ namespace TalvoTor
 			this.centeredLayoutPanel1.Controls.Add(this.radButtonCancel);
 			this.FormClosing += this.MethodSaveAsForm_FormClosing;
 			this.radButtonSave.Click += this.radButtonSave_Click;
+			this.methodSaveAsControl1.EnableSave += this.methodSaveAsControl1_EnableSave;
 			this.ClientSize = new System.Drawing.Size(760, 480);
 			this.Text = "Save Method As";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;

@@ -1,3 +1,7 @@
+using System.Windows.Forms;
+using System.Diagnostics;
+using Telerik.WinControls.Enumerations;
+
 namespace TalvoTor
 {
 	partial class MethodStepForm
@@ -26,7 +30,6 @@ namespace TalvoTor
 			// 
 			this.radButtonOK.Name = "radButtonOK";
 			this.radButtonOK.Text = "OK";
-			this.radButtonOK.Text = "OK";
 			this.radButtonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			// 
 			// radButtonCancel
@@ -38,13 +41,11 @@ namespace TalvoTor
 			// 
 			this.radGroupBoxProperties.Name = "radGroupBoxProperties";
 			this.radGroupBoxProperties.Text = "Properties";
-			this.radGroupBoxProperties.Text = "Properties";
 			this.radGroupBoxProperties.Size = new System.Drawing.Size(600, 420);
 			// 
 			// radLabelSteps
 			// 
 			this.radLabelSteps.Name = "radLabelSteps";
-			this.radLabelSteps.Text = "Steps";
 			this.radLabelSteps.Text = "";
 			this.radLabelSteps.Size = new System.Drawing.Size(300, 20);
 			// 
@@ -71,7 +72,6 @@ namespace TalvoTor
 			// radLabel1
 			// 
 			this.radLabel1.Name = "radLabel1";
-			this.radLabel1.Text = "1";
 			this.radLabel1.Text = "Step Type:";
 			this.radLabel1.Size = new System.Drawing.Size(140, 20);
 			this.radLabel1.Location = new System.Drawing.Point(6, 6);

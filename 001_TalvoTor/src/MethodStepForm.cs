@@ -8,8 +8,6 @@
 using System.Windows.Forms;
 using System.Diagnostics;
 using Telerik.WinControls.Enumerations;
-using ScriptStep;
-using TalvoTor.Layout.MethodStepControlLayout;
 
 namespace TalvoTor
 {
@@ -59,7 +57,7 @@ namespace TalvoTor
         /// GetObject returns it as is instead of asking a settings panel. Choosing a built-in type
         /// clears it.
         /// </summary>
-        protected ScriptStep.RunStep _thisRunStep = null;
+        protected RunStep _thisRunStep = null;
         /// <summary>
         /// Decides whether SampleProcessingStep is offered and which types are removed in Init. It
         /// is also handed to the Treatment settings panels.
@@ -83,7 +81,7 @@ namespace TalvoTor
         /// parentStep is the step the new one will sit under. Only its InstrumentStepType is
         /// checked.
         /// </summary>
-        public MethodStepForm(Capabilities caps, ScriptStep.RunStep parentStep)
+        public MethodStepForm(Capabilities caps, RunStep parentStep)
         {
             Init(caps, parentStep);
         }
@@ -93,7 +91,7 @@ namespace TalvoTor
         /// Shared by both constructors. InitializeComponent must come first because everything
         /// after it touches the designer controls.
         /// </summary>
-        protected void Init(Capabilities caps, ScriptStep.RunStep parentStep)
+        protected void Init(Capabilities caps, RunStep parentStep)
         {
             InitializeComponent();
 
@@ -224,14 +222,14 @@ namespace TalvoTor
         /// </summary>
         public RunStep GetObject()
         {
-            Trace.Assert(radGroupBoxProperties.Controls[0] is Layout.MethodStepControlLayout.RunStepSettingsPanel ||
+            Trace.Assert(radGroupBoxProperties.Controls[0] is RunStepSettingsPanel ||
                          radGroupBoxProperties.Controls[0] is UserControl);
             if (_thisRunStep != null)
                 return _thisRunStep;
             else
             {
-                Layout.MethodStepControlLayout.RunStepSettingsPanel panel =
-                    radGroupBoxProperties.Controls[0] as Layout.MethodStepControlLayout.RunStepSettingsPanel;
+                RunStepSettingsPanel panel =
+                    radGroupBoxProperties.Controls[0] as RunStepSettingsPanel;
                 RunStep step = panel.GetObject();
                 return step;
             }

@@ -1,3 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Text;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+using Utilities;
+
 namespace TalvoTor
 {
 	partial class MotionMethodStepForm
@@ -31,7 +40,6 @@ namespace TalvoTor
 			// 
 			this.radButtonOK.Name = "radButtonOK";
 			this.radButtonOK.Text = "OK";
-			this.radButtonOK.Text = "OK";
 			this.radButtonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			// 
 			// radButtonCancel
@@ -43,14 +51,12 @@ namespace TalvoTor
 			// radGroupBoxProperties
 			// 
 			this.radGroupBoxProperties.Name = "radGroupBoxProperties";
-			this.radGroupBoxProperties.Text = "Properties";
 			this.radGroupBoxProperties.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.radGroupBoxProperties.Text = "Properties";
 			// 
 			// radLabelSteps
 			// 
 			this.radLabelSteps.Name = "radLabelSteps";
-			this.radLabelSteps.Text = "Steps";
 			this.radLabelSteps.Text = "";
 			// 
 			// radRadioButtonAfter
@@ -76,7 +82,6 @@ namespace TalvoTor
 			// radLabel1
 			// 
 			this.radLabel1.Name = "radLabel1";
-			this.radLabel1.Text = "1";
 			this.radLabel1.Text = "Step Type:";
 			// 
 			// panelStep
@@ -87,7 +92,6 @@ namespace TalvoTor
 			// labelInfo
 			// 
 			this.labelInfo.Name = "labelInfo";
-			this.labelInfo.Text = "Info";
 			this.labelInfo.Text = "";
 			this.labelInfo.Size = new System.Drawing.Size(700, 24);
 			// 

@@ -1,12 +1,14 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+using Telerik.WinControls.Themes;
+
 namespace TalvoTor
 {
 	partial class OperationMonitorControl
 	{
-		public OperationMonitorControl()
-		{
-			InitializeComponent();
-		}
-
 		private void InitializeComponent()
 		{
 			this.radProgressBar1 = new RadProgressBar();
@@ -71,28 +73,24 @@ namespace TalvoTor
 			// labelTemp
 			// 
 			this.labelTemp.Name = "labelTemp";
-			this.labelTemp.Text = "Temp";
 			this.labelTemp.Dock = System.Windows.Forms.DockStyle.Top;
 			this.labelTemp.Text = "";
 			// 
 			// labelPower
 			// 
 			this.labelPower.Name = "labelPower";
-			this.labelPower.Text = "Power";
 			this.labelPower.Dock = System.Windows.Forms.DockStyle.Top;
 			this.labelPower.Text = "";
 			// 
 			// verticalLabelPower
 			// 
 			this.verticalLabelPower.Name = "verticalLabelPower";
-			this.verticalLabelPower.Text = "vertical Label Power";
 			this.verticalLabelPower.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.verticalLabelPower.Text = "Power (W)";
 			// 
 			// verticalfLabelTemp
 			// 
 			this.verticalfLabelTemp.Name = "verticalfLabelTemp";
-			this.verticalfLabelTemp.Text = "verticalf Label Temp";
 			this.verticalfLabelTemp.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.verticalfLabelTemp.Text = "Temp (C)";
 			// 

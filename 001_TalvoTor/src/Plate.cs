@@ -393,7 +393,7 @@ namespace TalvoTor
             // "C:\p\std.96.plate" gives "std".
             string name = fullPath;
 
-            int index = name.LastIndexOf('\\');
+            int index = name.LastIndexOf(Path.DirectorySeparatorChar);
             if (index >= 0)
                 name = name.Substring(index + 1);
 
@@ -423,10 +423,10 @@ namespace TalvoTor
 
             // The plate root folder is stripped first, so "<PlateFilesFolder>\grp\p1.plate"
             // becomes "grp\p1.plate" and then "grp". A file directly in the root gives "".
-            path = path.Replace(SystemSettings.Only.PlateFilesFolder + "\\", "");
+            path = path.Replace(SystemSettings.Only.PlateFilesFolder + Path.DirectorySeparatorChar, "");
             
             // now we have folder\name
-            int index = path.LastIndexOf('\\');
+            int index = path.LastIndexOf(Path.DirectorySeparatorChar);
             if (index >= 0)
                 path = path.Substring(0, index);
             else
@@ -440,7 +440,7 @@ namespace TalvoTor
             string path = fullPath;
 
             // Everything before the last backslash is returned, or "" if there is none.
-            int index = path.LastIndexOf('\\');
+            int index = path.LastIndexOf(Path.DirectorySeparatorChar);
             if (index >= 0)
                 path = path.Substring(0, index);
             else
@@ -457,10 +457,10 @@ namespace TalvoTor
             if (plateName == null || plateName.Trim().Length == 0)
                 return "";
 
-            string infile = SystemSettings.Only.PlateFilesFolder + "\\";
+            string infile = SystemSettings.Only.PlateFilesFolder + Path.DirectorySeparatorChar;
 
             if (folder != null && folder.Trim().Length > 0)
-                infile = infile + folder + "\\";
+                infile = infile + folder + Path.DirectorySeparatorChar;
 
             infile = infile + plateName;
 
@@ -724,10 +724,10 @@ namespace TalvoTor
             if (string.IsNullOrEmpty(name))
                 return null;
 
-            string fullPath = SystemSettings.Only.PlateFilesFolder + "\\";
+            string fullPath = SystemSettings.Only.PlateFilesFolder + Path.DirectorySeparatorChar;
 
             if (string.IsNullOrEmpty(folder) == false)
-                fullPath = fullPath + folder + "\\";
+                fullPath = fullPath + folder + Path.DirectorySeparatorChar;
 
             // PLATE_FILE_EXTENSION is always appended, so name must be given without an extension.
             fullPath = fullPath + name + SystemSettings.FILE_EXTENSION.PLATE_FILE_EXTENSION;
@@ -863,7 +863,7 @@ namespace TalvoTor
                         if (i > 0)
                             filename += i.ToString();
 
-                        string fullPath = folder + "\\" + filename + SystemSettings.FILE_EXTENSION.PLATE_FILE_EXTENSION;
+                        string fullPath = folder + Path.DirectorySeparatorChar + filename + SystemSettings.FILE_EXTENSION.PLATE_FILE_EXTENSION;
 
                         if (!File.Exists(fullPath))
                             return plateName + i.ToString();

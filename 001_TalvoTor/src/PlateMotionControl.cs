@@ -17,7 +17,6 @@ using ScriptEngine;
 using Utilities;
 using TaldarixUtilities;
 using System.Runtime.InteropServices;
-using TaldarixMotionBase;
 
 namespace TalvoTor
 {

@@ -1,3 +1,18 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Timers;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Collections.Generic;
+using Utilities;
+using ScriptEngine;
+using BitFactory.Logging;
+using WelriNia;
+using Telerik.WinControls;
+
 namespace TalvoTor
 {
 	partial class RunFullLayoutControl

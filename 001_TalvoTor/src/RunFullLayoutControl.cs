@@ -20,7 +20,6 @@ using System.Collections.Generic;
 
 using Utilities;
 using ScriptEngine;
-using LogFramework;
 using BitFactory.Logging;
 using WelriNia;
 using Telerik.WinControls;

@@ -1,3 +1,7 @@
+using System;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+
 namespace TalvoTor
 {
 	partial class RunResultsForm
@@ -23,7 +27,6 @@ namespace TalvoTor
 			// radButtonClose
 			// 
 			this.radButtonClose.Name = "radButtonClose";
-			this.radButtonClose.Text = "Close";
 			this.radButtonClose.Text = "Close";
 			this.Controls.Add(this.runResultsPanel1);
 			this.Controls.Add(this.centeredLayoutPanel1);

@@ -1,3 +1,8 @@
+using System;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+using Timer = System.Windows.Forms.Timer;
+
 namespace TalvoTor
 {
 	partial class RunResultsPanel
@@ -33,55 +38,46 @@ namespace TalvoTor
 			// radLabel1
 			// 
 			this.radLabel1.Name = "radLabel1";
-			this.radLabel1.Text = "1";
 			this.radLabel1.Text = "Result:";
 			// 
 			// radLabelResults
 			// 
 			this.radLabelResults.Name = "radLabelResults";
-			this.radLabelResults.Text = "Results";
 			this.radLabelResults.Text = "";
 			// 
 			// radLabel4
 			// 
 			this.radLabel4.Name = "radLabel4";
-			this.radLabel4.Text = "4";
 			this.radLabel4.Text = "End:";
 			// 
 			// radLabel3
 			// 
 			this.radLabel3.Name = "radLabel3";
-			this.radLabel3.Text = "3";
 			this.radLabel3.Text = "Start:";
 			// 
 			// radLabel7
 			// 
 			this.radLabel7.Name = "radLabel7";
-			this.radLabel7.Text = "7";
 			this.radLabel7.Text = "Total:";
 			// 
 			// radLabel8
 			// 
 			this.radLabel8.Name = "radLabel8";
-			this.radLabel8.Text = "8";
 			this.radLabel8.Text = "";
 			// 
 			// radLabelTotalOperationTime
 			// 
 			this.radLabelTotalOperationTime.Name = "radLabelTotalOperationTime";
-			this.radLabelTotalOperationTime.Text = "Total Operation Time";
 			this.radLabelTotalOperationTime.Text = "";
 			// 
 			// radLabelMethodEndTime
 			// 
 			this.radLabelMethodEndTime.Name = "radLabelMethodEndTime";
-			this.radLabelMethodEndTime.Text = "Method End Time";
 			this.radLabelMethodEndTime.Text = "";
 			// 
 			// radLabelMethodStartTime
 			// 
 			this.radLabelMethodStartTime.Name = "radLabelMethodStartTime";
-			this.radLabelMethodStartTime.Text = "Method Start Time";
 			this.radLabelMethodStartTime.Text = "";
 			// 
 			// radTabStripNotes
@@ -91,7 +87,7 @@ namespace TalvoTor
 			// 
 			// tabItemRunNotes
 			// 
-			this.tabItemRunNotes.Text = "Run Notes";
+			this.tabItemRunNotes.Name = "tabItemRunNotes";
 			this.tabItemRunNotes.Text = "Run Notes";
 			// 
 			// radPanelRunInfo
@@ -108,7 +104,7 @@ namespace TalvoTor
 			// 
 			// tabItemCreationNotes
 			// 
-			this.tabItemCreationNotes.Text = "Creation Notes";
+			this.tabItemCreationNotes.Name = "tabItemCreationNotes";
 			this.tabItemCreationNotes.Text = "Creation Notes";
 			// 
 			// radPanelCreationInfo

@@ -1,3 +1,12 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using BitFactory.Logging;
+using Telerik.WinControls;
+using Telerik.WinControls.UI;
+using System.Runtime.CompilerServices;
+
 namespace TalvoTor
 {
 	partial class RunningStepPanel
@@ -82,7 +91,7 @@ namespace TalvoTor
 			this.radButtonDelete.Name = "radButtonDelete";
 			this.radButtonDelete.Text = "";
 			this.radButtonDelete.Size = new System.Drawing.Size(28, 24);
-			this.radButtonDelete.Image = global::TalvoTor.Properties.Resources.minus_button;
+			this.radButtonDelete.Image = global::TalvoTor.Properties.Resources.delete_icon;
 			// 
 			// centeredLayoutPanelProperties1
 			// 

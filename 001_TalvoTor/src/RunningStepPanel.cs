@@ -465,7 +465,7 @@ namespace TalvoTor
 						this.StepIndicatorImage = Properties.Resources.warning_round;
 						this.StepIndicatorVisible = true;
 					}
-					else if (!InstrumentControl.ValidateDitherSettings(pStep, pStep.Plate, out msgString))
+					else if (!InstrumentControl.ValidateDitherSettings(pStep, pStep.Plate, ref msgString))
 					{
 						this.StepIndicatorImage = Properties.Resources.status_fail;
 						this.StepIndicatorVisible = true;
@@ -613,7 +613,7 @@ namespace TalvoTor
 						this.StepIndicatorImage = Properties.Resources.warning_round;
 						this.StepIndicatorVisible = true;
 					}
-					else if (!InstrumentControl.ValidateDitherSettings(pStep, pStep.Plate, out msgString))
+					else if (!InstrumentControl.ValidateDitherSettings(pStep, pStep.Plate, ref msgString))
 					{
 						this.StepIndicatorImage = Properties.Resources.status_fail;
 						this.StepIndicatorVisible = true;

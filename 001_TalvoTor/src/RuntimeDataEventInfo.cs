@@ -34,8 +34,7 @@ namespace TalvoTor
 
         public RuntimeDataEventInfo() { ; }
         /// <summary>
-        /// Copies every value except Comments, which stays empty in the copy. A copy therefore
-        /// never takes the "--" pass-through path in ConvertToString.
+        /// Copies every value, Comments included.
         /// </summary>
         public RuntimeDataEventInfo(RuntimeDataEventInfo runtimeEvent)
         {
@@ -47,6 +46,7 @@ namespace TalvoTor
             this.StepStatus = runtimeEvent.StepStatus;
             this.Alert = runtimeEvent.Alert;
             this.TotalTreatmentTime = runtimeEvent.TotalTreatmentTime;
+            this.Comments = runtimeEvent.Comments;
         }
 
         public TimeSpan Time
@@ -133,7 +133,7 @@ namespace TalvoTor
                     // 0.0456 gives 0.046, where F1 would give 0.0. Temperature always has one
                     // decimal, and Comments fills the last column.
                     if (runtimeEvent.PowerWatts < 1f)
-                        str = String.Format("{0},{1},{2:F3},{3:F1},{4},{5},{6},{7},{8}\n",
+                        str = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2:F3},{3:F1},{4},{5},{6},{7},{8}\n",
                             strTime,
                             runtimeEvent.StepID,
                             runtimeEvent.PowerWatts,
@@ -144,7 +144,7 @@ namespace TalvoTor
                             runtimeEvent.TotalTreatmentTime,
                             runtimeEvent.Comments);
                     else
-                        str = String.Format("{0},{1},{2:F1},{3:F1},{4},{5},{6},{7},{8}\n",
+                        str = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2:F1},{3:F1},{4},{5},{6},{7},{8}\n",
                             strTime,
                             runtimeEvent.StepID,
                             runtimeEvent.PowerWatts,

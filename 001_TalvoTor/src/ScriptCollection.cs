@@ -155,7 +155,7 @@ namespace TalvoTor
 
 				// We have to delete the actual method file....
 				string name = SystemSettings.GetScriptDataPath() +
-					"\\" + methodName + SystemSettings.FILE_EXTENSION.SCRIPT_FILE_EXTENSION;
+					Path.DirectorySeparatorChar + methodName + SystemSettings.FILE_EXTENSION.SCRIPT_FILE_EXTENSION;
 
 				fileInfo = new FileInfo(name);
 
@@ -189,7 +189,7 @@ namespace TalvoTor
 			{
 				// Candidates are numbered from 1. With Script1 and Script2 already in Table, the
 				// loop returns the full path ending in Script3 plus the script extension.
-				name = SystemSettings.GetScriptDataPath() + "\\" + baseName + Convert.ToString(i) +
+				name = SystemSettings.GetScriptDataPath() + Path.DirectorySeparatorChar + baseName + Convert.ToString(i) +
 					SystemSettings.FILE_EXTENSION.SCRIPT_FILE_EXTENSION;
 
 				i++;

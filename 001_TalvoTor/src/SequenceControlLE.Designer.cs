@@ -1,3 +1,7 @@
+using System;
+using System.Windows.Forms;
+using TraversalPattern = TalvoTor.PlateControl.TraversalPattern;
+
 namespace TalvoTor
 {
 	partial class SequenceControlLE
@@ -43,7 +47,6 @@ namespace TalvoTor
 			// radGroupBox1
 			// 
 			this.radGroupBox1.Name = "radGroupBox1";
-			this.radGroupBox1.Text = "1";
 			this.radGroupBox1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.radGroupBox1.Text = "Sequence";
 			this.Controls.Add(this.radGroupBox1);

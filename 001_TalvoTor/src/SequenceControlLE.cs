@@ -6,7 +6,7 @@
  */
 using System;
 using System.Windows.Forms;
-using PlateControl;
+using TraversalPattern = TalvoTor.PlateControl.TraversalPattern;
 
 namespace TalvoTor
 {

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace TalvoTor
 {
 	partial class SplashScreen
@@ -49,14 +53,12 @@ namespace TalvoTor
 			// radLabelMessage
 			// 
 			this.radLabelMessage.Name = "radLabelMessage";
-			this.radLabelMessage.Text = "Message";
 			this.radLabelMessage.Visible = false;
 			this.radLabelMessage.Text = "";
 			// 
 			// labelMessage
 			// 
 			this.labelMessage.Name = "labelMessage";
-			this.labelMessage.Text = "Message";
 			this.labelMessage.Dock = System.Windows.Forms.DockStyle.Top;
 			this.labelMessage.Text = "";
 			this.labelMessage.Height = 24;
@@ -64,7 +66,6 @@ namespace TalvoTor
 			// labelStatus
 			// 
 			this.labelStatus.Name = "labelStatus";
-			this.labelStatus.Text = "Status";
 			this.labelStatus.Dock = System.Windows.Forms.DockStyle.Top;
 			this.labelStatus.Text = "";
 			this.labelStatus.Height = 24;

@@ -1,3 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Diagnostics.CodeAnalysis;
+using BitFactory.Logging;
+using LoggerExtension;
+using Utilities;
+using ScriptEngine;
+using SerialCommHandler;
+using Telerik.WinControls.Themes;
+using Telerik.WinControls.Tests;
+using Telerik.WinControls.UI;
+
 namespace TalvoTor
 {
 	partial class StatusPanel

@@ -113,10 +113,10 @@ namespace TalvoTor
         private bool _F_Instrument = false;
         private bool _X_Instrument = true;
         /// <summary>
-        /// A WPF DispatcherTimer raises Tick on the dispatcher of the thread that created it, so
-        /// DisplayStatus runs on the UI thread without Invoke.
+        /// A Windows Forms timer raises Tick on the thread that created it, so DisplayStatus runs
+        /// on the UI thread without Invoke.
         /// </summary>
-        private System.Windows.Threading.DispatcherTimer _uiUpdateTimer = new System.Windows.Threading.DispatcherTimer();
+        private System.Windows.Forms.Timer _uiUpdateTimer = new System.Windows.Forms.Timer();
 
 		public event ReadyToRunHandler ReadyToRunEvent
 		{
@@ -200,7 +200,7 @@ namespace TalvoTor
 
             // The timer starts here, so passes begin as soon as the control exists, but
             // DisplayStatus does nothing until Instrument is set.
-            _uiUpdateTimer.Interval = new TimeSpan( 0, 0, 0, 0, 250 );
+            _uiUpdateTimer.Interval = 250;
             _uiUpdateTimer.Tick += new EventHandler( MessageTimer_Tick );
             _uiUpdateTimer.Start();
 		}

@@ -156,10 +156,16 @@ namespace TalvoTor
 			// radSpinEditorFrequencySweepingExcursion
 			// 
 			this.radSpinEditorFrequencySweepingExcursion.Name = "radSpinEditorFrequencySweepingExcursion";
+			this.radSpinEditorFrequencySweepingExcursion.Maximum = new decimal(new int[] {1000000, 0, 0, 0});
+			this.radSpinEditorFrequencySweepingExcursion.DecimalPlaces = 2;
+			this.radSpinEditorFrequencySweepingExcursion.Size = new System.Drawing.Size(100, 22);
 			// 
 			// radSpinEditorFrequencySweepingPeriod
 			// 
 			this.radSpinEditorFrequencySweepingPeriod.Name = "radSpinEditorFrequencySweepingPeriod";
+			this.radSpinEditorFrequencySweepingPeriod.Maximum = new decimal(new int[] {1000000, 0, 0, 0});
+			this.radSpinEditorFrequencySweepingPeriod.DecimalPlaces = 2;
+			this.radSpinEditorFrequencySweepingPeriod.Size = new System.Drawing.Size(100, 22);
 			// 
 			// radLabel28
 			// 
@@ -179,6 +185,9 @@ namespace TalvoTor
 			// radSpinEditorTransducerCenterFrequency
 			// 
 			this.radSpinEditorTransducerCenterFrequency.Name = "radSpinEditorTransducerCenterFrequency";
+			this.radSpinEditorTransducerCenterFrequency.Maximum = new decimal(new int[] {1000000, 0, 0, 0});
+			this.radSpinEditorTransducerCenterFrequency.DecimalPlaces = 2;
+			this.radSpinEditorTransducerCenterFrequency.Size = new System.Drawing.Size(100, 22);
 			// 
 			// radLabelTransducerOnTime
 			// 
@@ -242,10 +251,12 @@ namespace TalvoTor
 			// 
 			// radComboBoxItem4
 			// 
+			this.radComboBoxItem4.Name = "radComboBoxItem4";
 			this.radComboBoxItem4.Text = "radComboBoxItem4";
 			// 
 			// radComboBoxItem5
 			// 
+			this.radComboBoxItem5.Name = "radComboBoxItem5";
 			this.radComboBoxItem5.Text = "radComboBoxItem5";
 			// 
 			// radLabel7
@@ -265,34 +276,44 @@ namespace TalvoTor
 			// 
 			// radComboBoxItem6
 			// 
+			this.radComboBoxItem6.Name = "radComboBoxItem6";
 			this.radComboBoxItem6.Text = "radComboBoxItem6";
 			// 
 			// radComboBoxItem7
 			// 
+			this.radComboBoxItem7.Name = "radComboBoxItem7";
 			this.radComboBoxItem7.Text = "radComboBoxItem7";
 			// 
 			// radSpinEditorCalibImpedance
 			// 
 			this.radSpinEditorCalibImpedance.Name = "radSpinEditorCalibImpedance";
+			this.radSpinEditorCalibImpedance.Maximum = new decimal(new int[] {1000000, 0, 0, 0});
+			this.radSpinEditorCalibImpedance.DecimalPlaces = 2;
+			this.radSpinEditorCalibImpedance.Size = new System.Drawing.Size(100, 22);
 			// 
 			// radComboBoxItem3
 			// 
+			this.radComboBoxItem3.Name = "radComboBoxItem3";
 			this.radComboBoxItem3.Text = "radComboBoxItem3";
 			// 
 			// radComboBoxItem8
 			// 
+			this.radComboBoxItem8.Name = "radComboBoxItem8";
 			this.radComboBoxItem8.Text = "radComboBoxItem8";
 			// 
 			// tm_H104
 			// 
+			this.tm_H104.Name = "tm_H104";
 			this.tm_H104.Text = "H104";
 			// 
 			// tm_H114
 			// 
+			this.tm_H114.Name = "tm_H114";
 			this.tm_H114.Text = "H114";
 			// 
 			// tm_H159
 			// 
+			this.tm_H159.Name = "tm_H159";
 			this.tm_H159.Text = "H159";
 			// 
 			// radButtonWriteTransducerInfoToFlash
@@ -315,6 +336,7 @@ namespace TalvoTor
 			// 
 			// tabItemInstInfo
 			// 
+			this.tabItemInstInfo.Name = "tabItemInstInfo";
 			this.tabItemInstInfo.Text = "Inst Info";
 			// 
 			// radLabel3
@@ -324,6 +346,7 @@ namespace TalvoTor
 			// 
 			// tabItemFreqSweep
 			// 
+			this.tabItemFreqSweep.Name = "tabItemFreqSweep";
 			this.tabItemFreqSweep.Text = "Freq Sweep";
 			// 
 			// radLabel12
@@ -333,6 +356,7 @@ namespace TalvoTor
 			// 
 			// tabItemTransducer
 			// 
+			this.tabItemTransducer.Name = "tabItemTransducer";
 			this.tabItemTransducer.Text = "Transducer";
 			// 
 			// radListBox1
@@ -343,14 +367,17 @@ namespace TalvoTor
 			// 
 			// radListBoxItemInstInfo
 			// 
+			this.radListBoxItemInstInfo.Name = "radListBoxItemInstInfo";
 			this.radListBoxItemInstInfo.Text = "Inst Info";
 			// 
 			// radListBoxItemFreqSweep
 			// 
+			this.radListBoxItemFreqSweep.Name = "radListBoxItemFreqSweep";
 			this.radListBoxItemFreqSweep.Text = "Freq Sweep";
 			// 
 			// radListBoxItemTransducer
 			// 
+			this.radListBoxItemTransducer.Name = "radListBoxItemTransducer";
 			this.radListBoxItemTransducer.Text = "Transducer";
 			// 
 			// radLabel10
@@ -363,6 +390,7 @@ namespace TalvoTor
 			// 
 			// tabItemFirmwareUpdate
 			// 
+			this.tabItemFirmwareUpdate.Name = "tabItemFirmwareUpdate";
 			this.tabItemFirmwareUpdate.Text = "Firmware Update";
 			// 
 			// radButtonStartUpdate
@@ -372,14 +400,17 @@ namespace TalvoTor
 			// 
 			// radListBoxItemFirmwareUpdate
 			// 
+			this.radListBoxItemFirmwareUpdate.Name = "radListBoxItemFirmwareUpdate";
 			this.radListBoxItemFirmwareUpdate.Text = "Firmware Update";
 			// 
 			// radComboBoxItem12
 			// 
+			this.radComboBoxItem12.Name = "radComboBoxItem12";
 			this.radComboBoxItem12.Text = "radComboBoxItem12";
 			// 
 			// radComboBoxItem13
 			// 
+			this.radComboBoxItem13.Name = "radComboBoxItem13";
 			this.radComboBoxItem13.Text = "radComboBoxItem13";
 			// 
 			// radLabel11
@@ -390,6 +421,9 @@ namespace TalvoTor
 			// radSpinEditorImpedance
 			// 
 			this.radSpinEditorImpedance.Name = "radSpinEditorImpedance";
+			this.radSpinEditorImpedance.Maximum = new decimal(new int[] {1000000, 0, 0, 0});
+			this.radSpinEditorImpedance.DecimalPlaces = 2;
+			this.radSpinEditorImpedance.Size = new System.Drawing.Size(100, 22);
 			// 
 			// radLabel2
 			// 
@@ -407,6 +441,7 @@ namespace TalvoTor
 			// 
 			// tabItemPowerBoard
 			// 
+			this.tabItemPowerBoard.Name = "tabItemPowerBoard";
 			this.tabItemPowerBoard.Text = "Power Board";
 			// 
 			// radTextBoxPowerBoardSerialNo
@@ -455,14 +490,17 @@ namespace TalvoTor
 			// 
 			// Column1
 			// 
+			this.Column1.Name = "Column1";
 			this.Column1.HeaderText = "Power";
 			// 
 			// Gain
 			// 
+			this.Gain.Name = "Gain";
 			this.Gain.HeaderText = "Gain";
 			// 
 			// Offset
 			// 
+			this.Offset.Name = "Offset";
 			this.Offset.HeaderText = "Offset";
 			// 
 			// radLabel27
@@ -498,6 +536,7 @@ namespace TalvoTor
 			// 
 			// radListBoxItemRFPowerBoard
 			// 
+			this.radListBoxItemRFPowerBoard.Name = "radListBoxItemRFPowerBoard";
 			this.radListBoxItemRFPowerBoard.Text = "RFPower Board";
 			// 
 			// richTextBoxOutput
@@ -513,6 +552,9 @@ namespace TalvoTor
 			// radSpinEditorWatchdogHaltThreshold
 			// 
 			this.radSpinEditorWatchdogHaltThreshold.Name = "radSpinEditorWatchdogHaltThreshold";
+			this.radSpinEditorWatchdogHaltThreshold.Maximum = new decimal(new int[] {1000000, 0, 0, 0});
+			this.radSpinEditorWatchdogHaltThreshold.DecimalPlaces = 2;
+			this.radSpinEditorWatchdogHaltThreshold.Size = new System.Drawing.Size(100, 22);
 			// 
 			// radLabel14
 			// 
@@ -526,22 +568,27 @@ namespace TalvoTor
 			// 
 			// radComboBoxItem1
 			// 
+			this.radComboBoxItem1.Name = "radComboBoxItem1";
 			this.radComboBoxItem1.Text = "radComboBoxItem1";
 			// 
 			// radComboBoxItem2
 			// 
+			this.radComboBoxItem2.Name = "radComboBoxItem2";
 			this.radComboBoxItem2.Text = "radComboBoxItem2";
 			// 
 			// radComboBoxItem14
 			// 
+			this.radComboBoxItem14.Name = "radComboBoxItem14";
 			this.radComboBoxItem14.Text = "radComboBoxItem14";
 			// 
 			// radComboBoxItem15
 			// 
+			this.radComboBoxItem15.Name = "radComboBoxItem15";
 			this.radComboBoxItem15.Text = "radComboBoxItem15";
 			// 
 			// tm_H101
 			// 
+			this.tm_H101.Name = "tm_H101";
 			this.tm_H101.Text = "H101";
 			// 
 			// checkBoxSimulateRuntimeData
@@ -658,6 +705,7 @@ namespace TalvoTor
 			// 
 			// tabItemPlates
 			// 
+			this.tabItemPlates.Name = "tabItemPlates";
 			this.tabItemPlates.Text = "Plates";
 			// 
 			// platePanel1
@@ -667,6 +715,7 @@ namespace TalvoTor
 			// 
 			// radListBoxItemPlates
 			// 
+			this.radListBoxItemPlates.Name = "radListBoxItemPlates";
 			this.radListBoxItemPlates.Text = "Plates";
 			// 
 			// panelStatus2
@@ -778,10 +827,12 @@ namespace TalvoTor
 			// 
 			// tabItemMotion
 			// 
+			this.tabItemMotion.Name = "tabItemMotion";
 			this.tabItemMotion.Text = "Motion";
 			// 
 			// radListBoxItemMotion
 			// 
+			this.radListBoxItemMotion.Name = "radListBoxItemMotion";
 			this.radListBoxItemMotion.Text = "Motion";
 			// 
 			// labelInfo
@@ -828,6 +879,9 @@ namespace TalvoTor
 			// radSpinEditorAcousticEfficiency
 			// 
 			this.radSpinEditorAcousticEfficiency.Name = "radSpinEditorAcousticEfficiency";
+			this.radSpinEditorAcousticEfficiency.Maximum = new decimal(new int[] {1000000, 0, 0, 0});
+			this.radSpinEditorAcousticEfficiency.DecimalPlaces = 2;
+			this.radSpinEditorAcousticEfficiency.Size = new System.Drawing.Size(100, 22);
 			// 
 			// radLabel15
 			// 
@@ -870,10 +924,12 @@ namespace TalvoTor
 			// 
 			// tm_H191
 			// 
+			this.tm_H191.Name = "tm_H191";
 			this.tm_H191.Text = "H191";
 			// 
 			// tm_H192
 			// 
+			this.tm_H192.Name = "tm_H192";
 			this.tm_H192.Text = "H192";
 			this.Controls.Add(this.radListBox1);
 			this.Controls.Add(this.radTabStrip1);
@@ -885,26 +941,12 @@ namespace TalvoTor
 			this.radTabStrip1.Items.Add(this.tabItemPowerBoard);
 			this.radTabStrip1.Items.Add(this.tabItemPlates);
 			this.radTabStrip1.Items.Add(this.tabItemMotion);
-			this.radListBoxItemInstInfo.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemInstInfo.Location = new System.Drawing.Point(6, 6);
 			this.radListBox1.Items.Add(this.radListBoxItemInstInfo);
-			this.radListBoxItemFreqSweep.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemFreqSweep.Location = new System.Drawing.Point(212, 6);
 			this.radListBox1.Items.Add(this.radListBoxItemFreqSweep);
-			this.radListBoxItemTransducer.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemTransducer.Location = new System.Drawing.Point(418, 6);
 			this.radListBox1.Items.Add(this.radListBoxItemTransducer);
-			this.radListBoxItemFirmwareUpdate.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemFirmwareUpdate.Location = new System.Drawing.Point(6, 132);
 			this.radListBox1.Items.Add(this.radListBoxItemFirmwareUpdate);
-			this.radListBoxItemRFPowerBoard.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemRFPowerBoard.Location = new System.Drawing.Point(212, 132);
 			this.radListBox1.Items.Add(this.radListBoxItemRFPowerBoard);
-			this.radListBoxItemPlates.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemPlates.Location = new System.Drawing.Point(418, 132);
 			this.radListBox1.Items.Add(this.radListBoxItemPlates);
-			this.radListBoxItemMotion.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemMotion.Location = new System.Drawing.Point(6, 258);
 			this.radListBox1.Items.Add(this.radListBoxItemMotion);
 			this.radButtonRestoreDefaults.Size = new System.Drawing.Size(100, 28);
 			this.radButtonRestoreDefaults.Location = new System.Drawing.Point(6, 6);
@@ -1051,7 +1093,6 @@ namespace TalvoTor
 			this.radLabel13.Size = new System.Drawing.Size(140, 20);
 			this.radLabel13.Location = new System.Drawing.Point(432, 124);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel13);
-			this.radSpinEditorWatchdogHaltThreshold.Size = new System.Drawing.Size(80, 22);
 			this.radSpinEditorWatchdogHaltThreshold.Location = new System.Drawing.Point(578, 124);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radSpinEditorWatchdogHaltThreshold);
 			this.radLabel14.Size = new System.Drawing.Size(140, 20);
@@ -1067,38 +1108,35 @@ namespace TalvoTor
 			this.labelInfo.Size = new System.Drawing.Size(140, 20);
 			this.labelInfo.Location = new System.Drawing.Point(232, 736);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.labelInfo);
-			this.radSpinEditorFrequencySweepingExcursion.Size = new System.Drawing.Size(80, 22);
 			this.radSpinEditorFrequencySweepingExcursion.Location = new System.Drawing.Point(6, 6);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingExcursion);
-			this.radSpinEditorFrequencySweepingPeriod.Size = new System.Drawing.Size(80, 22);
-			this.radSpinEditorFrequencySweepingPeriod.Location = new System.Drawing.Point(92, 6);
+			this.radSpinEditorFrequencySweepingPeriod.Location = new System.Drawing.Point(112, 6);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingPeriod);
 			this.radLabel28.Size = new System.Drawing.Size(140, 20);
-			this.radLabel28.Location = new System.Drawing.Point(178, 6);
+			this.radLabel28.Location = new System.Drawing.Point(218, 6);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radLabel28);
 			this.radCheckBoxSafeFrequencySweeping.Size = new System.Drawing.Size(180, 22);
-			this.radCheckBoxSafeFrequencySweeping.Location = new System.Drawing.Point(324, 6);
+			this.radCheckBoxSafeFrequencySweeping.Location = new System.Drawing.Point(364, 6);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radCheckBoxSafeFrequencySweeping);
 			this.radLabel29.Size = new System.Drawing.Size(140, 20);
-			this.radLabel29.Location = new System.Drawing.Point(510, 6);
+			this.radLabel29.Location = new System.Drawing.Point(550, 6);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radLabel29);
 			this.radButtonWriteFrequencySweepingToFlash.Size = new System.Drawing.Size(100, 28);
 			this.radButtonWriteFrequencySweepingToFlash.Location = new System.Drawing.Point(6, 34);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radButtonWriteFrequencySweepingToFlash);
-			this.radSpinEditorTransducerCenterFrequency.Size = new System.Drawing.Size(80, 22);
 			this.radSpinEditorTransducerCenterFrequency.Location = new System.Drawing.Point(6, 6);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorTransducerCenterFrequency);
 			this.radLabelTransducerOnTime.Size = new System.Drawing.Size(140, 20);
-			this.radLabelTransducerOnTime.Location = new System.Drawing.Point(92, 6);
+			this.radLabelTransducerOnTime.Location = new System.Drawing.Point(112, 6);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabelTransducerOnTime);
 			this.radLabel17.Size = new System.Drawing.Size(140, 20);
-			this.radLabel17.Location = new System.Drawing.Point(238, 6);
+			this.radLabel17.Location = new System.Drawing.Point(258, 6);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel17);
 			this.radLabel16.Size = new System.Drawing.Size(140, 20);
-			this.radLabel16.Location = new System.Drawing.Point(384, 6);
+			this.radLabel16.Location = new System.Drawing.Point(404, 6);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel16);
 			this.radButtonResetTransducerOnTime.Size = new System.Drawing.Size(100, 28);
-			this.radButtonResetTransducerOnTime.Location = new System.Drawing.Point(530, 6);
+			this.radButtonResetTransducerOnTime.Location = new System.Drawing.Point(550, 6);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radButtonResetTransducerOnTime);
 			this.radLabel19.Size = new System.Drawing.Size(140, 20);
 			this.radLabel19.Location = new System.Drawing.Point(6, 40);
@@ -1112,7 +1150,6 @@ namespace TalvoTor
 			this.radLabel9.Size = new System.Drawing.Size(140, 20);
 			this.radLabel9.Location = new System.Drawing.Point(464, 40);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel9);
-			this.radSpinEditorCalibImpedance.Size = new System.Drawing.Size(80, 22);
 			this.radSpinEditorCalibImpedance.Location = new System.Drawing.Point(610, 40);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorCalibImpedance);
 			this.radButtonWriteTransducerInfoToFlash.Size = new System.Drawing.Size(100, 28);
@@ -1127,14 +1164,12 @@ namespace TalvoTor
 			this.radLabel11.Size = new System.Drawing.Size(140, 20);
 			this.radLabel11.Location = new System.Drawing.Point(404, 68);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel11);
-			this.radSpinEditorImpedance.Size = new System.Drawing.Size(80, 22);
 			this.radSpinEditorImpedance.Location = new System.Drawing.Point(550, 68);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorImpedance);
-			this.radSpinEditorAcousticEfficiency.Size = new System.Drawing.Size(80, 22);
-			this.radSpinEditorAcousticEfficiency.Location = new System.Drawing.Point(636, 68);
+			this.radSpinEditorAcousticEfficiency.Location = new System.Drawing.Point(6, 102);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorAcousticEfficiency);
 			this.radLabel15.Size = new System.Drawing.Size(140, 20);
-			this.radLabel15.Location = new System.Drawing.Point(6, 102);
+			this.radLabel15.Location = new System.Drawing.Point(112, 102);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel15);
 			this.radButtonStartUpdate.Size = new System.Drawing.Size(100, 28);
 			this.radButtonStartUpdate.Location = new System.Drawing.Point(6, 6);
@@ -1178,59 +1213,23 @@ namespace TalvoTor
 			this.tabItemMotion.ContentPanel.Controls.Add(this.panelJog);
 			this.panelShuttle.Location = new System.Drawing.Point(312, 432);
 			this.tabItemMotion.ContentPanel.Controls.Add(this.panelShuttle);
-			this.radComboBoxItem4.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem4.Location = new System.Drawing.Point(6, 6);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem4);
-			this.radComboBoxItem5.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem5.Location = new System.Drawing.Point(172, 6);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem5);
-			this.radComboBoxItem6.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem6.Location = new System.Drawing.Point(338, 6);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem6);
-			this.radComboBoxItem7.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem7.Location = new System.Drawing.Point(504, 6);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem7);
-			this.radComboBoxItem3.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem3.Location = new System.Drawing.Point(6, 34);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem3);
-			this.radComboBoxItem8.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem8.Location = new System.Drawing.Point(172, 34);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem8);
-			this.radComboBoxItem12.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem12.Location = new System.Drawing.Point(338, 34);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem12);
-			this.radComboBoxItem13.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem13.Location = new System.Drawing.Point(504, 34);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem13);
-			this.radComboBoxItem1.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem1.Location = new System.Drawing.Point(6, 62);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem1);
-			this.radComboBoxItem2.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem2.Location = new System.Drawing.Point(172, 62);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem2);
-			this.radComboBoxItem14.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem14.Location = new System.Drawing.Point(338, 62);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem14);
-			this.radComboBoxItem15.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxItem15.Location = new System.Drawing.Point(504, 62);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem15);
-			this.tm_H104.Size = new System.Drawing.Size(160, 22);
-			this.tm_H104.Location = new System.Drawing.Point(6, 6);
 			this.radComboBoxTransducerModel.Items.Add(this.tm_H104);
-			this.tm_H114.Size = new System.Drawing.Size(160, 22);
-			this.tm_H114.Location = new System.Drawing.Point(172, 6);
 			this.radComboBoxTransducerModel.Items.Add(this.tm_H114);
-			this.tm_H159.Size = new System.Drawing.Size(160, 22);
-			this.tm_H159.Location = new System.Drawing.Point(338, 6);
 			this.radComboBoxTransducerModel.Items.Add(this.tm_H159);
-			this.tm_H101.Size = new System.Drawing.Size(160, 22);
-			this.tm_H101.Location = new System.Drawing.Point(504, 6);
 			this.radComboBoxTransducerModel.Items.Add(this.tm_H101);
-			this.tm_H191.Size = new System.Drawing.Size(160, 22);
-			this.tm_H191.Location = new System.Drawing.Point(6, 34);
 			this.radComboBoxTransducerModel.Items.Add(this.tm_H191);
-			this.tm_H192.Size = new System.Drawing.Size(160, 22);
-			this.tm_H192.Location = new System.Drawing.Point(172, 34);
 			this.radComboBoxTransducerModel.Items.Add(this.tm_H192);
 			this.radButtonSaveSettings.Click += this.radButtonSaveSettings_Click;
 			this.radButtonDiscardChanges.Click += this.radButtonDiscardChanges_Click;

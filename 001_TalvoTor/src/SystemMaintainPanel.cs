@@ -18,9 +18,7 @@ using System.IO;
 using System.Windows.Forms;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using MotionControl;
 using Utilities;
-using LogFramework;
 using WelriNia;
 
 namespace TalvoTor
@@ -109,7 +107,7 @@ namespace TalvoTor
             // Fills the model combo from the capability list but skips the empty entry and the
             // "Disconnected", "Unknown" and "Simulation" pseudo types, so only real unit types can
             // be chosen from the list.
-            foreach (string strUnitType in Utilities.Capabilities.UnitTypes)
+            foreach (string strUnitType in Capabilities.UnitTypes)
             {
                 if (strUnitType != "" && strUnitType != "Disconnected" && strUnitType != "Unknown" && strUnitType != "Simulation")
                     radComboBoxInstrumentModel.Items.Add(new RadComboBoxItem(strUnitType));

@@ -1,3 +1,17 @@
+using BitFactory.Logging;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using Telerik.WinControls;
+using Telerik.WinControls.Enumerations;
+using Telerik.WinControls.Themes;
+using Telerik.WinControls.UI;
+using Utilities;
+using TalvoTor.Properties;
+
 namespace TalvoTor
 {
 	partial class SystemSettingsPanel
@@ -239,22 +253,27 @@ namespace TalvoTor
 			// 
 			// tabItemCOM
 			// 
+			this.tabItemCOM.Name = "tabItemCOM";
 			this.tabItemCOM.Text = "Communication";
 			// 
 			// tabItemAuthentication
 			// 
+			this.tabItemAuthentication.Name = "tabItemAuthentication";
 			this.tabItemAuthentication.Text = "Authentication";
 			// 
 			// tabItemInstrumentLight
 			// 
+			this.tabItemInstrumentLight.Name = "tabItemInstrumentLight";
 			this.tabItemInstrumentLight.Text = "Instrument Light";
 			// 
 			// tabItemFiles
 			// 
+			this.tabItemFiles.Name = "tabItemFiles";
 			this.tabItemFiles.Text = "Files";
 			// 
 			// tabItemDegasPump
 			// 
+			this.tabItemDegasPump.Name = "tabItemDegasPump";
 			this.tabItemDegasPump.Text = "Degas Pump";
 			// 
 			// picConnection
@@ -340,22 +359,27 @@ namespace TalvoTor
 			// 
 			// radListBoxItemCOM
 			// 
+			this.radListBoxItemCOM.Name = "radListBoxItemCOM";
 			this.radListBoxItemCOM.Text = "Communication";
 			// 
 			// radListBoxItemAuthentication
 			// 
+			this.radListBoxItemAuthentication.Name = "radListBoxItemAuthentication";
 			this.radListBoxItemAuthentication.Text = "Authentication";
 			// 
 			// radListBoxItemInstrumentLight
 			// 
+			this.radListBoxItemInstrumentLight.Name = "radListBoxItemInstrumentLight";
 			this.radListBoxItemInstrumentLight.Text = "Instrument Light";
 			// 
 			// radListBoxItemFiles
 			// 
+			this.radListBoxItemFiles.Name = "radListBoxItemFiles";
 			this.radListBoxItemFiles.Text = "Files";
 			// 
 			// radListBoxItemDegasPump
 			// 
+			this.radListBoxItemDegasPump.Name = "radListBoxItemDegasPump";
 			this.radListBoxItemDegasPump.Text = "Degas Pump";
 			// 
 			// miscellaneousTheme1
@@ -399,6 +423,7 @@ namespace TalvoTor
 			// 
 			// radListBoxItem1
 			// 
+			this.radListBoxItem1.Name = "radListBoxItem1";
 			this.radListBoxItem1.Text = "";
 			// 
 			// radButtonDiscardChanges
@@ -445,6 +470,7 @@ namespace TalvoTor
 			// 
 			// tabItemDevelopment
 			// 
+			this.tabItemDevelopment.Name = "tabItemDevelopment";
 			this.tabItemDevelopment.Text = "Development";
 			// 
 			// icMethodEditorCheckBox
@@ -454,6 +480,7 @@ namespace TalvoTor
 			// 
 			// radListBoxItemDevelopment
 			// 
+			this.radListBoxItemDevelopment.Name = "radListBoxItemDevelopment";
 			this.radListBoxItemDevelopment.Text = "Development";
 			// 
 			// devWarningText
@@ -491,23 +518,11 @@ namespace TalvoTor
 			this.radTabStrip1.Items.Add(this.tabItemFiles);
 			this.radTabStrip1.Items.Add(this.tabItemDegasPump);
 			this.radTabStrip1.Items.Add(this.tabItemDevelopment);
-			this.radListBoxItemCOM.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemCOM.Location = new System.Drawing.Point(6, 6);
 			this.radListBox1.Items.Add(this.radListBoxItemCOM);
-			this.radListBoxItemAuthentication.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemAuthentication.Location = new System.Drawing.Point(212, 6);
 			this.radListBox1.Items.Add(this.radListBoxItemAuthentication);
-			this.radListBoxItemInstrumentLight.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemInstrumentLight.Location = new System.Drawing.Point(418, 6);
 			this.radListBox1.Items.Add(this.radListBoxItemInstrumentLight);
-			this.radListBoxItemFiles.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemFiles.Location = new System.Drawing.Point(6, 132);
 			this.radListBox1.Items.Add(this.radListBoxItemFiles);
-			this.radListBoxItemDegasPump.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemDegasPump.Location = new System.Drawing.Point(212, 132);
 			this.radListBox1.Items.Add(this.radListBoxItemDegasPump);
-			this.radListBoxItemDevelopment.Size = new System.Drawing.Size(200, 120);
-			this.radListBoxItemDevelopment.Location = new System.Drawing.Point(418, 132);
 			this.radListBox1.Items.Add(this.radListBoxItemDevelopment);
 			this.radButtonDiscardChanges.Size = new System.Drawing.Size(100, 28);
 			this.radButtonDiscardChanges.Location = new System.Drawing.Point(6, 6);

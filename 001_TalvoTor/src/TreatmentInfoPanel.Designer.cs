@@ -1,3 +1,8 @@
+using System.Windows.Forms;
+using System.Drawing;
+using Telerik.WinControls.UI;
+using Utilities;
+
 namespace TalvoTor
 {
 	partial class TreatmentInfoPanel

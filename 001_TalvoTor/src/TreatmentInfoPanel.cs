@@ -9,7 +9,6 @@ namespace TalvoTor
 	using System.Windows.Forms;
 	using System.Drawing;
 
-	using LogFramework;
 
 	using Telerik.WinControls.UI;
 

@@ -1,3 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Utilities;
+
 namespace TalvoTor
 {
 	partial class UserAdministrationForm
@@ -85,38 +91,47 @@ namespace TalvoTor
 			// 
 			// UserName
 			// 
+			this.UserName.Name = "UserName";
 			this.UserName.HeaderText = "User Name";
 			// 
 			// Password
 			// 
+			this.Password.Name = "Password";
 			this.Password.HeaderText = "Password";
 			// 
 			// columnRole
 			// 
+			this.columnRole.Name = "columnRole";
 			this.columnRole.HeaderText = "Role";
 			// 
 			// LastLoggedIn
 			// 
+			this.LastLoggedIn.Name = "LastLoggedIn";
 			this.LastLoggedIn.HeaderText = "Last Logged In";
 			// 
 			// LastEditedOn
 			// 
+			this.LastEditedOn.Name = "LastEditedOn";
 			this.LastEditedOn.HeaderText = "Last Edited On";
 			// 
 			// LastEditedBy
 			// 
+			this.LastEditedBy.Name = "LastEditedBy";
 			this.LastEditedBy.HeaderText = "Last Edited By";
 			// 
 			// CreatedOn
 			// 
+			this.CreatedOn.Name = "CreatedOn";
 			this.CreatedOn.HeaderText = "Created On";
 			// 
 			// CreatedBy
 			// 
+			this.CreatedBy.Name = "CreatedBy";
 			this.CreatedBy.HeaderText = "Created By";
 			// 
 			// Object
 			// 
+			this.Object.Name = "Object";
 			this.Object.HeaderText = "Object";
 			this.Object.Visible = false;
 			this.Controls.Add(this.radPanel2);

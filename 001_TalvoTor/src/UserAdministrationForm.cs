@@ -4,7 +4,7 @@
  * and the grid are kept in step, and each grid row is matched back to its User by the name in
  * column 0. Add, remove, edit and role-cell edits change the list and set hasChanged_. Saving, or
  * answering Yes to the prompt on an unsaved cancel, is refused while login is enabled and no
- * account holds the Administration role.
+ * account holds the Administrator role.
  */
 using System;
 using System.Collections.Generic;
@@ -306,7 +306,7 @@ namespace TalvoTor
 		}
 
 		/// <summary>
-		/// Scans every account, including the ones hidden from the grid, for the Administration
+		/// Scans every account, including the ones hidden from the grid, for the Administrator
 		/// role. If none has it, an error box is shown and false is returned.
 		/// </summary>
 		private bool FindAdminUsers()
@@ -314,7 +314,7 @@ namespace TalvoTor
 			bool found = false;
 			foreach (User usrItem in users_)
 			{
-				if (usrItem.HasRole(User.Role.Administration))
+				if (usrItem.HasRole(User.Role.Administrator))
 				{
 					found = true;
 					break;

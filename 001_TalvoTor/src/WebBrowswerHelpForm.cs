@@ -8,7 +8,7 @@ namespace TalvoTor
 	using System.Drawing;
 	using System.Windows.Forms;
 
-	using LogFramework;
+
 
 	class WebBrowswerHelpForm : Form
 	{

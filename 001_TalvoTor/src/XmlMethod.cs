@@ -264,7 +264,7 @@ namespace TalvoTor
         public static string GetNameFromPath(string fullPath)
         {
             string name = fullPath;
-            int lastBackslashPosition = name.LastIndexOf("\\");
+            int lastBackslashPosition = name.LastIndexOf(Path.DirectorySeparatorChar);
             if (lastBackslashPosition >= 0)
                 name = name.Substring(lastBackslashPosition + 1);
             name = name.Replace(SystemSettings.FILE_EXTENSION.METHOD_FILE_EXTENSION, "");
@@ -281,10 +281,10 @@ namespace TalvoTor
         public static string GetFolderFromPath(string fullPath)
         {
             string folder = fullPath;
-            folder = folder.Replace(SystemSettings.Only.MethodFilesFolder + @"\", "");
+            folder = folder.Replace(SystemSettings.Only.MethodFilesFolder + Path.DirectorySeparatorChar, "");
             folder = folder.Replace(SystemSettings.FILE_EXTENSION.METHOD_FILE_EXTENSION, "");
 
-            int lastBackslashPosition = folder.LastIndexOf("\\");
+            int lastBackslashPosition = folder.LastIndexOf(Path.DirectorySeparatorChar);
             if (lastBackslashPosition >= 0)
                 folder = folder.Substring(0, lastBackslashPosition);
             else
@@ -302,8 +302,8 @@ namespace TalvoTor
         public static string GetPathFromNameAndFolder(string name, string subFolder)
         {
             string path = 
-                SystemSettings.Only.MethodFilesFolder + @"\" +
-                (String.IsNullOrEmpty(subFolder) ? "" : subFolder + @"\") +
+                SystemSettings.Only.MethodFilesFolder + Path.DirectorySeparatorChar +
+                (String.IsNullOrEmpty(subFolder) ? "" : subFolder + Path.DirectorySeparatorChar) +
                 name + 
                 SystemSettings.FILE_EXTENSION.METHOD_FILE_EXTENSION;
             return path;
@@ -841,7 +841,7 @@ namespace TalvoTor
                 string fileRoot = GetFolderFromPath(info.FullName);
                 string folder = fileRoot.Trim();
                 if (!String.IsNullOrEmpty(folder))
-                    folder += @"\";
+                    folder += Path.DirectorySeparatorChar;
 
 
                 doc.Load(info.FullName);
@@ -1723,7 +1723,7 @@ namespace TalvoTor
                     if (suffix > 0)
                         name2 += suffix.ToString();
 
-                    string fullPath = folder + "\\" + name2 + ".pro";
+                    string fullPath = folder + Path.DirectorySeparatorChar + name2 + ".pro";
 
                     if (!File.Exists(fullPath))
                         return name + suffix.ToString();

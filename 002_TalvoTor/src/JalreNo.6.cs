@@ -330,11 +330,6 @@ namespace TalvoTor
             {
                 bool state_changed = (_degasPumpOn != value);
 
-                if (InstrumentMode == InstrumentModeOption.Simulated)
-                {
-                    return;
-                }
-
                 if (value == true && _primePump == false &&
                     (SafeToTurnDegasOn == false) &&
                     (SimulateInstrument == false))

@@ -74,6 +74,37 @@ namespace Utilities
             return string.Join(", ", _userRoles);
         }
 
+        /// <summary>
+        /// Reads the roles back from the text GetRoleValue gives; names that are no role are skipped.
+        /// </summary>
+        public void SetRoles(string roles)
+        {
+            _userRoles = new List<Role>();
+            foreach (string name in roles.Split(','))
+            {
+                Role role;
+                if (Enum.TryParse(name.Trim(), out role))
+                    _userRoles.Add(role);
+            }
+        }
+
+        /// <summary>
+        /// The highest role held (roles rank in the order declared), Operator when none.
+        /// </summary>
+        public Role GetRole()
+        {
+            Role highest = Role.Operator;
+            foreach (Role role in _userRoles)
+                if (role > highest)
+                    highest = role;
+            return highest;
+        }
+
+        public int GetHighestRoleIndex()
+        {
+            return (int)GetRole();
+        }
+
         public void CopyFrom(ref User source)
         {
             UserName = source.UserName;

@@ -583,7 +583,7 @@ namespace ScriptEngine
 		{
 			node.SetAncestor(this);
 			node.SetParent(this);
-			(_ancestor as Script).AddStepType(node);
+			if (_ancestor is Script) (_ancestor as Script).AddStepType(node);
 			if (insertPoint == null)
 			{
 				_TheBlock.AddFirst(node);
@@ -615,7 +615,7 @@ namespace ScriptEngine
 		{
 			node.SetAncestor(this);
 			node.SetParent(this);
-			(_ancestor as Script).AddStepType(node);
+			if (_ancestor is Script) (_ancestor as Script).AddStepType(node);
 			if (insertPoint == null)
 			{
 				_TheBlock.AddFirst(node);

@@ -1,3 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Security.Permissions;
+using System.Threading;
+using System.Text;
+using System.Windows.Forms;
+using System.Diagnostics;
+using Telerik.WinControls.UI;
+using Utilities;
+using BitFactory.Logging;
+using LoggerExtension;
+using TalvoTor;
+using ScriptEngine;
+using WelriNia;
+using SerialCommHandler;
+using TaskSchedulerUtil;
+
 namespace Sonolab
 {
 	partial class MainForm
@@ -86,12 +105,12 @@ namespace Sonolab
 			// 
 			// radLabelElementMachine
 			// 
-			this.radLabelElementMachine.Text = "Element Machine";
+			this.radLabelElementMachine.Name = "radLabelElementMachine";
 			this.radLabelElementMachine.Text = "";
 			// 
 			// radLabelElementConnected
 			// 
-			this.radLabelElementConnected.Text = "Element Connected";
+			this.radLabelElementConnected.Name = "radLabelElementConnected";
 			this.radLabelElementConnected.Text = "";
 			// 
 			// radLabelBuildRev
@@ -103,7 +122,7 @@ namespace Sonolab
 			// pictureBox1
 			// 
 			this.pictureBox1.Name = "pictureBox1";
-			this.pictureBox1.Image = global::Sonolab.Properties.Resources.Logo;
+			this.pictureBox1.Image = global::Sonolab.Properties.Resources.sonolab_logo;
 			this.pictureBox1.Size = new System.Drawing.Size(48, 48);
 			// 
 			// pictureBox2
@@ -138,7 +157,6 @@ namespace Sonolab
 			// radButtonLogin
 			// 
 			this.radButtonLogin.Name = "radButtonLogin";
-			this.radButtonLogin.Text = "Login";
 			this.radButtonLogin.Text = "Log In";
 			this.radButtonLogin.Size = new System.Drawing.Size(90, 28);
 			// 
@@ -150,7 +168,7 @@ namespace Sonolab
 			// 
 			// tabPageRun
 			// 
-			this.tabPageRun.Text = "Run";
+			this.tabPageRun.Name = "tabPageRun";
 			this.tabPageRun.Text = "Run";
 			// 
 			// runFullLayoutControl1
@@ -160,7 +178,7 @@ namespace Sonolab
 			// 
 			// tabPageHistory
 			// 
-			this.tabPageHistory.Text = "History";
+			this.tabPageHistory.Name = "tabPageHistory";
 			this.tabPageHistory.Text = "History";
 			// 
 			// historyLayoutControl1
@@ -170,7 +188,7 @@ namespace Sonolab
 			// 
 			// tabPageSetup
 			// 
-			this.tabPageSetup.Text = "Setup";
+			this.tabPageSetup.Name = "tabPageSetup";
 			this.tabPageSetup.Text = "Setup";
 			// 
 			// systemSettingsPanel1
@@ -180,7 +198,7 @@ namespace Sonolab
 			// 
 			// tabPageMaintenance
 			// 
-			this.tabPageMaintenance.Text = "Maintenance";
+			this.tabPageMaintenance.Name = "tabPageMaintenance";
 			this.tabPageMaintenance.Text = "Maintenance";
 			// 
 			// systemMaintainPanel1
@@ -190,37 +208,45 @@ namespace Sonolab
 			// 
 			// toolStripButtonGoBack
 			// 
+			this.toolStripButtonGoBack.Name = "toolStripButtonGoBack";
 			this.toolStripButtonGoBack.Text = "tool Strip Button Go Back";
 			// 
 			// toolStripButtonGoForward
 			// 
+			this.toolStripButtonGoForward.Name = "toolStripButtonGoForward";
 			this.toolStripButtonGoForward.Text = "tool Strip Button Go Forward";
 			// 
 			// toolStripSeparator1
 			// 
+			this.toolStripSeparator1.Name = "toolStripSeparator1";
 			// 
 			// toolStripButtonDoRefresh
 			// 
+			this.toolStripButtonDoRefresh.Name = "toolStripButtonDoRefresh";
 			this.toolStripButtonDoRefresh.Text = "tool Strip Button Do Refresh";
 			// 
 			// toolStripButtonStop
 			// 
+			this.toolStripButtonStop.Name = "toolStripButtonStop";
 			this.toolStripButtonStop.Text = "tool Strip Button Stop";
 			// 
 			// toolStripButtonHome
 			// 
+			this.toolStripButtonHome.Name = "toolStripButtonHome";
 			this.toolStripButtonHome.Text = "tool Strip Button Home";
 			// 
 			// toolStripSeparator2
 			// 
+			this.toolStripSeparator2.Name = "toolStripSeparator2";
 			// 
 			// toolStripButtonPrint
 			// 
+			this.toolStripButtonPrint.Name = "toolStripButtonPrint";
 			this.toolStripButtonPrint.Text = "tool Strip Button Print";
 			// 
 			// tabPageAbout
 			// 
-			this.tabPageAbout.Text = "About";
+			this.tabPageAbout.Name = "tabPageAbout";
 			this.tabPageAbout.Text = "About";
 			// 
 			// aboutPanel1

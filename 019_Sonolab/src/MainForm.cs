@@ -219,6 +219,7 @@ namespace Sonolab
 				// the degas pump and monitoring.
 				Activated += new EventHandler(MainForm_Activated);
 				Instance = this;
+				TalvoTor.Global.MainForm = this;
 			}
 			else
 			{
@@ -1555,7 +1556,7 @@ namespace Sonolab
 		{
 			if (InvokeRequired)
 			{
-				BeginInvoke(new TabSelectingDelegate(radTabStrip1_TabSelecting));
+				BeginInvoke(new TabSelectingDelegate(radTabStrip1_TabSelecting), sender, args);
 				return;
 			}
 

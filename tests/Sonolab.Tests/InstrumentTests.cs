@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Threading;
 using TalvoTor;
 using Xunit;
@@ -24,6 +26,39 @@ namespace Sonolab.Tests
             Assert.Equal(inst.Capabilities.MaxPeakIncidentPower, inst.PeakIncidentPowerMaxValue);
             Assert.True(inst.TemperatureControlMaxTemperature > 0);
             Assert.True(updates > 0);
+        }
+
+        [Fact]
+        public void InjectedFaultGivesItsMessageAndMakesRunsUnsafe()
+        {
+            JalreNo inst = _sim.Instrument;
+            bool doorReported = false;
+            StateChangeHandler onChange = e => { doorReported |= (e.ErrorNumber & (uint)InstrumentErrorNumber.DOOR_OPEN_FAULT) != 0; return e; };
+            inst.InstrumentStateChange += onChange;
+            File.WriteAllText(inst.RunTimeDataFile, "InstrumentError=DOOR_OPEN_FAULT\n");
+            inst.SimulateRunTimeData = true;
+            try
+            {
+                Wait.For(() => !inst.SafeToRun);
+                Wait.For(() => doorReported);
+                Assert.Contains(InstrumentErrorClass.DoorOpenFault.Message, inst.GetInstrumentErrorMessage(inst.LastErrorCodeNumber));
+            }
+            finally
+            {
+                File.Delete(inst.RunTimeDataFile);
+                Wait.For(() => inst.SafeToRun);
+                inst.SimulateRunTimeData = false;
+                inst.InstrumentStateChange -= onChange;
+            }
+        }
+
+        [Fact]
+        public void ModelGivesItsPowerAndDutyLimits()
+        {
+            Capabilities m220 = new Capabilities("M220");
+            Assert.Equal(75, m220.MaxPeakIncidentPower);
+            Assert.Equal(20, m220.MaxAverageIncidentPower);
+            Assert.Equal(75, new Capabilities("F220").MaxDutyFactor);
         }
     }
 }

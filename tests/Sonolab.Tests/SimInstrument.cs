@@ -22,6 +22,12 @@ namespace Sonolab.Tests
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataRoot);
             Instrument = new JalreNo(false);
+            // The degas override, as the run screen sets it, so runs need not wait out the
+            // pump's minimum on time.
+            Instrument.CheckDegasStatus = false;
+            // The method and history catalogues, as the run and history screens turn them on.
+            Instrument.UseMethodsCollection = true;
+            Instrument.UseHistoryCollection = true;
             Instrument.OnDeviceConnected += () => ConnectedEvents++;
             Instrument.Connect();
         }
@@ -29,6 +35,7 @@ namespace Sonolab.Tests
         public void Dispose()
         {
             Instrument.Dispose();
+            try { Directory.Delete(DataRoot, true); } catch (IOException) { }
         }
     }
 

@@ -35,6 +35,18 @@ namespace Utilities.CustomerControls
             _pictureChangeTimer.Start();
         }
 
+        public bool IsRunning
+        {
+            get { return _pictureChangeTimer.Enabled; }
+            set { if (value) Start(); else Stop(); }
+        }
+
+        public AutoSizeMode AutoSizeMode
+        {
+            get { return GetAutoSizeMode(); }
+            set { SetAutoSizeMode(value); }
+        }
+
         /// <summary>
         /// called when the time is signaled to change the picture on picture
         /// </summary>
@@ -80,6 +92,7 @@ namespace Utilities.CustomerControls
             {
                 return _imageItems;
             }
+            set { _imageItems = value; }
         }
 
 /// <summary>
