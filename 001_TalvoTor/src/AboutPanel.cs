@@ -272,9 +272,10 @@ namespace TalvoTor
             if (Directory.Exists(folder))
             {
                 DirectoryInfo directoryInfo = new DirectoryInfo(folder);
-                // Windows matches these patterns case-insensitively. A pattern with a three-letter
+                // Windows matches these patterns case-insensitively, Mono does not: the pattern
+                // is written as the files are named. A pattern with a three-letter
                 // extension also matches longer extensions that begin with those letters.
-                files.AddRange(directoryInfo.GetFiles("*.Config"));
+                files.AddRange(directoryInfo.GetFiles("*.config"));
             }
 
             //Program Data
@@ -368,6 +369,8 @@ namespace TalvoTor
 
             ManagementObjectSearcher objSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
             ManagementObjectSearcher objSearcher2 = new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystem");
+            // Where WMI is not implemented (Mono) the keys below keep empty values.
+            try {
             foreach (ManagementObject obj in objSearcher.Get())
             {
                 OSName = obj["name"].ToString();
@@ -386,6 +389,7 @@ namespace TalvoTor
                 double bytes = (Convert.ToDouble(obj["totalphysicalmemory"].ToString()) / 1024 / 1024);
                 totalPhysMem = System.Math.Round(bytes,3).ToString()+" MB";
             }
+            } catch (NotImplementedException) { }
 
             dictionary.Add("OS", OSName);
             dictionary.Add("OS Version", OSVersion);
@@ -975,8 +979,8 @@ namespace TalvoTor
                     }
                 }
 
-                // WMI is queried at this point, so a WMI failure throws here and the catch ends
-                // the report before anything is written.
+                // WMI is queried at this point; where it is not implemented the section lists
+                // its keys with empty values, and any other WMI failure ends the report here.
                 Dictionary<string, string> sysInfo = GetSystemInformation();
                 strBuilder.AppendLine("COMPUTER INFORMATION");
                 strBuilder.AppendLine("================================================================================");

@@ -158,13 +158,15 @@ namespace TalvoTor
 
         /// <summary>
         /// Thread body: applies the current image list and restarts the picture control from a
-        /// stopped state. Exceptions are logged and shown in a message box instead of escaping the
-        /// thread.
+        /// stopped state on the UI thread, whose message loop runs the picture's timer. Exceptions
+        /// are logged and shown in a message box instead of escaping the thread.
         /// </summary>
         private void StartAnimation()
         {
             try
             {
+                if (InvokeRequired) { BeginInvoke(new ThreadStart(StartAnimation)); return; }
+
                 pictureAnimation.Items = imageList_;
 
                 if (pictureAnimation.IsRunning)

@@ -190,9 +190,9 @@ namespace TalvoTor
         }
 
         /// <summary>
-        /// Only another GroupRunStep is copied: base properties plus Iterations, without its
-        /// children. For a null or other step nothing changes, because a null reference never
-        /// passes the is test.
+        /// Only another GroupRunStep is copied: base properties, Iterations, the step type and an
+        /// instrument step's type and parameters, without its children. For a null or other step
+        /// nothing changes, because a null reference never passes the is test.
         /// </summary>
         public override void CopyProperties(RunStep step)
         {
@@ -204,6 +204,12 @@ namespace TalvoTor
                 base.CopyProperties(step);
                 GroupRunStep stepToCopy = step as GroupRunStep;
                 Iterations = stepToCopy.Iterations;
+                Type = stepToCopy.Type;
+                if (stepToCopy.InstrumentStep != null)
+                {
+                    InstrumentStepType = stepToCopy.InstrumentStepType;
+                    Parameter = stepToCopy.Parameter;
+                }
             }
         }
 

@@ -1,8 +1,10 @@
 /*
- * The History tab: the history records of the history folder, newest first. Selecting one loads
- * its file and shows its method data; a file the watcher reports is added to the list.
+ * The History tab: the history records of the history folder (method, start, result), newest
+ * first. Selecting one shows its method data and steps, and its power and temperature rows in the
+ * TreatmentInfoPanel's plots; a file the watcher reports is added to the list.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,20 +15,22 @@ namespace TalvoTor
 {
     public class HistoryLayoutControl : UserControl
     {
-        private ListView listViewHistory = new ListView { Dock = DockStyle.Left, Width = 460, View = View.Details, FullRowSelect = true, HideSelection = false, MultiSelect = false };
-        private PropertyGrid gridMethodData = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, HelpVisible = false };
-        private TreatmentInfoPanel treatmentInfoPanel = new TreatmentInfoPanel { Dock = DockStyle.Bottom, Height = 300 };
+        private ListView listViewHistory = new ListView { Dock = DockStyle.Left, Width = 420, View = View.Details, FullRowSelect = true, HideSelection = false, MultiSelect = false };
+        private ListView listViewSteps = new ListView { Dock = DockStyle.Top, Height = 160, View = View.Details, FullRowSelect = true };
+        private TreatmentInfoPanel treatmentInfoPanel = new TreatmentInfoPanel { Dock = DockStyle.Fill };
 
         public bool Initialized = false;
 
         public HistoryLayoutControl()
         {
-            listViewHistory.Columns.Add("Method", 180);
+            listViewHistory.Columns.Add("Method", 160);
             listViewHistory.Columns.Add("Date", 150);
-            listViewHistory.Columns.Add("File", 120);
+            listViewHistory.Columns.Add("Result", 100);
+            listViewSteps.Columns.Add("Step", 160);
+            listViewSteps.Columns.Add("Settings", 460);
             listViewHistory.SelectedIndexChanged += listViewHistory_SelectedIndexChanged;
-            Controls.Add(gridMethodData);
             Controls.Add(treatmentInfoPanel);
+            Controls.Add(listViewSteps);
             Controls.Add(listViewHistory);
         }
 
@@ -55,7 +59,7 @@ namespace TalvoTor
 
         public void PreloadExistingHistoryFiles()
         {
-            if (InvokeRequired && IsHandleCreated)
+            if (InvokeRequired)
             {
                 Invoke(new MethodInvoker(PreloadExistingHistoryFiles));
                 return;
@@ -69,22 +73,27 @@ namespace TalvoTor
 
         void AddRecord(FileInfo fi)
         {
-            MethodHistory history = MethodHistory.PreloadFromFile(fi, true);
-            string name = history != null && history.Method != null ? history.Method.Name : Path.GetFileNameWithoutExtension(fi.Name);
-            ListViewItem item = new ListViewItem(new string[] { name, fi.LastWriteTime.ToString("g"), fi.Name });
-            item.Tag = fi;
+            MethodHistory history = MethodHistory.CreateFromFile(fi);
+            if (history == null)
+                return;
+            ListViewItem item = new ListViewItem(new string[] { history.Method.Name, history.OperationData.StartTime.ToString("g"), history.OperationData.Status });
+            item.Tag = history;
             listViewHistory.Items.Add(item);
         }
 
         public void LoadHistoryMethodInfo(string path)
         {
-            if (InvokeRequired && IsHandleCreated)
+            if (InvokeRequired)
             {
                 Invoke(new Action<string>(LoadHistoryMethodInfo), path);
                 return;
             }
-            foreach (ListViewItem item in listViewHistory.Items)
-                if (((FileInfo)item.Tag).FullName == path)
+            // During a run the watcher reports every append to the run's file; the list is
+            // reloaded when the run finishes (MainForm's MethodFinished).
+            if (Global.RunningMode != RunningMode.Idle)
+                return;
+            foreach (ListViewItem item in listViewHistory.Items.Cast<ListViewItem>().ToArray())
+                if (((MethodHistory)item.Tag).FullName == path)
                     listViewHistory.Items.Remove(item);
             AddRecord(new FileInfo(path));
         }
@@ -94,27 +103,63 @@ namespace TalvoTor
         /// </summary>
         public void SortHistoryRecords()
         {
-            if (InvokeRequired && IsHandleCreated)
+            if (InvokeRequired)
             {
                 Invoke(new MethodInvoker(SortHistoryRecords));
                 return;
             }
-            ListViewItem[] items = listViewHistory.Items.Cast<ListViewItem>().OrderByDescending(i => ((FileInfo)i.Tag).LastWriteTime).ToArray();
+            ListViewItem[] items = listViewHistory.Items.Cast<ListViewItem>().OrderByDescending(i => ((MethodHistory)i.Tag).OperationData.StartTime).ToArray();
             listViewHistory.Items.Clear();
             listViewHistory.Items.AddRange(items);
         }
 
+        /// <summary>
+        /// Method name, start, end and result in the run info grid, the steps in the list and the
+        /// run-time rows in the power and temperature plots, over the run's elapsed seconds.
+        /// </summary>
         public void SetMethodDataProperties(MethodHistory history)
         {
-            gridMethodData.SelectedObject = history;
+            PropertiesGridPanel info = treatmentInfoPanel.InfoPropertiesPanel;
+            info.ClearProperties();
+            info.AddProperty("Method", history.Method.Name);
+            info.AddProperty("Start", history.OperationData.StartTime.ToString());
+            info.AddProperty("End", history.OperationData.EndTime.ToString());
+            info.AddProperty("Result", history.OperationData.Status);
+            info.Refresh();
+            listViewSteps.Items.Clear();
+            foreach (RunStep step in history.Method.Steps)
+                AddStep(step, "");
+            Plot(treatmentInfoPanel.PowerPlotControl, history.RuntimeDataEvents, r => r.PowerWatts);
+            Plot(treatmentInfoPanel.TemperaturePlotControl, history.RuntimeDataEvents, r => r.TemperatureCelsius);
+        }
+
+        void AddStep(RunStep step, string indent)
+        {
+            listViewSteps.Items.Add(new ListViewItem(new string[] { indent + step.TypeString, step.GetPropertiesString() }));
+            foreach (RunStep child in step.Steps)
+                AddStep(child, indent + "    ");
+        }
+
+        static void Plot(RunningPlotControl plot, List<RuntimeDataEventInfo> rows, Func<RuntimeDataEventInfo, float> value)
+        {
+            plot.Reset();
+            if (rows.Count == 0)
+                return;
+            plot.MaxXValue = (float)rows.Max(r => r.Time.TotalSeconds);
+            plot.MinYValue = rows.Min(value) - 1;
+            plot.MaxYValue = rows.Max(value) + 1;
+            plot.AddHorizontalLimit(plot.MinYValue + 1);
+            plot.AddHorizontalLimit(plot.MaxYValue - 1);
+            foreach (RuntimeDataEventInfo r in rows)
+                plot.PlotCoordinate((float)r.Time.TotalSeconds, value(r));
+            plot.Draw();
         }
 
         private void listViewHistory_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (listViewHistory.SelectedItems.Count == 0)
                 return;
-            MethodHistory history = MethodHistory.CreateFromFile((FileInfo)listViewHistory.SelectedItems[0].Tag);
-            SetMethodDataProperties(history);
+            SetMethodDataProperties((MethodHistory)listViewHistory.SelectedItems[0].Tag);
         }
     }
 }

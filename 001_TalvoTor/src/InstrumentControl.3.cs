@@ -916,10 +916,9 @@ namespace TalvoTor {
                 string port = _portList[0];
                 if (!string.IsNullOrEmpty(_lastConnectedPort)) {
                     foreach (string candidate in _portList) {
-                        // Only the candidate is trimmed and upper-cased, so _lastConnectedPort
-                        // must already be upper case. Example: list entry " com5" matches "COM5",
-                        // and "COM5" is then assigned.
-                        if (candidate.Trim().ToUpper().CompareTo(_lastConnectedPort) == 0) {
+                        // The candidate is trimmed and compared without case. Example: list entry
+                        // " com5" matches "COM5", and "COM5" is then assigned.
+                        if (candidate.Trim().ToUpper().CompareTo(_lastConnectedPort.ToUpper()) == 0) {
                             port = _lastConnectedPort;
                             break;
                         }

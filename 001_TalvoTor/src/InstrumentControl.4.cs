@@ -870,7 +870,7 @@ namespace TalvoTor
                         _appSettings.Settings["InstrumentModel"].Value = _instrumentModel;
 
                     Logger.LogInfo( "Save Configuration file as " + _config.FilePath );
-                    _config.Save();
+                    _config.Save(System.Configuration.ConfigurationSaveMode.Full);
                     _configChanged = false;
                 }
             }

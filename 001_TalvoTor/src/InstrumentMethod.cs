@@ -423,9 +423,11 @@ namespace TalvoTor
 
 					case RunStep.RunStepType.Other:
 						{
-							// Other steps carry their own instrument step; only its identifier is
-							// synchronised, and a missing one is tolerated.
+							// Other steps carry their own instrument step; its identifier is
+							// synchronised and a new step made for it takes its parameters. A missing
+							// one is tolerated.
 							if( runStep.InstrumentStep != null ) runStep.InstrumentStep.UniqueIdentifier = runStep.UniqueIdentifier;
+							if( runStep.InstrumentStep != null && instStep != runStep.InstrumentStep ) instStep.Parse( runStep.InstrumentStepType + runStep.Parameter, new StringReader( " " ) );
 						}
 						break;
 

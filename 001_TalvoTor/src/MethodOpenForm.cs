@@ -308,6 +308,8 @@ namespace TalvoTor {
 			// twice.
 			if(_savedMethodsDataGrid != null)
 				_savedMethodsDataGrid.Rows.Clear();
+			_methodsByUser.Clear();
+			_methodsByFolder.Clear();
 
 			if(mc > 0){
 				_instrumentModel = Global.Instrument.InstrumentModel;
@@ -394,6 +396,7 @@ namespace TalvoTor {
 
 				// The creator groups are passed by reference to the Created By tab's control.
 				methodsByUser.InitByUser(ref _methodsByUser);
+				methodsByFoldler.InitByUser(ref _methodsByFolder);
 			
 			}
 			else {

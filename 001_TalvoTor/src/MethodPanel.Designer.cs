@@ -265,9 +265,9 @@ namespace TalvoTor
 			this.panelMethod.Controls.Add(this.radButtonChangeMethod);
 			this.radLabelTimeStatic.Location = new System.Drawing.Point(564, 6);
 			this.panelMethod.Controls.Add(this.radLabelTimeStatic);
-			this.radLabelTotalDuration.Location = new System.Drawing.Point(6, 38);
+			this.radLabelTotalDuration.Location = new System.Drawing.Point(670, 6);
 			this.panelMethod.Controls.Add(this.radLabelTotalDuration);
-			this.radButtonNotes.Location = new System.Drawing.Point(112, 38);
+			this.radButtonNotes.Location = new System.Drawing.Point(6, 38);
 			this.panelMethod.Controls.Add(this.radButtonNotes);
 			this.radLabelNotes.Location = new System.Drawing.Point(188, 38);
 			this.panelMethod.Controls.Add(this.radLabelNotes);
@@ -295,10 +295,10 @@ namespace TalvoTor
 			this.panelMaxTemp.Controls.Add(this.labelMaxTemp);
 			this.radTabStripNotes.Items.Add(this.tabItemCreationNotes);
 			this.radTabStripNotes.Items.Add(this.tabItemRunNotes);
-			this.tabItemCreationNotes.ContentPanel.Controls.Add(this.radPanelCreationInfo);
 			this.tabItemCreationNotes.ContentPanel.Controls.Add(this.radTextBoxCreationNotes);
-			this.tabItemRunNotes.ContentPanel.Controls.Add(this.radPanelRunInfo);
+			this.tabItemCreationNotes.ContentPanel.Controls.Add(this.radPanelCreationInfo);
 			this.tabItemRunNotes.ContentPanel.Controls.Add(this.radTextBoxRunNotes);
+			this.tabItemRunNotes.ContentPanel.Controls.Add(this.radPanelRunInfo);
 			this.radButtonDropDown.Click += this.radButtonDropDown_Click;
 			this.radButtonNewMethod.Click += this.radButtonNewMethod_Click;
 			this.radButtonChangeMethod.Click += this.radButtonChangeMethod_Click;

@@ -760,7 +760,7 @@ namespace TalvoTor
             string msg = string.Empty;
 
             if (!string.IsNullOrEmpty(methodErrors))
-                msg = msg + _methodErrors + "\r\n";
+                msg = msg + methodErrors + "\r\n";
 
             msg = msg + "Sonolab can switch to Edit screen and try to automatically correct invalid method settings such as invalid temperature values.\r\n\r\n" +
                 "Press \"Yes\" to continue to the Edit screen or \"No\" to keep the current method settings unchanged.";
@@ -1352,7 +1352,7 @@ namespace TalvoTor
         /// </summary>
         public static bool ValidateMethodName(string newMethodName)
         {
-            string newFullName = Utilities.SystemSettings.Only.MethodFilesFolder + @"\" + newMethodName + Utilities.SystemSettings.FILE_EXTENSION.METHOD_FILE_EXTENSION;
+            string newFullName = System.IO.Path.IsPathRooted(newMethodName) ? newMethodName : Utilities.SystemSettings.Only.MethodFilesFolder + @"\" + newMethodName + Utilities.SystemSettings.FILE_EXTENSION.METHOD_FILE_EXTENSION;
 
             // Will the save overwrite a file?
             if (Global.Instrument.MethodCollection.Table.ContainsKey(newFullName))

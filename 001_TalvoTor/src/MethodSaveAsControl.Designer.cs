@@ -179,7 +179,6 @@ namespace TalvoTor
 			this.radButtonDelete.Size = new System.Drawing.Size(100, 28);
 			this.radButtonDelete.Location = new System.Drawing.Point(484, 6);
 			this.radPanelToolbar.Controls.Add(this.radButtonDelete);
-			this.dataGridViewMethodFiles.Columns.Add(this.XmlMethod);
 			this.dataGridViewMethodFiles.Columns.Add(this.MethodName);
 			this.dataGridViewMethodFiles.Columns.Add(this.LastRunOn);
 			this.dataGridViewMethodFiles.Columns.Add(this.UnitType);
@@ -187,6 +186,7 @@ namespace TalvoTor
 			this.dataGridViewMethodFiles.Columns.Add(this.CreatedBy);
 			this.dataGridViewMethodFiles.Columns.Add(this.CreatedOn);
 			this.dataGridViewMethodFiles.Columns.Add(this.Method);
+			this.dataGridViewMethodFiles.Columns.Add(this.XmlMethod);
 			this.treeViewFolders.AfterSelect += this.treeViewFolders_AfterSelect;
 			this.dataGridViewMethodFiles.SelectionChanged += this.dataGridViewMethodFiles_SelectionChanged;
 			this.radTextBoxMethodName.TextChanged += this.radTextBoxMethodName_TextChanged;

@@ -372,7 +372,7 @@ namespace TalvoTor
                 int selectedMethodRow = -1;
 
                 TreeNode node = treeViewFolders.SelectedNode;
-                methodFiles = Global.Instrument.MethodCollection.GetMethodsInFolder(node.FullPath);
+                methodFiles = Global.Instrument.MethodCollection.GetMethodsInFolder(node.FullPath.Replace('\\', Path.DirectorySeparatorChar));
 
                 dataGridViewMethodFiles.Rows.Clear();
 
@@ -445,8 +445,8 @@ namespace TalvoTor
 
         /// <summary>
         /// Copies the picked row's name into the text box, which raises TextChanged when the name
-        /// differs, then reruns the save check. The handler does nothing during Load, while events
-        /// are suppressed, or while a node click is pending.
+        /// differs, then reruns the save check. The handler acts only on a row picked with the
+        /// mouse: not during Load, while events are suppressed, or while a node click is pending.
         /// </summary>
         private void dataGridViewMethodFiles_SelectionChanged(object sender, EventArgs e)
         {
@@ -459,7 +459,7 @@ namespace TalvoTor
                 if (_loading)
                     return;
 
-                if (_processEvents == false || _nodeClick == true)
+                if (_processEvents == false || _nodeClick == true || _fileClick == false)
                     return;
 
                 DataGridView dg = sender as DataGridView;
@@ -541,16 +541,13 @@ namespace TalvoTor
         }
 
         /// <summary>
-        /// Works only outside save mode, and only after a confirmation whose default button is
-        /// Cancel. When login is enabled, a locked file is skipped if nobody is logged in, or if
-        /// its creator is a known user other than the logged-in one. Example: a locked file whose
-        /// creator the login manager doesn't know is deleted for any logged-in user.
+        /// Works only after a confirmation whose default button is Cancel. When login is enabled,
+        /// a locked file is skipped if nobody is logged in, or if its creator is a known user
+        /// other than the logged-in one. Example: a locked file whose creator the login manager
+        /// doesn't know is deleted for any logged-in user.
         /// </summary>
         private void DeleteSelectedMethod()
         {
-            if (_saveMode)
-                return;
-
             DialogResult ret = MessageBox.Show("Are you sure you want to delete selected methods?", "Sonolab 7", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
             if (ret == DialogResult.Cancel)
                 return;
@@ -589,12 +586,11 @@ namespace TalvoTor
                         }
                     }
 
-                    // The row leaves the grid first. The collection entry and the file on disk are
-                    // removed only when MethodPanel.ValidateMethodName accepts the path.
-                    dataGridViewMethodFiles.Rows.Remove(row);
-
+                    // The row, the collection entry and the file on disk are removed only when
+                    // MethodPanel.ValidateMethodName accepts the path.
                     if (file != null && MethodPanel.ValidateMethodName(file.FileInfo.FullName))
                     {
+                        dataGridViewMethodFiles.Rows.Remove(row);
                         Global.Instrument.MethodCollection.Delete(file);
                         if (File.Exists(file.FileInfo.FullName))
                             File.Delete(file.FileInfo.FullName);
@@ -704,8 +700,7 @@ namespace TalvoTor
         }
 
         /// <summary>
-        /// Besides changing the layout, true makes DeleteSelectedMethod return without deleting
-        /// anything.
+        /// Shows or hides the name and folder toolbar.
         /// </summary>
         public bool SaveMode 
         { 

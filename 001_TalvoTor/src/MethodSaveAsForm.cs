@@ -110,6 +110,8 @@ namespace TalvoTor
      MethodSaved = MethodPanel.SaveMethod(method);
      Close();
     }
+    else
+     return;
    }
    else
    {
@@ -117,8 +119,7 @@ namespace TalvoTor
     MethodSaved = MethodPanel.SaveMethod(method);
     Close();
    }
-   // Recorded whenever the name passes validation, including when the overwrite is declined and
-   // the dialog stays open.
+   // Recorded when the method was saved.
    FullPath = sFullPath;
   }
 

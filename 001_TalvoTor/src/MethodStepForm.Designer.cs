@@ -41,7 +41,8 @@ namespace TalvoTor
 			// 
 			this.radGroupBoxProperties.Name = "radGroupBoxProperties";
 			this.radGroupBoxProperties.Text = "Properties";
-			this.radGroupBoxProperties.Size = new System.Drawing.Size(600, 420);
+			this.radGroupBoxProperties.Size = new System.Drawing.Size(690, 470);
+			this.radGroupBoxProperties.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			// 
 			// radLabelSteps
 			// 
@@ -101,7 +102,7 @@ namespace TalvoTor
 			this.centeredLayoutPanel1.Controls.Add(this.radButtonCancel);
 			this.comboBoxStepTypes.SelectedIndexChanged += this.comboBoxStepTypes_SelectedIndexChanged;
 			this.radButtonCancel.Click += this.radButtonCancel_Click;
-			this.ClientSize = new System.Drawing.Size(640, 560);
+			this.ClientSize = new System.Drawing.Size(702, 610);
 			this.Text = "Method Step";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Name = "MethodStepForm";

@@ -142,19 +142,18 @@ namespace TalvoTor
             // chosen as a child of one.
             if (_caps.HasMotion && parentStep == null)
             {
-                comboBoxStepTypes.SelectedItem = "SampleProcessingStep";
                 if (comboBoxStepTypes.Items.Contains("Treatment"))
                     comboBoxStepTypes.Items.Remove("Treatment");
+                comboBoxStepTypes.SelectedItem = "SampleProcessingStep";
             }
             else
             {
-                comboBoxStepTypes.SelectedItem = "Treatment";
-
                 if (parentStep != null && parentStep.InstrumentStepType == "SampleProcessingStep")
                 {
                     if (comboBoxStepTypes.Items.Contains("SampleProcessingStep"))
                         comboBoxStepTypes.Items.Remove("SampleProcessingStep");
                 }
+                comboBoxStepTypes.SelectedItem = "Treatment";
             }
 
             radGroupBoxProperties.Focus();
@@ -324,8 +323,8 @@ namespace TalvoTor
             UserControl ctrlCustom = null;
 
             RunStepSettingsPanel panel = null;
-            // Only the four built-in types get a panel. Instrument-specific types leave the box
-            // empty and keep _thisRunStep unchanged.
+            // The four built-in types get a panel. An instrument-specific type gets a new step
+            // kept in _thisRunStep and hosts that step's own edit control.
             switch (steptype)
             {
                 case "Treatment":
@@ -347,6 +346,13 @@ namespace TalvoTor
                     _thisRunStep = null;
                     break;
                 default:
+                    ScriptEngine.ScriptStep instStep = steptype == null ? null : ScriptEngine.ScriptFactory.Create(steptype);
+                    if (instStep != null)
+                    {
+                        _thisRunStep = new GroupRunStep { Type = RunStep.RunStepType.Other, InstrumentStep = instStep };
+                        ctrlCustom = instStep.editControl();
+                        ctrlCustom.Dock = DockStyle.Fill;
+                    }
                     break;
             }
             if (panel != null)

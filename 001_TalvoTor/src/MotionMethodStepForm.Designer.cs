@@ -52,7 +52,7 @@ namespace TalvoTor
 			// 
 			this.radGroupBoxProperties.Name = "radGroupBoxProperties";
 			this.radGroupBoxProperties.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.radGroupBoxProperties.Text = "Properties";
+			this.radGroupBoxProperties.Text = "Step";
 			// 
 			// radLabelSteps
 			// 
@@ -107,8 +107,8 @@ namespace TalvoTor
 			this.tableStep.ColumnCount = 1;
 			this.tableStep.RowCount = 3;
 			this.tableStep.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 70F));
+			this.tableStep.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 24F));
 			this.tableStep.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
-			this.tableStep.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 40F));
 			// 
 			// pictureBoxInfo
 			// 
@@ -116,27 +116,27 @@ namespace TalvoTor
 			this.pictureBoxInfo.Size = new System.Drawing.Size(24, 24);
 			this.Controls.Add(this.tableStep);
 			this.Controls.Add(this.centeredLayoutPanel1);
-			this.tableStep.Controls.Add(this.panelStep);
-			this.tableStep.Controls.Add(this.radGroupBoxProperties);
-			this.tableStep.Controls.Add(this.panelInfo);
+			this.tableStep.Controls.Add(this.radGroupBoxProperties, 0, 0);
+			this.tableStep.Controls.Add(this.panelInfo, 0, 1);
+			this.tableStep.Controls.Add(this.panelStep, 0, 2);
 			this.radLabel1.Size = new System.Drawing.Size(140, 20);
-			this.radLabel1.Location = new System.Drawing.Point(6, 6);
-			this.panelStep.Controls.Add(this.radLabel1);
+			this.radLabel1.Location = new System.Drawing.Point(6, 20);
+			this.radGroupBoxProperties.Controls.Add(this.radLabel1);
 			this.comboBoxStepTypes.Size = new System.Drawing.Size(160, 22);
-			this.comboBoxStepTypes.Location = new System.Drawing.Point(152, 6);
-			this.panelStep.Controls.Add(this.comboBoxStepTypes);
+			this.comboBoxStepTypes.Location = new System.Drawing.Point(152, 20);
+			this.radGroupBoxProperties.Controls.Add(this.comboBoxStepTypes);
 			this.radLabelInsert.Size = new System.Drawing.Size(140, 20);
-			this.radLabelInsert.Location = new System.Drawing.Point(318, 6);
-			this.panelStep.Controls.Add(this.radLabelInsert);
+			this.radLabelInsert.Location = new System.Drawing.Point(318, 20);
+			this.radGroupBoxProperties.Controls.Add(this.radLabelInsert);
 			this.radRadioButtonBefore.Size = new System.Drawing.Size(160, 22);
-			this.radRadioButtonBefore.Location = new System.Drawing.Point(464, 6);
-			this.panelStep.Controls.Add(this.radRadioButtonBefore);
+			this.radRadioButtonBefore.Location = new System.Drawing.Point(464, 20);
+			this.radGroupBoxProperties.Controls.Add(this.radRadioButtonBefore);
 			this.radRadioButtonAfter.Size = new System.Drawing.Size(160, 22);
-			this.radRadioButtonAfter.Location = new System.Drawing.Point(630, 6);
-			this.panelStep.Controls.Add(this.radRadioButtonAfter);
+			this.radRadioButtonAfter.Location = new System.Drawing.Point(630, 20);
+			this.radGroupBoxProperties.Controls.Add(this.radRadioButtonAfter);
 			this.radLabelSteps.Size = new System.Drawing.Size(140, 20);
-			this.radLabelSteps.Location = new System.Drawing.Point(6, 34);
-			this.panelStep.Controls.Add(this.radLabelSteps);
+			this.radLabelSteps.Location = new System.Drawing.Point(6, 44);
+			this.radGroupBoxProperties.Controls.Add(this.radLabelSteps);
 			this.pictureBoxInfo.Location = new System.Drawing.Point(6, 6);
 			this.panelInfo.Controls.Add(this.pictureBoxInfo);
 			this.labelInfo.Location = new System.Drawing.Point(36, 6);
@@ -148,7 +148,7 @@ namespace TalvoTor
 			this.radButtonCancel.Location = new System.Drawing.Point(112, 6);
 			this.centeredLayoutPanel1.Controls.Add(this.radButtonCancel);
 			this.comboBoxStepTypes.SelectedIndexChanged += this.comboBoxStepTypes_SelectedIndexChanged;
-			this.ClientSize = new System.Drawing.Size(900, 700);
+			this.ClientSize = new System.Drawing.Size(1180, 700);
 			this.Text = "Method Step";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Name = "MotionMethodStepForm";

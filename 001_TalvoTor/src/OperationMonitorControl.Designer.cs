@@ -158,8 +158,8 @@ namespace TalvoTor
 			// 
 			this.panel7.Name = "panel7";
 			this.Controls.Add(this.radPanel1);
-			this.radPanel1.Controls.Add(this.radProgressBar1);
 			this.radPanel1.Controls.Add(this.tablePlots);
+			this.radPanel1.Controls.Add(this.radProgressBar1);
 			this.tablePlots.Controls.Add(this.panel1);
 			this.tablePlots.Controls.Add(this.panel2);
 			this.tablePlots.Controls.Add(this.panel3);

@@ -45,6 +45,11 @@ namespace TalvoTor
   private Panel panel8;
   private Panel panel7;
 
+  public OperationMonitorControl()
+  {
+   InitializeComponent();
+  }
+
   protected override void Dispose(bool disposing)
   {
    if(disposing && components != null)

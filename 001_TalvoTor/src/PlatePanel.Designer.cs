@@ -64,6 +64,7 @@ namespace TalvoTor
 			// splitPanel3
 			// 
 			this.splitPanel3.Controls.Add(this.gvPlates);
+			this.splitPanel3.Controls.Add(this.plateDefinitionControl);
 			this.splitPanel3.Controls.Add(this.panel1);
 			this.splitPanel3.Location = new System.Drawing.Point(0, 0);
 			this.splitPanel3.Name = "splitPanel3";
@@ -146,11 +147,10 @@ namespace TalvoTor
 			// panel1
 			// 
 			this.panel1.Controls.Add(this.centeredPanel1);
-			this.panel1.Controls.Add(this.plateDefinitionControl);
 			this.panel1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.panel1.Location = new System.Drawing.Point(0, 400);
 			this.panel1.Name = "panel1";
-			this.panel1.Size = new System.Drawing.Size(269, 174);
+			this.panel1.Size = new System.Drawing.Size(269, 38);
 			this.panel1.TabIndex = 0;
 			// 
 			// centeredPanel1
@@ -358,6 +358,7 @@ namespace TalvoTor
 			// 
 			// splitPanel2
 			// 
+			this.splitPanel2.Controls.Add(this.radSplitContainer2);
 			this.splitPanel2.Location = new System.Drawing.Point(0, 0);
 			this.splitPanel2.Name = "splitPanel2";
 			// 

@@ -136,8 +136,7 @@ namespace TalvoTor {
 		}
 
 		public void CreatePlateRecords () {
-			// Does nothing if the grid already holds rows, so only an empty grid is filled.
-			if (Instrument == null || gvPlates == null || gvPlates.Rows.Count > 0)
+			if (Instrument == null || gvPlates == null)
 				return;
 
 			Cursor.Current = Cursors.WaitCursor;
@@ -165,7 +164,7 @@ namespace TalvoTor {
 		}
 
 		public void RemovePlateRecords () {
-			if (gvPlates == null || gvPlates.Rows.Count > 0) {
+			if (gvPlates != null && gvPlates.Rows.Count > 0) {
 				gvPlates.Rows.Clear();
 			}
 		}
@@ -449,7 +448,7 @@ namespace TalvoTor {
 
 		private void buttonSave_Click ( object sender, EventArgs e ) {
 			PlateDefinition def = plateDefinitionControl.GetObject();
-			string plateFilePath = SystemSettings.Only.PlateFilesFolder + "\\" + plateDefinitionControl.PlateName.Trim() + SystemSettings.FILE_EXTENSION.PLATE_FILE_EXTENSION;
+			string plateFilePath = SystemSettings.Only.PlateFilesFolder + Path.DirectorySeparatorChar + plateDefinitionControl.PlateName.Trim() + SystemSettings.FILE_EXTENSION.PLATE_FILE_EXTENSION;
 			string userName = ( _instrument != null && _instrument.IsUserLoggedIn ) ? _instrument.LoggedInUser.UserName : string.Empty;
 			bool fileExists = File.Exists( plateFilePath );
 			// Overwriting asks for confirmation only when the target file exists and is not the
@@ -495,7 +494,7 @@ namespace TalvoTor {
 
 			// The collection stores the plate; then edit mode ends and listeners are told of the
 			// save.
-			Global.Instrument.PlateCollection.Add( _selectedPlate );
+			Global.Instrument.PlateCollection.Save( _selectedPlate );
 
 
 			CreatePlateRecords();

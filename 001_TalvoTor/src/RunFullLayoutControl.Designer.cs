@@ -127,12 +127,11 @@ namespace TalvoTor
 			this.tableLayoutPanel6.Name = "tableLayoutPanel6";
 			this.tableLayoutPanel6.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.tableLayoutPanel6.ColumnCount = 2;
-			this.tableLayoutPanel6.RowCount = 3;
+			this.tableLayoutPanel6.RowCount = 2;
 			this.tableLayoutPanel6.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 0F));
 			this.tableLayoutPanel6.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
-			this.tableLayoutPanel6.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 120F));
-			this.tableLayoutPanel6.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-			this.tableLayoutPanel6.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
+			this.tableLayoutPanel6.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+			this.tableLayoutPanel6.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 170F));
 			// 
 			// radPanel1
 			// 
@@ -162,15 +161,15 @@ namespace TalvoTor
 			// 
 			this.pictureBoxDegasPumpSwitch.Name = "pictureBoxDegasPumpSwitch";
 			this.pictureBoxDegasPumpSwitch.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.pictureBoxDegasPumpSwitch.Image = global::TalvoTor.Properties.Resources.push_button_degas_pump_red;
-			this.pictureBoxDegasPumpSwitch.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+			this.pictureBoxDegasPumpSwitch.BackgroundImage = global::TalvoTor.Properties.Resources.push_button_degas_pump_red;
+			this.pictureBoxDegasPumpSwitch.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
 			// 
 			// pictureBoxLightSwitch
 			// 
 			this.pictureBoxLightSwitch.Name = "pictureBoxLightSwitch";
 			this.pictureBoxLightSwitch.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.pictureBoxLightSwitch.Image = global::TalvoTor.Properties.Resources.push_button_light_off;
-			this.pictureBoxLightSwitch.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+			this.pictureBoxLightSwitch.BackgroundImage = global::TalvoTor.Properties.Resources.push_button_light_off;
+			this.pictureBoxLightSwitch.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
 			// 
 			// plateControl
 			// 
@@ -187,6 +186,7 @@ namespace TalvoTor
 			this.splitContainer1.Name = "splitContainer1";
 			this.splitContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.splitContainer1.SplitterDistance = 400;
+			this.sonolabAnimationControl1.DockChanged += (s, e) => this.splitContainer1.Panel2Collapsed = this.sonolabAnimationControl1.Dock != System.Windows.Forms.DockStyle.Fill;
 			this.Controls.Add(this.tableLayoutPanel1);
 			this.tableLayoutPanel1.Controls.Add(this.tableLayoutPanel3);
 			this.tableLayoutPanel1.Controls.Add(this.tableLayoutPanel2);
@@ -202,10 +202,10 @@ namespace TalvoTor
 			this.splitContainer1.Panel2.Controls.Add(this.sonolabAnimationControl1);
 			this.radPanel1.Controls.Add(this.operationMonitorControl1);
 			this.radPanelPlateControl.Controls.Add(this.tableLayoutPanel6);
-			this.tableLayoutPanel6.Controls.Add(this.pictureBoxDegasPumpSwitch);
-			this.tableLayoutPanel6.Controls.Add(this.pictureBoxLightSwitch);
-			this.tableLayoutPanel6.Controls.Add(this.plateControl);
-			this.tableLayoutPanel6.Controls.Add(this.plateMotionControl);
+			this.tableLayoutPanel6.Controls.Add(this.pictureBoxDegasPumpSwitch, 0, 0);
+			this.tableLayoutPanel6.Controls.Add(this.pictureBoxLightSwitch, 1, 0);
+			this.tableLayoutPanel6.Controls.Add(this.plateControl, 0, 1);
+			this.tableLayoutPanel6.Controls.Add(this.plateMotionControl, 1, 1);
 			this.tableLayoutPanel2.Controls.Add(this.methodPanel1);
 			this.radLabelNoMethods.Size = new System.Drawing.Size(140, 20);
 			this.radLabelNoMethods.Location = new System.Drawing.Point(6, 6);
@@ -215,9 +215,11 @@ namespace TalvoTor
 			this.Resize += this.RunFullLayoutControl_Resize;
 			this.pictureBoxDegasPumpSwitch.Click += this.pictureBoxDegasPumpSwitch_Click;
 			this.pictureBoxLightSwitch.Click += this.pictureBoxLightSwitch_Click;
-			this.tableLayoutPanel6.SetColumnSpan(this.plateControl, 2);
-			this.tableLayoutPanel6.SetColumnSpan(this.plateMotionControl, 2);
 			this.methodPanel1.PlateControl = this.plateControl;
+			this.methodPanel1.StepsLoaded += this.methodPanel1_StepsLoaded;
+			this.plateMotionControl.HomeButtonClicked += this.plateMotionControl_HomeButtonClicked;
+			this.plateMotionControl.LoadButtonClicked += this.plateMotionControl_LoadButtonClicked;
+			this.plateMotionControl.MoveButtonClicked += this.plateMotionControl_MoveButtonClicked;
 			this.InitializeStatusPanelE220();
 			this.Size = new System.Drawing.Size(1000, 640);
 			this.Name = "RunFullLayoutControl";

@@ -42,6 +42,17 @@ namespace TalvoTor
             InitializeComponent();
             _historyEventQueue = new Queue<object>();
             _treatmentFeedbackQueue = new Queue<TreatmentFeedback>();
+            elapsedTimerHander_ = OnTimeElapsed;
+            enterStepHandler_ = OnChangeStep;
+            exitStepHandler_ = OnExitStep;
+            exitScriptHandler_ = CurrentMethod_exitScript;
+            errorInScriptHander_ = CurrentMethod_PauseOnError;
+            resumeStepHandler_ = CurrentMethod_resumeStep;
+            powerReadHandler_ = UpdatePowerReadout;
+            powerGraphHandler_ = UpdatePowerGraph;
+            enterSampleHandler_ = CurrentMethod_enterSample;
+            exitSampleHandler_ = CurrentMethod_exitSample;
+            exitIterationHandler_ = CurrentMethod_exitIteration;
             StartSaveRuntimeDataThread();
         }
 
@@ -1015,7 +1026,7 @@ namespace TalvoTor
                 StartSaveRuntimeDataThread();
                 Global.Logger.LogInfo("Start operation " + methodPanel1.LoadedMethod.Name);
             }
-            if (!Global.Instrument.MethodRunning && _resumeMonitorThread) Global.Instrument.PauseMonitorThread = true;
+            if (!Global.Instrument.MethodRunning && _resumeMonitorThread) Global.Instrument.PauseMonitorThread = false;
         }
         #endregion
         #region End Operation
@@ -1120,7 +1131,6 @@ namespace TalvoTor
                 Global.Instrument.LoadedMethod.WriteToFile();
 
             Global.Instrument.CurrentMethod.Save();
-            Global.Instrument.HistoryCollection.Add(_operationHistory);
 
             // Methods reload on a thread pool item; LoadMethods reposts itself to the UI thread.
             ThreadPool.QueueUserWorkItem(new WaitCallback(StartLoadMethodsThread), this);
@@ -1199,14 +1209,14 @@ namespace TalvoTor
         }
 
         /// <summary>
-        /// Engine-requested resume, recorded as "by Sonolab". BeginInvoke returns to the engine
-        /// without waiting.
+        /// Engine-requested resume, recorded as "by Sonolab". Invoke makes the engine wait until the
+        /// screen has resumed and hidden the pause message on the UI thread.
         /// </summary>
         genericStepError CurrentMethod_resumeStep(StepState state, string description)
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new ScriptHandler(CurrentMethod_resumeStep), new object[] { state, description });
+                this.Invoke(new ScriptHandler(CurrentMethod_resumeStep), new object[] { state, description });
                 return StepError.NoError;
             }
             else

@@ -1,6 +1,7 @@
 /*
- * Base of the step editors that MethodStepForm and MotionMethodStepForm host: SetObject loads a
- * step (and the other selected steps), GetObject builds the edited step.
+ * Base of the step editors that MethodStepForm and MotionMethodStepForm host: setting
+ * Capabilities initialises the panel for the instrument's limits, SetObject loads a step (and the
+ * other selected steps), GetObject builds the edited step.
  */
 using System.Windows.Forms;
 
@@ -15,7 +16,7 @@ namespace TalvoTor
         public Capabilities Capabilities
         {
             get { return _caps; }
-            set { _caps = value; }
+            set { _caps = value; Init(); }
         }
 
         public virtual void Init()
@@ -29,7 +30,7 @@ namespace TalvoTor
 
         public virtual void SetObject(RunStep step, RunStepList selectedSteps)
         {
-            _step = step;
+            SetObject(step);
             _selectedSteps = selectedSteps;
         }
 
@@ -49,6 +50,7 @@ namespace TalvoTor
 
         public DelaySettingsPanel()
         {
+            Size = new System.Drawing.Size(400, 60);
             Controls.Add(labelDelay);
             Controls.Add(upDownDelay);
         }
@@ -80,6 +82,7 @@ namespace TalvoTor
 
         public RepeatStepSettingsPanel()
         {
+            Size = new System.Drawing.Size(400, 60);
             Controls.Add(labelRepeat);
             Controls.Add(upDownRepeat);
         }
@@ -101,26 +104,33 @@ namespace TalvoTor
     }
 
     /// <summary>
-    /// A process step: the wells picked on the plate and the treatment applied to each.
+    /// A process step: the wells picked on the plate (in the order of the traversal pattern) and
+    /// the treatment applied to each. The plate control edits a working copy of the step.
     /// </summary>
     public class ProcessStepSettingsPanel : RunStepSettingsPanel
     {
         private PlateControl plateControl = new PlateControl();
         private TreatmentSettingsPanel treatmentPanel = new TreatmentSettingsPanel();
+        private ProcessRunStep _process = new ProcessRunStep();
 
         public ProcessStepSettingsPanel(RunStepList allSteps)
         {
-            _selectedSteps = allSteps;
-            treatmentPanel.Dock = DockStyle.Bottom;
-            treatmentPanel.Height = 300;
+            Size = new System.Drawing.Size(1160, 560);
+            treatmentPanel.Dock = DockStyle.Right;
+            treatmentPanel.Width = 670;
             plateControl.Dock = DockStyle.Fill;
             Controls.Add(plateControl);
             Controls.Add(treatmentPanel);
+            if (Global.Instrument != null)
+                plateControl.PlateCollection = Global.Instrument.PlateCollection;
+            plateControl.AllSteps = allSteps;
+            plateControl.SelectedSteps = new RunStepList { _process };
+            plateControl.PlateChanged += () => _process.Plate = plateControl.Plate;
         }
 
         public Plate Plate
         {
-            set { plateControl.Plate = value; }
+            set { if (value != null) { plateControl.Plate = value; _process.Plate = value; } }
         }
 
         public string InstrumentModel
@@ -141,7 +151,6 @@ namespace TalvoTor
         public override void Init()
         {
             treatmentPanel.Capabilities = _caps;
-            treatmentPanel.Init();
         }
 
         public override void SetObject(RunStep step)
@@ -150,10 +159,13 @@ namespace TalvoTor
             ProcessRunStep process = step as ProcessRunStep;
             if (process == null)
                 return;
-            if (process.Plate != null)
-                plateControl.Plate = process.Plate;
-            plateControl.Select(process.Samples);
-            plateControl.AddSelectedSamples();
+            _process = (ProcessRunStep)process.Clone();
+            plateControl.SelectedSteps = new RunStepList { _process };
+            Plate plate = process.Plate;
+            if (plate == null && System.IO.File.Exists(process.PlateFilename))
+                plate = Plate.CreateFromFile(process.PlateFilename);
+            Plate = plate;
+            plateControl.ShowSamplesForSelectedSteps();
             foreach (RunStep child in process.Steps)
                 if (child is TreatmentRunStep)
                     treatmentPanel.SetObject(child);
@@ -161,13 +173,9 @@ namespace TalvoTor
 
         public override RunStep GetObject()
         {
-            ProcessRunStep step = _step as ProcessRunStep;
-            step = step != null ? (ProcessRunStep)step.Clone() : new ProcessRunStep();
-            step.Plate = plateControl.Plate;
-            step.Samples = plateControl.Samples;
-            step.Steps.Clear();
-            step.Steps.Add(treatmentPanel.GetObject());
-            return step;
+            _process.Steps.Clear();
+            _process.Steps.Add(treatmentPanel.GetObject());
+            return _process;
         }
     }
 }

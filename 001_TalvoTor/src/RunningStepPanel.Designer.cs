@@ -78,6 +78,7 @@ namespace TalvoTor
 			// radLabelName
 			// 
 			this.radLabelName.Name = "radLabelName";
+			this.radLabelName.AutoSize = false;
 			this.radLabelName.Size = new System.Drawing.Size(200, 24);
 			this.radLabelName.Text = "";
 			// 
@@ -96,12 +97,12 @@ namespace TalvoTor
 			// centeredLayoutPanelProperties1
 			// 
 			this.centeredLayoutPanelProperties1.Name = "centeredLayoutPanelProperties1";
-			this.centeredLayoutPanelProperties1.Size = new System.Drawing.Size(220, 26);
+			this.centeredLayoutPanelProperties1.Size = new System.Drawing.Size(320, 44);
 			// 
 			// propertiesGridPanel1
 			// 
 			this.propertiesGridPanel1.Name = "propertiesGridPanel1";
-			this.propertiesGridPanel1.Size = new System.Drawing.Size(200, 24);
+			this.propertiesGridPanel1.Size = new System.Drawing.Size(300, 40);
 			// 
 			// radPanel2
 			// 
@@ -133,6 +134,7 @@ namespace TalvoTor
 			// 
 			this.centeredLayoutPanelType.Name = "centeredLayoutPanelType";
 			this.centeredLayoutPanelType.Size = new System.Drawing.Size(130, 26);
+			this.centeredLayoutPanelType.Visible = false;
 			// 
 			// comboBoxGroupType
 			// 
@@ -146,17 +148,18 @@ namespace TalvoTor
 			// centeredLayoutPanelProperties2
 			// 
 			this.centeredLayoutPanelProperties2.Name = "centeredLayoutPanelProperties2";
-			this.centeredLayoutPanelProperties2.Size = new System.Drawing.Size(220, 26);
+			this.centeredLayoutPanelProperties2.Size = new System.Drawing.Size(320, 44);
 			// 
 			// propertiesGridPanel2
 			// 
 			this.propertiesGridPanel2.Name = "propertiesGridPanel2";
-			this.propertiesGridPanel2.Size = new System.Drawing.Size(200, 24);
+			this.propertiesGridPanel2.Size = new System.Drawing.Size(300, 40);
 			// 
 			// methodStepEditControl1
 			// 
 			this.methodStepEditControl1.Name = "methodStepEditControl1";
 			this.methodStepEditControl1.Size = new System.Drawing.Size(300, 26);
+			this.methodStepEditControl1.Visible = false;
 			this.Controls.Add(this.radPanel1);
 			this.radLabelIndicator.Location = new System.Drawing.Point(6, 6);
 			this.radPanel1.Controls.Add(this.radLabelIndicator);
@@ -174,11 +177,11 @@ namespace TalvoTor
 			this.radPanel1.Controls.Add(this.radLabelDuration);
 			this.centeredLayoutPanelType.Location = new System.Drawing.Point(414, 6);
 			this.radPanel1.Controls.Add(this.centeredLayoutPanelType);
-			this.centeredLayoutPanelProperties1.Location = new System.Drawing.Point(550, 6);
+			this.centeredLayoutPanelProperties1.Location = new System.Drawing.Point(414, 1);
 			this.radPanel1.Controls.Add(this.centeredLayoutPanelProperties1);
-			this.centeredLayoutPanelProperties2.Location = new System.Drawing.Point(776, 6);
+			this.centeredLayoutPanelProperties2.Location = new System.Drawing.Point(876, 1);
 			this.radPanel1.Controls.Add(this.centeredLayoutPanelProperties2);
-			this.methodStepEditControl1.Location = new System.Drawing.Point(1002, 6);
+			this.methodStepEditControl1.Location = new System.Drawing.Point(1202, 6);
 			this.radPanel1.Controls.Add(this.methodStepEditControl1);
 			this.centeredLayoutPanelButtons.Location = new System.Drawing.Point(1308, 6);
 			this.radPanel1.Controls.Add(this.centeredLayoutPanelButtons);

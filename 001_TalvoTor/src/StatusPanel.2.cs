@@ -22,6 +22,8 @@ namespace TalvoTor
             _errors.Clear();
             SetDegasStatus();
             SetInstrumentLightStatus();
+            if (LightSwitch != null)
+                LightSwitch.BackgroundImage = _instrument.InstrumentLight ? Properties.Resources.push_button_light_on : Properties.Resources.push_button_light_off;
             SetWaterTemperatureStatus();
             SetTemperatureControlStatus();
             SetWaterLevelLowStatus();

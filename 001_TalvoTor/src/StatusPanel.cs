@@ -905,10 +905,9 @@ namespace TalvoTor
         private void SetSideDoorOpenedStatus()
         {
             bool IsSideDoorOpened = (bool)Global.IsSet( (uint)_errorNum, (uint)InstrumentErrorNumber.SideDoorError );
-            // IsSideDoorError is read from the WaterTank2Fault bit. The side door line follows the
-            // SideDoorError bit alone, but an error is added only when the instrument has a
-            // shuttle and both bits are set.
-            bool IsSideDoorError = (bool)Global.IsSet( (uint)_errorNum, (uint)InstrumentErrorNumber.WaterTank2Fault );
+            // The side door line follows the SideDoorError bit, and an error is added only when
+            // the instrument has a shuttle.
+            bool IsSideDoorError = (bool)Global.IsSet( (uint)_errorNum, (uint)InstrumentErrorNumber.SideDoorInterlockFault );
             if( IsSideDoorOpened )
             {
                 if( (string)this.radLabelSideDoorStatus.Tag != "ERROR" )

@@ -170,7 +170,7 @@ namespace TalvoTor
 			// radLabel28
 			// 
 			this.radLabel28.Name = "radLabel28";
-			this.radLabel28.Text = "";
+			this.radLabel28.Text = "Sweep Period";
 			// 
 			// radCheckBoxSafeFrequencySweeping
 			// 
@@ -180,7 +180,7 @@ namespace TalvoTor
 			// radLabel29
 			// 
 			this.radLabel29.Name = "radLabel29";
-			this.radLabel29.Text = "";
+			this.radLabel29.Text = "Sweep Excursion";
 			// 
 			// radSpinEditorTransducerCenterFrequency
 			// 
@@ -202,7 +202,7 @@ namespace TalvoTor
 			// radLabel16
 			// 
 			this.radLabel16.Name = "radLabel16";
-			this.radLabel16.Text = "";
+			this.radLabel16.Text = "Transducer On Time";
 			// 
 			// radButtonResetTransducerOnTime
 			// 
@@ -212,22 +212,22 @@ namespace TalvoTor
 			// radLabel19
 			// 
 			this.radLabel19.Name = "radLabel19";
-			this.radLabel19.Text = "";
+			this.radLabel19.Text = "Transducer Model";
 			// 
 			// radLabel4
 			// 
 			this.radLabel4.Name = "radLabel4";
-			this.radLabel4.Text = "";
+			this.radLabel4.Text = "Instrument Model";
 			// 
 			// radLabel5
 			// 
 			this.radLabel5.Name = "radLabel5";
-			this.radLabel5.Text = "";
+			this.radLabel5.Text = "Instrument Serial Number";
 			// 
 			// radLabel6
 			// 
 			this.radLabel6.Name = "radLabel6";
-			this.radLabel6.Text = "";
+			this.radLabel6.Text = "Degas Pump Serial Number";
 			// 
 			// radTextBoxPumpSerialNumber
 			// 
@@ -267,12 +267,12 @@ namespace TalvoTor
 			// radLabel8
 			// 
 			this.radLabel8.Name = "radLabel8";
-			this.radLabel8.Text = "";
+			this.radLabel8.Text = "Transducer Serial Number";
 			// 
 			// radLabel9
 			// 
 			this.radLabel9.Name = "radLabel9";
-			this.radLabel9.Text = "";
+			this.radLabel9.Text = "Center Frequency (kHz)";
 			// 
 			// radComboBoxItem6
 			// 
@@ -363,7 +363,7 @@ namespace TalvoTor
 			// 
 			this.radListBox1.Name = "radListBox1";
 			this.radListBox1.Dock = System.Windows.Forms.DockStyle.Left;
-			this.radListBox1.Width = 180;
+			this.radListBox1.Width = 130;
 			// 
 			// radListBoxItemInstInfo
 			// 
@@ -383,7 +383,7 @@ namespace TalvoTor
 			// radLabel10
 			// 
 			this.radLabel10.Name = "radLabel10";
-			this.radLabel10.Text = "";
+			this.radLabel10.Text = "Impedance";
 			// 
 			// windows7Theme1
 			// 
@@ -416,7 +416,7 @@ namespace TalvoTor
 			// radLabel11
 			// 
 			this.radLabel11.Name = "radLabel11";
-			this.radLabel11.Text = "";
+			this.radLabel11.Text = "Calibration Impedance";
 			// 
 			// radSpinEditorImpedance
 			// 
@@ -428,7 +428,7 @@ namespace TalvoTor
 			// radLabel2
 			// 
 			this.radLabel2.Name = "radLabel2";
-			this.radLabel2.Text = "";
+			this.radLabel2.Text = "Controller Board Serial Number";
 			// 
 			// radTextBoxRFControllerBoardSerialNo
 			// 
@@ -437,7 +437,7 @@ namespace TalvoTor
 			// radLabel18
 			// 
 			this.radLabel18.Name = "radLabel18";
-			this.radLabel18.Text = "";
+			this.radLabel18.Text = "Power Board Serial Number";
 			// 
 			// tabItemPowerBoard
 			// 
@@ -462,6 +462,7 @@ namespace TalvoTor
 			// 
 			this.gvCalibrationData.Name = "gvCalibrationData";
 			this.gvCalibrationData.Size = new System.Drawing.Size(500, 300);
+			this.gvCalibrationData.AllowUserToAddRows = false;
 			// 
 			// radButtonSaveToFile
 			// 
@@ -506,7 +507,7 @@ namespace TalvoTor
 			// radLabel27
 			// 
 			this.radLabel27.Name = "radLabel27";
-			this.radLabel27.Text = "";
+			this.radLabel27.Text = "Degas Pump On Time";
 			// 
 			// radLabelDegasPumpOnTime
 			// 
@@ -542,12 +543,12 @@ namespace TalvoTor
 			// richTextBoxOutput
 			// 
 			this.richTextBoxOutput.Name = "richTextBoxOutput";
-			this.richTextBoxOutput.Size = new System.Drawing.Size(420, 120);
+			this.richTextBoxOutput.Size = new System.Drawing.Size(600, 200);
 			// 
 			// radLabel13
 			// 
 			this.radLabel13.Name = "radLabel13";
-			this.radLabel13.Text = "";
+			this.radLabel13.Text = "Watchdog Halt Threshold";
 			// 
 			// radSpinEditorWatchdogHaltThreshold
 			// 
@@ -599,7 +600,7 @@ namespace TalvoTor
 			// panelStatus
 			// 
 			this.panelStatus.Name = "panelStatus";
-			this.panelStatus.Size = new System.Drawing.Size(220, 480);
+			this.panelStatus.Size = new System.Drawing.Size(235, 440);
 			// 
 			// TEMP_CONTROL_FAULT
 			// 
@@ -721,7 +722,7 @@ namespace TalvoTor
 			// panelStatus2
 			// 
 			this.panelStatus2.Name = "panelStatus2";
-			this.panelStatus2.Size = new System.Drawing.Size(220, 480);
+			this.panelStatus2.Size = new System.Drawing.Size(235, 440);
 			// 
 			// TEMP_CONTROL_FAULT_2
 			// 
@@ -886,22 +887,22 @@ namespace TalvoTor
 			// radLabel15
 			// 
 			this.radLabel15.Name = "radLabel15";
-			this.radLabel15.Text = "";
+			this.radLabel15.Text = "Acoustic Efficiency";
 			// 
 			// panelMotion
 			// 
 			this.panelMotion.Name = "panelMotion";
-			this.panelMotion.Size = new System.Drawing.Size(520, 420);
+			this.panelMotion.Size = new System.Drawing.Size(520, 316);
 			// 
 			// panelJog
 			// 
 			this.panelJog.Name = "panelJog";
-			this.panelJog.Size = new System.Drawing.Size(300, 420);
+			this.panelJog.Size = new System.Drawing.Size(300, 520);
 			// 
 			// panelShuttle
 			// 
 			this.panelShuttle.Name = "panelShuttle";
-			this.panelShuttle.Size = new System.Drawing.Size(300, 200);
+			this.panelShuttle.Size = new System.Drawing.Size(520, 200);
 			// 
 			// labelUpdateRevision
 			// 
@@ -931,8 +932,8 @@ namespace TalvoTor
 			// 
 			this.tm_H192.Name = "tm_H192";
 			this.tm_H192.Text = "H192";
-			this.Controls.Add(this.radListBox1);
 			this.Controls.Add(this.radTabStrip1);
+			this.Controls.Add(this.radListBox1);
 			this.Controls.Add(this.centeredLayoutPanel1);
 			this.radTabStrip1.Items.Add(this.tabItemInstInfo);
 			this.radTabStrip1.Items.Add(this.tabItemFreqSweep);
@@ -1037,181 +1038,162 @@ namespace TalvoTor
 			this.panelStatus2.Controls.Add(this.MOTION_ERROR_2);
 			this.TEMP_DEFAULT_SETPOINT_2.Location = new System.Drawing.Point(6, 500);
 			this.panelStatus2.Controls.Add(this.TEMP_DEFAULT_SETPOINT_2);
-			this.radLabel4.Size = new System.Drawing.Size(140, 20);
-			this.radLabel4.Location = new System.Drawing.Point(6, 6);
+			this.radLabel4.Size = new System.Drawing.Size(180, 20);
+			this.radLabel4.Location = new System.Drawing.Point(6, 8);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel4);
-			this.radLabel5.Size = new System.Drawing.Size(140, 20);
-			this.radLabel5.Location = new System.Drawing.Point(152, 6);
+			this.radComboBoxInstrumentModel.Size = new System.Drawing.Size(180, 22);
+			this.radComboBoxInstrumentModel.Location = new System.Drawing.Point(190, 6);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radComboBoxInstrumentModel);
+			this.radLabel5.Size = new System.Drawing.Size(180, 20);
+			this.radLabel5.Location = new System.Drawing.Point(6, 36);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel5);
-			this.radLabel6.Size = new System.Drawing.Size(140, 20);
-			this.radLabel6.Location = new System.Drawing.Point(298, 6);
+			this.radTextBoxInstrumentSerialNumber.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxInstrumentSerialNumber.Location = new System.Drawing.Point(190, 34);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxInstrumentSerialNumber);
+			this.radLabel6.Size = new System.Drawing.Size(180, 20);
+			this.radLabel6.Location = new System.Drawing.Point(6, 64);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel6);
 			this.radTextBoxPumpSerialNumber.Size = new System.Drawing.Size(180, 22);
-			this.radTextBoxPumpSerialNumber.Location = new System.Drawing.Point(444, 6);
+			this.radTextBoxPumpSerialNumber.Location = new System.Drawing.Point(190, 62);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxPumpSerialNumber);
-			this.radTextBoxInstrumentSerialNumber.Size = new System.Drawing.Size(180, 22);
-			this.radTextBoxInstrumentSerialNumber.Location = new System.Drawing.Point(6, 34);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxInstrumentSerialNumber);
-			this.radComboBoxInstrumentModel.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxInstrumentModel.Location = new System.Drawing.Point(192, 34);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radComboBoxInstrumentModel);
-			this.radTextBoxTransducerSerialNumber.Size = new System.Drawing.Size(180, 22);
-			this.radTextBoxTransducerSerialNumber.Location = new System.Drawing.Point(358, 34);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxTransducerSerialNumber);
-			this.radLabel7.Size = new System.Drawing.Size(140, 20);
-			this.radLabel7.Location = new System.Drawing.Point(544, 34);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel7);
-			this.radLabel2.Size = new System.Drawing.Size(140, 20);
-			this.radLabel2.Location = new System.Drawing.Point(6, 62);
+			this.radLabel2.Size = new System.Drawing.Size(180, 20);
+			this.radLabel2.Location = new System.Drawing.Point(6, 92);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel2);
 			this.radTextBoxRFControllerBoardSerialNo.Size = new System.Drawing.Size(180, 22);
-			this.radTextBoxRFControllerBoardSerialNo.Location = new System.Drawing.Point(152, 62);
+			this.radTextBoxRFControllerBoardSerialNo.Location = new System.Drawing.Point(190, 90);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxRFControllerBoardSerialNo);
-			this.radLabel18.Size = new System.Drawing.Size(140, 20);
-			this.radLabel18.Location = new System.Drawing.Point(338, 62);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel18);
-			this.radTextBoxPowerBoardSerialNo.Size = new System.Drawing.Size(180, 22);
-			this.radTextBoxPowerBoardSerialNo.Location = new System.Drawing.Point(484, 62);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radTextBoxPowerBoardSerialNo);
-			this.radLabel20.Size = new System.Drawing.Size(140, 20);
-			this.radLabel20.Location = new System.Drawing.Point(6, 90);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel20);
-			this.radButtonWriteSerialNumberToFlash.Size = new System.Drawing.Size(100, 28);
-			this.radButtonWriteSerialNumberToFlash.Location = new System.Drawing.Point(152, 90);
+			this.radButtonWriteSerialNumberToFlash.Size = new System.Drawing.Size(180, 28);
+			this.radButtonWriteSerialNumberToFlash.Location = new System.Drawing.Point(190, 118);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radButtonWriteSerialNumberToFlash);
-			this.radLabel27.Size = new System.Drawing.Size(140, 20);
-			this.radLabel27.Location = new System.Drawing.Point(258, 90);
+			this.radLabel27.Size = new System.Drawing.Size(180, 20);
+			this.radLabel27.Location = new System.Drawing.Point(6, 158);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel27);
-			this.radLabelDegasPumpOnTime.Size = new System.Drawing.Size(140, 20);
-			this.radLabelDegasPumpOnTime.Location = new System.Drawing.Point(404, 90);
+			this.radLabelDegasPumpOnTime.Size = new System.Drawing.Size(180, 20);
+			this.radLabelDegasPumpOnTime.Location = new System.Drawing.Point(190, 158);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabelDegasPumpOnTime);
-			this.radButtonResetDegasPumpOnTime.Size = new System.Drawing.Size(100, 28);
-			this.radButtonResetDegasPumpOnTime.Location = new System.Drawing.Point(550, 90);
+			this.radButtonResetDegasPumpOnTime.Size = new System.Drawing.Size(180, 28);
+			this.radButtonResetDegasPumpOnTime.Location = new System.Drawing.Point(190, 182);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radButtonResetDegasPumpOnTime);
-			this.richTextBoxOutput.Location = new System.Drawing.Point(6, 124);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.richTextBoxOutput);
-			this.radLabel13.Size = new System.Drawing.Size(140, 20);
-			this.radLabel13.Location = new System.Drawing.Point(432, 124);
+			this.radLabel13.Size = new System.Drawing.Size(180, 20);
+			this.radLabel13.Location = new System.Drawing.Point(6, 222);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel13);
-			this.radSpinEditorWatchdogHaltThreshold.Location = new System.Drawing.Point(578, 124);
+			this.radSpinEditorWatchdogHaltThreshold.Location = new System.Drawing.Point(190, 220);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radSpinEditorWatchdogHaltThreshold);
-			this.radLabel14.Size = new System.Drawing.Size(140, 20);
-			this.radLabel14.Location = new System.Drawing.Point(6, 250);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.radLabel14);
 			this.checkBoxSimulateRuntimeData.Size = new System.Drawing.Size(180, 22);
-			this.checkBoxSimulateRuntimeData.Location = new System.Drawing.Point(152, 250);
+			this.checkBoxSimulateRuntimeData.Location = new System.Drawing.Point(6, 252);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.checkBoxSimulateRuntimeData);
-			this.panelStatus.Location = new System.Drawing.Point(338, 250);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.panelStatus);
-			this.panelStatus2.Location = new System.Drawing.Point(6, 736);
-			this.tabItemInstInfo.ContentPanel.Controls.Add(this.panelStatus2);
-			this.labelInfo.Size = new System.Drawing.Size(140, 20);
-			this.labelInfo.Location = new System.Drawing.Point(232, 736);
+			this.labelInfo.Size = new System.Drawing.Size(360, 20);
+			this.labelInfo.Location = new System.Drawing.Point(6, 280);
 			this.tabItemInstInfo.ContentPanel.Controls.Add(this.labelInfo);
-			this.radSpinEditorFrequencySweepingExcursion.Location = new System.Drawing.Point(6, 6);
-			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingExcursion);
-			this.radSpinEditorFrequencySweepingPeriod.Location = new System.Drawing.Point(112, 6);
-			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingPeriod);
-			this.radLabel28.Size = new System.Drawing.Size(140, 20);
-			this.radLabel28.Location = new System.Drawing.Point(218, 6);
+			this.panelStatus.Location = new System.Drawing.Point(380, 6);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.panelStatus);
+			this.panelStatus2.Location = new System.Drawing.Point(621, 6);
+			this.tabItemInstInfo.ContentPanel.Controls.Add(this.panelStatus2);
+			this.radLabel28.Size = new System.Drawing.Size(180, 20);
+			this.radLabel28.Location = new System.Drawing.Point(6, 8);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radLabel28);
-			this.radCheckBoxSafeFrequencySweeping.Size = new System.Drawing.Size(180, 22);
-			this.radCheckBoxSafeFrequencySweeping.Location = new System.Drawing.Point(364, 6);
-			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radCheckBoxSafeFrequencySweeping);
-			this.radLabel29.Size = new System.Drawing.Size(140, 20);
-			this.radLabel29.Location = new System.Drawing.Point(550, 6);
+			this.radSpinEditorFrequencySweepingPeriod.Location = new System.Drawing.Point(190, 6);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingPeriod);
+			this.radLabel29.Size = new System.Drawing.Size(180, 20);
+			this.radLabel29.Location = new System.Drawing.Point(6, 36);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radLabel29);
-			this.radButtonWriteFrequencySweepingToFlash.Size = new System.Drawing.Size(100, 28);
-			this.radButtonWriteFrequencySweepingToFlash.Location = new System.Drawing.Point(6, 34);
+			this.radSpinEditorFrequencySweepingExcursion.Location = new System.Drawing.Point(190, 34);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radSpinEditorFrequencySweepingExcursion);
+			this.radCheckBoxSafeFrequencySweeping.Size = new System.Drawing.Size(200, 22);
+			this.radCheckBoxSafeFrequencySweeping.Location = new System.Drawing.Point(6, 62);
+			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radCheckBoxSafeFrequencySweeping);
+			this.radButtonWriteFrequencySweepingToFlash.Size = new System.Drawing.Size(240, 28);
+			this.radButtonWriteFrequencySweepingToFlash.Location = new System.Drawing.Point(190, 90);
 			this.tabItemFreqSweep.ContentPanel.Controls.Add(this.radButtonWriteFrequencySweepingToFlash);
-			this.radSpinEditorTransducerCenterFrequency.Location = new System.Drawing.Point(6, 6);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorTransducerCenterFrequency);
-			this.radLabelTransducerOnTime.Size = new System.Drawing.Size(140, 20);
-			this.radLabelTransducerOnTime.Location = new System.Drawing.Point(112, 6);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabelTransducerOnTime);
-			this.radLabel17.Size = new System.Drawing.Size(140, 20);
-			this.radLabel17.Location = new System.Drawing.Point(258, 6);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel17);
-			this.radLabel16.Size = new System.Drawing.Size(140, 20);
-			this.radLabel16.Location = new System.Drawing.Point(404, 6);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel16);
-			this.radButtonResetTransducerOnTime.Size = new System.Drawing.Size(100, 28);
-			this.radButtonResetTransducerOnTime.Location = new System.Drawing.Point(550, 6);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radButtonResetTransducerOnTime);
-			this.radLabel19.Size = new System.Drawing.Size(140, 20);
-			this.radLabel19.Location = new System.Drawing.Point(6, 40);
+			this.radLabel19.Size = new System.Drawing.Size(180, 20);
+			this.radLabel19.Location = new System.Drawing.Point(6, 8);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel19);
-			this.radComboBoxTransducerModel.Size = new System.Drawing.Size(160, 22);
-			this.radComboBoxTransducerModel.Location = new System.Drawing.Point(152, 40);
+			this.radComboBoxTransducerModel.Size = new System.Drawing.Size(180, 22);
+			this.radComboBoxTransducerModel.Location = new System.Drawing.Point(190, 6);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radComboBoxTransducerModel);
-			this.radLabel8.Size = new System.Drawing.Size(140, 20);
-			this.radLabel8.Location = new System.Drawing.Point(318, 40);
+			this.radLabel8.Size = new System.Drawing.Size(180, 20);
+			this.radLabel8.Location = new System.Drawing.Point(6, 36);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel8);
-			this.radLabel9.Size = new System.Drawing.Size(140, 20);
-			this.radLabel9.Location = new System.Drawing.Point(464, 40);
+			this.radTextBoxTransducerSerialNumber.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxTransducerSerialNumber.Location = new System.Drawing.Point(190, 34);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radTextBoxTransducerSerialNumber);
+			this.radLabel9.Size = new System.Drawing.Size(180, 20);
+			this.radLabel9.Location = new System.Drawing.Point(6, 64);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel9);
-			this.radSpinEditorCalibImpedance.Location = new System.Drawing.Point(610, 40);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorCalibImpedance);
-			this.radButtonWriteTransducerInfoToFlash.Size = new System.Drawing.Size(100, 28);
-			this.radButtonWriteTransducerInfoToFlash.Location = new System.Drawing.Point(6, 68);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radButtonWriteTransducerInfoToFlash);
-			this.radLabel12.Size = new System.Drawing.Size(140, 20);
-			this.radLabel12.Location = new System.Drawing.Point(112, 68);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel12);
-			this.radLabel10.Size = new System.Drawing.Size(140, 20);
-			this.radLabel10.Location = new System.Drawing.Point(258, 68);
+			this.radSpinEditorTransducerCenterFrequency.Location = new System.Drawing.Point(190, 62);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorTransducerCenterFrequency);
+			this.radLabel10.Size = new System.Drawing.Size(180, 20);
+			this.radLabel10.Location = new System.Drawing.Point(6, 92);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel10);
-			this.radLabel11.Size = new System.Drawing.Size(140, 20);
-			this.radLabel11.Location = new System.Drawing.Point(404, 68);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel11);
-			this.radSpinEditorImpedance.Location = new System.Drawing.Point(550, 68);
+			this.radSpinEditorImpedance.Location = new System.Drawing.Point(190, 90);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorImpedance);
-			this.radSpinEditorAcousticEfficiency.Location = new System.Drawing.Point(6, 102);
-			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorAcousticEfficiency);
-			this.radLabel15.Size = new System.Drawing.Size(140, 20);
-			this.radLabel15.Location = new System.Drawing.Point(112, 102);
+			this.radLabel11.Size = new System.Drawing.Size(180, 20);
+			this.radLabel11.Location = new System.Drawing.Point(6, 120);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel11);
+			this.radSpinEditorCalibImpedance.Location = new System.Drawing.Point(190, 118);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorCalibImpedance);
+			this.radLabel15.Size = new System.Drawing.Size(180, 20);
+			this.radLabel15.Location = new System.Drawing.Point(6, 148);
 			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel15);
-			this.radButtonStartUpdate.Size = new System.Drawing.Size(100, 28);
-			this.radButtonStartUpdate.Location = new System.Drawing.Point(6, 6);
-			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.radButtonStartUpdate);
-			this.labelUpdateRevision.Size = new System.Drawing.Size(140, 20);
-			this.labelUpdateRevision.Location = new System.Drawing.Point(112, 6);
-			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelUpdateRevision);
-			this.labelCurrentRevisionNumber.Size = new System.Drawing.Size(140, 20);
-			this.labelCurrentRevisionNumber.Location = new System.Drawing.Point(258, 6);
-			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelCurrentRevisionNumber);
-			this.labelCurrentRevision.Size = new System.Drawing.Size(140, 20);
-			this.labelCurrentRevision.Location = new System.Drawing.Point(404, 6);
+			this.radSpinEditorAcousticEfficiency.Location = new System.Drawing.Point(190, 146);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radSpinEditorAcousticEfficiency);
+			this.radLabel16.Size = new System.Drawing.Size(180, 20);
+			this.radLabel16.Location = new System.Drawing.Point(6, 176);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabel16);
+			this.radLabelTransducerOnTime.Size = new System.Drawing.Size(180, 20);
+			this.radLabelTransducerOnTime.Location = new System.Drawing.Point(190, 176);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radLabelTransducerOnTime);
+			this.radButtonResetTransducerOnTime.Size = new System.Drawing.Size(180, 28);
+			this.radButtonResetTransducerOnTime.Location = new System.Drawing.Point(190, 200);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radButtonResetTransducerOnTime);
+			this.radButtonWriteTransducerInfoToFlash.Size = new System.Drawing.Size(240, 28);
+			this.radButtonWriteTransducerInfoToFlash.Location = new System.Drawing.Point(190, 236);
+			this.tabItemTransducer.ContentPanel.Controls.Add(this.radButtonWriteTransducerInfoToFlash);
+			this.labelCurrentRevision.Size = new System.Drawing.Size(180, 20);
+			this.labelCurrentRevision.Location = new System.Drawing.Point(6, 8);
 			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelCurrentRevision);
-			this.comboBoxRevisions.Size = new System.Drawing.Size(160, 22);
-			this.comboBoxRevisions.Location = new System.Drawing.Point(550, 6);
+			this.labelCurrentRevisionNumber.Size = new System.Drawing.Size(180, 20);
+			this.labelCurrentRevisionNumber.Location = new System.Drawing.Point(190, 8);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelCurrentRevisionNumber);
+			this.labelUpdateRevision.Size = new System.Drawing.Size(180, 20);
+			this.labelUpdateRevision.Location = new System.Drawing.Point(6, 36);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.labelUpdateRevision);
+			this.comboBoxRevisions.Size = new System.Drawing.Size(180, 22);
+			this.comboBoxRevisions.Location = new System.Drawing.Point(190, 34);
 			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.comboBoxRevisions);
-			this.radLabel3.Size = new System.Drawing.Size(140, 20);
-			this.radLabel3.Location = new System.Drawing.Point(6, 6);
-			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radLabel3);
-			this.radLabel21.Size = new System.Drawing.Size(140, 20);
-			this.radLabel21.Location = new System.Drawing.Point(152, 6);
-			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radLabel21);
-			this.gvCalibrationData.Location = new System.Drawing.Point(6, 32);
+			this.radButtonStartUpdate.Size = new System.Drawing.Size(180, 28);
+			this.radButtonStartUpdate.Location = new System.Drawing.Point(190, 62);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.radButtonStartUpdate);
+			this.richTextBoxOutput.Location = new System.Drawing.Point(6, 98);
+			this.tabItemFirmwareUpdate.ContentPanel.Controls.Add(this.richTextBoxOutput);
+			this.radLabel18.Size = new System.Drawing.Size(180, 20);
+			this.radLabel18.Location = new System.Drawing.Point(6, 8);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radLabel18);
+			this.radTextBoxPowerBoardSerialNo.Size = new System.Drawing.Size(180, 22);
+			this.radTextBoxPowerBoardSerialNo.Location = new System.Drawing.Point(190, 6);
+			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radTextBoxPowerBoardSerialNo);
+			this.gvCalibrationData.Location = new System.Drawing.Point(6, 34);
 			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.gvCalibrationData);
-			this.radButtonSaveToFile.Size = new System.Drawing.Size(100, 28);
-			this.radButtonSaveToFile.Location = new System.Drawing.Point(512, 32);
+			this.radButtonSaveToFile.Size = new System.Drawing.Size(160, 28);
+			this.radButtonSaveToFile.Location = new System.Drawing.Point(512, 34);
 			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radButtonSaveToFile);
-			this.radButtonLoadFromFile.Size = new System.Drawing.Size(100, 28);
-			this.radButtonLoadFromFile.Location = new System.Drawing.Point(618, 32);
+			this.radButtonLoadFromFile.Size = new System.Drawing.Size(160, 28);
+			this.radButtonLoadFromFile.Location = new System.Drawing.Point(512, 68);
 			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radButtonLoadFromFile);
-			this.radButtonWritePowerBoardDataToFLash.Size = new System.Drawing.Size(100, 28);
-			this.radButtonWritePowerBoardDataToFLash.Location = new System.Drawing.Point(6, 338);
+			this.radButtonWritePowerBoardDataToFLash.Size = new System.Drawing.Size(240, 28);
+			this.radButtonWritePowerBoardDataToFLash.Location = new System.Drawing.Point(6, 340);
 			this.tabItemPowerBoard.ContentPanel.Controls.Add(this.radButtonWritePowerBoardDataToFLash);
+			this.panelStatus.AutoScroll = true;
+			this.panelStatus2.AutoScroll = true;
 			this.gvCalibrationData.Columns.Add(this.Column1);
 			this.gvCalibrationData.Columns.Add(this.Gain);
 			this.gvCalibrationData.Columns.Add(this.Offset);
 			this.tabItemPlates.ContentPanel.Controls.Add(this.platePanel1);
 			this.panelMotion.Location = new System.Drawing.Point(6, 6);
 			this.tabItemMotion.ContentPanel.Controls.Add(this.panelMotion);
-			this.panelJog.Location = new System.Drawing.Point(6, 432);
+			this.panelJog.Location = new System.Drawing.Point(532, 6);
 			this.tabItemMotion.ContentPanel.Controls.Add(this.panelJog);
-			this.panelShuttle.Location = new System.Drawing.Point(312, 432);
+			this.panelShuttle.Location = new System.Drawing.Point(6, 326);
 			this.tabItemMotion.ContentPanel.Controls.Add(this.panelShuttle);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem4);
 			this.radComboBoxInstrumentModel.Items.Add(this.radComboBoxItem5);

@@ -700,8 +700,8 @@ namespace TalvoTor
             bool factoryGainChanged = Global.Instrument.AcousticEfficiency != (double)radSpinEditorAcousticEfficiency.Value;
             // String Equals comparisons; a null model or serial on the instrument would throw
             // here.
-            bool serialNumberChanged = !Global.Instrument.TransducerModel.Equals(radComboBoxTransducerModel.Text);
-            bool modelChanged = !Global.Instrument.TransducerSerialNumber.Equals(radTextBoxTransducerSerialNumber.Text);
+            bool modelChanged = !Global.Instrument.TransducerModel.Equals(radComboBoxTransducerModel.Text);
+            bool serialNumberChanged = !Global.Instrument.TransducerSerialNumber.Equals(radTextBoxTransducerSerialNumber.Text);
 
             return (transducerFrequencyChanged || impedanceChanged || calibImpedancChanged || factoryGainChanged || serialNumberChanged || modelChanged);
         }

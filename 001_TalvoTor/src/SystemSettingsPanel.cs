@@ -168,8 +168,8 @@ namespace TalvoTor
         private CommPortSelectionChanged commPortSelChangedEvent_;
         private AuthenticationStateChanged authenticationStateChangedEvent_;
         /// <summary>
-        /// Static, so every panel instance shares one flag; HasSettingsSaved sets it from
-        /// DegasPumpScheduleChanged.
+        /// Static, so every panel instance shares one flag; HasSettingsSaved and SaveCurrentSettings
+        /// set it from DegasPumpScheduleChanged.
         /// </summary>
         private static bool timeScheduleChanged_;
         #endregion
@@ -257,7 +257,8 @@ namespace TalvoTor
             // Loads the panel from the shared instrument and SystemSettings.Only; the order
             // matters because ApplySettings writes the port type into currentSettings_, and the
             // Clone that follows then replaces the whole working copy with SystemSettings.Only.
-            InstrumentModel = Global.Instrument.InstrumentModel;
+            if (Global.Instrument != null)
+                InstrumentModel = Global.Instrument.InstrumentModel;
 
             bool oldProcessEvents = _processEvents;
             // Keeps the radio-button and authentication handlers from connecting or prompting
@@ -502,6 +503,7 @@ namespace TalvoTor
         {
             RetrieveSettings();
 
+            TimeScheduleChanged = SystemSettings.Only.DegasPumpScheduleChanged(currentSettings_);
             SystemSettings.Only.Clone(currentSettings_);
             // Runs after the Clone, so the scheduled-task check sees the new pump times and flags.
             Global.CheckScheduledTask();  // Update the schedule flags

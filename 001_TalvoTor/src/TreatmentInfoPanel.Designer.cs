@@ -45,6 +45,11 @@ namespace TalvoTor
 			// 
 			this.runningPlotControlPower.Name = "runningPlotControlPower";
 			this.runningPlotControlPower.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.runningPlotControlPower.LineColor = System.Drawing.Color.Red;
+			this.runningPlotControlPower.PlotAreaBackColor = System.Drawing.Color.White;
+			this.runningPlotControlPower.YAxisLabelSpace = 60F;
+			this.runningPlotControlPower.ShowYAxisLimitLabels = true;
+			this.runningPlotControlPower.NumberFormat = "0.0 W";
 			// 
 			// radPanelTemp
 			// 
@@ -55,6 +60,11 @@ namespace TalvoTor
 			// 
 			this.runningPlotControlTemperature.Name = "runningPlotControlTemperature";
 			this.runningPlotControlTemperature.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.runningPlotControlTemperature.LineColor = System.Drawing.Color.Blue;
+			this.runningPlotControlTemperature.PlotAreaBackColor = System.Drawing.Color.White;
+			this.runningPlotControlTemperature.YAxisLabelSpace = 60F;
+			this.runningPlotControlTemperature.ShowYAxisLimitLabels = true;
+			this.runningPlotControlTemperature.NumberFormat = "0.0 C";
 			// 
 			// radPanel1
 			// 
@@ -69,7 +79,7 @@ namespace TalvoTor
 			// propertiesGridPanel1
 			// 
 			this.propertiesGridPanel1.Name = "propertiesGridPanel1";
-			this.propertiesGridPanel1.Size = new System.Drawing.Size(400, 150);
+			this.propertiesGridPanel1.Size = new System.Drawing.Size(400, 40);
 			// 
 			// centeredLayoutPanel1
 			// 

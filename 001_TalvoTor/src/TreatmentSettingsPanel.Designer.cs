@@ -190,6 +190,8 @@ namespace TalvoTor
 			// 
 			this.trackBarDutyFactor.Name = "trackBarDutyFactor";
 			this.trackBarDutyFactor.Size = new System.Drawing.Size(320, 45);
+			this.trackBarDutyFactor.Maximum = 50;
+			this.trackBarDutyFactor.TickFrequency = 5;
 			// 
 			// radLabel7
 			// 
@@ -201,6 +203,7 @@ namespace TalvoTor
 			// 
 			this.radSpinEditorDutyFactor.Name = "radSpinEditorDutyFactor";
 			this.radSpinEditorDutyFactor.Size = new System.Drawing.Size(80, 22);
+			this.radSpinEditorDutyFactor.DecimalPlaces = 1;
 			// 
 			// radGroupBox2
 			// 
@@ -291,6 +294,7 @@ namespace TalvoTor
 			this.radSpinEditorPeakPower.Name = "radSpinEditorPeakPower";
 			this.radSpinEditorPeakPower.Size = new System.Drawing.Size(80, 22);
 			this.radSpinEditorPeakPower.Maximum = new decimal(new int[] {10000, 0, 0, 0});
+			this.radSpinEditorPeakPower.DecimalPlaces = 1;
 			// 
 			// radGroupBox3
 			// 
@@ -380,6 +384,8 @@ namespace TalvoTor
 			// 
 			this.trackBarCyclesPerBurst.Name = "trackBarCyclesPerBurst";
 			this.trackBarCyclesPerBurst.Size = new System.Drawing.Size(320, 45);
+			this.trackBarCyclesPerBurst.Minimum = 50;
+			this.trackBarCyclesPerBurst.Maximum = 1000;
 			// 
 			// radSpinEditorCyclesPerBurst
 			// 
@@ -485,6 +491,8 @@ namespace TalvoTor
 			// 
 			this.trackBarDuration.Name = "trackBarDuration";
 			this.trackBarDuration.Size = new System.Drawing.Size(320, 45);
+			this.trackBarDuration.Maximum = 3600;
+			this.trackBarDuration.TickFrequency = 360;
 			// 
 			// radLabel1
 			// 
@@ -638,13 +646,13 @@ namespace TalvoTor
 			this.radPanel1.Controls.Add(this.radGroupBoxDuration);
 			this.radGroupBox4.Location = new System.Drawing.Point(6, 350);
 			this.radPanel1.Controls.Add(this.radGroupBox4);
-			this.radPanel2.Location = new System.Drawing.Point(6, 6);
+			this.radPanel2.Location = new System.Drawing.Point(6, 20);
 			this.radGroupBox1.Controls.Add(this.radPanel2);
-			this.radSpinEditorDutyFactor.Location = new System.Drawing.Point(432, 6);
+			this.radSpinEditorDutyFactor.Location = new System.Drawing.Point(432, 20);
 			this.radGroupBox1.Controls.Add(this.radSpinEditorDutyFactor);
-			this.radLabelDutyFactorPercent.Location = new System.Drawing.Point(518, 6);
+			this.radLabelDutyFactorPercent.Location = new System.Drawing.Point(518, 20);
 			this.radGroupBox1.Controls.Add(this.radLabelDutyFactorPercent);
-			this.radLabel7.Location = new System.Drawing.Point(574, 6);
+			this.radLabel7.Location = new System.Drawing.Point(574, 20);
 			this.radGroupBox1.Controls.Add(this.radLabel7);
 			this.pictureBoxDutyFactorLow.Location = new System.Drawing.Point(6, 6);
 			this.radPanel2.Controls.Add(this.pictureBoxDutyFactorLow);
@@ -652,13 +660,13 @@ namespace TalvoTor
 			this.radPanel2.Controls.Add(this.trackBarDutyFactor);
 			this.pictureBoxDutyFactorHigh.Location = new System.Drawing.Point(362, 6);
 			this.radPanel2.Controls.Add(this.pictureBoxDutyFactorHigh);
-			this.radPanel3.Location = new System.Drawing.Point(6, 6);
+			this.radPanel3.Location = new System.Drawing.Point(6, 20);
 			this.radGroupBox2.Controls.Add(this.radPanel3);
-			this.radSpinEditorPeakPower.Location = new System.Drawing.Point(432, 6);
+			this.radSpinEditorPeakPower.Location = new System.Drawing.Point(432, 20);
 			this.radGroupBox2.Controls.Add(this.radSpinEditorPeakPower);
-			this.radLabelPIPWatts.Location = new System.Drawing.Point(518, 6);
+			this.radLabelPIPWatts.Location = new System.Drawing.Point(518, 20);
 			this.radGroupBox2.Controls.Add(this.radLabelPIPWatts);
-			this.radLabel5.Location = new System.Drawing.Point(574, 6);
+			this.radLabel5.Location = new System.Drawing.Point(574, 20);
 			this.radGroupBox2.Controls.Add(this.radLabel5);
 			this.pictureBoxIntensityLow.Location = new System.Drawing.Point(6, 6);
 			this.radPanel3.Controls.Add(this.pictureBoxIntensityLow);
@@ -666,13 +674,13 @@ namespace TalvoTor
 			this.radPanel3.Controls.Add(this.trackBarPeakPower);
 			this.pictureBoxIntensityHigh.Location = new System.Drawing.Point(362, 6);
 			this.radPanel3.Controls.Add(this.pictureBoxIntensityHigh);
-			this.radPanel4.Location = new System.Drawing.Point(6, 6);
+			this.radPanel4.Location = new System.Drawing.Point(6, 20);
 			this.radGroupBox3.Controls.Add(this.radPanel4);
-			this.radSpinEditorCyclesPerBurst.Location = new System.Drawing.Point(432, 6);
+			this.radSpinEditorCyclesPerBurst.Location = new System.Drawing.Point(432, 20);
 			this.radGroupBox3.Controls.Add(this.radSpinEditorCyclesPerBurst);
-			this.radLabelCyclesPerBurstCount.Location = new System.Drawing.Point(518, 6);
+			this.radLabelCyclesPerBurstCount.Location = new System.Drawing.Point(518, 20);
 			this.radGroupBox3.Controls.Add(this.radLabelCyclesPerBurstCount);
-			this.radLabel4.Location = new System.Drawing.Point(574, 6);
+			this.radLabel4.Location = new System.Drawing.Point(574, 20);
 			this.radGroupBox3.Controls.Add(this.radLabel4);
 			this.pictureBoxCyclesperBurstLow.Location = new System.Drawing.Point(6, 6);
 			this.radPanel4.Controls.Add(this.pictureBoxCyclesperBurstLow);
@@ -680,13 +688,13 @@ namespace TalvoTor
 			this.radPanel4.Controls.Add(this.trackBarCyclesPerBurst);
 			this.pictureBoxCyclesperBurstHigh.Location = new System.Drawing.Point(362, 6);
 			this.radPanel4.Controls.Add(this.pictureBoxCyclesperBurstHigh);
-			this.radPanel5.Location = new System.Drawing.Point(6, 6);
+			this.radPanel5.Location = new System.Drawing.Point(6, 20);
 			this.radGroupBoxDuration.Controls.Add(this.radPanel5);
-			this.radSpinEditorDuration.Location = new System.Drawing.Point(432, 6);
+			this.radSpinEditorDuration.Location = new System.Drawing.Point(432, 20);
 			this.radGroupBoxDuration.Controls.Add(this.radSpinEditorDuration);
-			this.radLabelDurationsSeconds.Location = new System.Drawing.Point(518, 6);
+			this.radLabelDurationsSeconds.Location = new System.Drawing.Point(518, 20);
 			this.radGroupBoxDuration.Controls.Add(this.radLabelDurationsSeconds);
-			this.radLabel1.Location = new System.Drawing.Point(574, 6);
+			this.radLabel1.Location = new System.Drawing.Point(574, 20);
 			this.radGroupBoxDuration.Controls.Add(this.radLabel1);
 			this.pictureBoxDurationLow.Location = new System.Drawing.Point(6, 6);
 			this.radPanel5.Controls.Add(this.pictureBoxDurationLow);
@@ -694,13 +702,13 @@ namespace TalvoTor
 			this.radPanel5.Controls.Add(this.trackBarDuration);
 			this.pictureBoxDurationHigh.Location = new System.Drawing.Point(362, 6);
 			this.radPanel5.Controls.Add(this.pictureBoxDurationHigh);
-			this.radPanel6.Location = new System.Drawing.Point(6, 6);
+			this.radPanel6.Location = new System.Drawing.Point(6, 20);
 			this.radGroupBox4.Controls.Add(this.radPanel6);
-			this.lblAvgPower.Location = new System.Drawing.Point(432, 6);
+			this.lblAvgPower.Location = new System.Drawing.Point(432, 20);
 			this.radGroupBox4.Controls.Add(this.lblAvgPower);
-			this.radLabelAIPWats.Location = new System.Drawing.Point(488, 6);
+			this.radLabelAIPWats.Location = new System.Drawing.Point(488, 20);
 			this.radGroupBox4.Controls.Add(this.radLabelAIPWats);
-			this.radLabel2.Location = new System.Drawing.Point(544, 6);
+			this.radLabel2.Location = new System.Drawing.Point(544, 20);
 			this.radGroupBox4.Controls.Add(this.radLabel2);
 			this.pictureBox3.Location = new System.Drawing.Point(6, 6);
 			this.radPanel6.Controls.Add(this.pictureBox3);

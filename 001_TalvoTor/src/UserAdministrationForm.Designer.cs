@@ -72,6 +72,7 @@ namespace TalvoTor
 			// 
 			this.radButtonSave.Name = "radButtonSave";
 			this.radButtonSave.Text = "Save";
+			this.radButtonSave.Enabled = false;
 			// 
 			// radButtonCancel
 			// 

@@ -177,7 +177,7 @@ namespace TalvoTor
 					// grid grow together.
 					users_.Add(usr);
 
-					object[] f = new object[8];
+					object[] f = new object[9];
 					f[0] = usr.UserName;
 					f[1] = SecurityUtils.Decrypt(usr.EncryptedPassword);
 					f[2] = usr.GetRoleValue();
@@ -191,6 +191,7 @@ namespace TalvoTor
 						f[7] = SystemSettings.NOT_APPLICABLE;
 					else
 						f[7] = usr.CreatedBy;
+					f[8] = usr;
 
 					dataGridView1.Rows.Add(f);
 					hasChanged_ = true;
@@ -503,6 +504,7 @@ namespace TalvoTor
 				k[0].Cells[8].Value = usrFromList;
 
 				hasChanged_ = true;
+				radButtonSave.Enabled = true;
 				UpdateUI();
 			}
 		}

@@ -43,6 +43,8 @@ namespace TalvoTor
         public UserAddForm()
         {
             Text = "Add User";
+            _user.CreatedOn = DateTime.Now;
+            if (Global.Instrument != null && Global.Instrument.LoggedInUser != null) _user.CreatedBy = Global.Instrument.LoggedInUser.UserName;
             ClientSize = new Size(330, 270);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;

@@ -1,7 +1,8 @@
 /*
  * Keeps the users of the program (one UserFile in the application data folder, first copied from
  * the Users.dat shipped next to the program, which holds the "admin" administrator) and the user
- * now logged in. Whether login is used follows SystemSettings.IsAuthenticationEnabled.
+ * now logged in. Whether login is used starts from SystemSettings.IsAuthenticationEnabled; while it is
+ * off every role check passes, except one that forces a login.
  */
 using System;
 using System.Collections.Generic;
@@ -22,6 +23,7 @@ namespace TalvoTor
 
         private List<UserFile> _allUsers = new List<UserFile>();
         private User _loggedInUser = null;
+        private bool _loginEnabled = SystemSettings.Only.IsAuthenticationEnabled;
 
         public event VoidDelegate OnLoginChanged;
         public event VoidDelegate OnLoginEnabledChanged;
@@ -47,10 +49,11 @@ namespace TalvoTor
 
         public bool LoginEnabled
         {
-            get { return SystemSettings.Only.IsAuthenticationEnabled; }
+            get { return _loginEnabled; }
             set
             {
-                if (value == SystemSettings.Only.IsAuthenticationEnabled) return;
+                if (value == _loginEnabled) return;
+                _loginEnabled = value;
                 SystemSettings.Only.IsAuthenticationEnabled = value;
                 if (OnLoginEnabledChanged != null) OnLoginEnabledChanged();
             }
@@ -120,7 +123,7 @@ namespace TalvoTor
 
         public bool IsUserInRole(User.Role role)
         {
-            return _loggedInUser != null && _loggedInUser.HasRole(role);
+            return !LoginEnabled || (_loggedInUser != null && _loggedInUser.HasRole(role));
         }
 
         public bool IsUserInRole(User.Role role, bool forceLogin)
@@ -133,9 +136,9 @@ namespace TalvoTor
         {
             bLoginCancelledByUser = false;
             bLoginChanged = false;
-            if (IsUserInRole(role)) return true;
-            if (!forceLogin) return false;
-            return Login(true, out bLoginCancelledByUser, out bLoginChanged) && IsUserInRole(role);
+            if (_loggedInUser != null && _loggedInUser.HasRole(role)) return true;
+            if (!forceLogin) return IsUserInRole(role);
+            return Login(true, out bLoginCancelledByUser, out bLoginChanged) && _loggedInUser.HasRole(role);
         }
 
         public bool CreateUser(string userName, string password, User.Role role)

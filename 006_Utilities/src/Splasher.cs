@@ -328,7 +328,8 @@ namespace Utilities
                     }
                 }
                 ParseRawDataSettings(rawDataStrings, ref rawDataSetting);
-                ParseCalibDataSettings(calibDataStrings, ref boardSetting.CalibData);
+                if (!ParseCalibDataSettings(calibDataStrings, ref boardSetting.CalibData) || boardSetting.CalibData.Count == 0)
+                    return string.Format("Failed to read file {0}: no calibration data", filename);
             }
             catch (Exception ex)
             {

@@ -119,7 +119,6 @@ namespace WelriNia
 
             motionParameterView.EnableHeadersVisualStyles = true;
             motionParameterView.ScrollBars = ScrollBars.Both;
-            motionParameterView.AutoSize = true;
             motionParameterView.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             motionParameterView.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders;
             this.Size = new System.Drawing.Size(motionParameterView.PreferredSize.Width, motionParameterView.PreferredSize.Height);

@@ -63,9 +63,9 @@ namespace TalvoTor
             plateSelection.Items.Clear();
             foreach (string file in _parent.PlateList.Table.Keys)
             {
-                // Only the file name without folder or extension is listed, and that same string
-                // becomes the step's PlateName when chosen.
-                plateSelection.Items.Add(Path.GetFileNameWithoutExtension(file));
+                // The file name without folder is listed, and that same string becomes the
+                // step's PlateName when chosen.
+                plateSelection.Items.Add(Path.GetFileName(file));
             }
             // With no usable saved plate the first listed plate is chosen, which fires
             // plateSelection_SelectedIndexChanged and records that plate's name in the step; with

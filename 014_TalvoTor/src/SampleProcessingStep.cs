@@ -467,7 +467,7 @@ namespace TalvoTor
         {
             // Give the new step the current instrument control object.  This means
             // that undo's will also restore the instrument.
-            return new SampleProcessingStep(Name, this.InstrumentControl);
+            return new SampleProcessingStep(Name, this.InstrumentControl) { PlateList = this.PlateList };
         }
 
         public override ScriptStep Create(TaldarixInitializer initValue)

@@ -459,13 +459,15 @@ namespace SerialCommHandler
         }
 
         /// <summary>
-        /// Queues both workers. Each one records its own thread in SendMsgThr or RcvMsgThr when it
-        /// starts, so those fields may still be null for a short time after construction.
+        /// Queues both workers and waits until each has recorded its own thread in SendMsgThr or
+        /// RcvMsgThr, so a send straight after construction finds them.
         /// </summary>
         public void StartThreads()
         {
             ThreadPool.QueueUserWorkItem(new WaitCallback(SendMsg));
             ThreadPool.QueueUserWorkItem(new WaitCallback(ReceiveMsg));
+            while (SendMsgThr == null || RcvMsgThr == null)
+                Thread.Sleep(1);
         }
 
         /// <summary>

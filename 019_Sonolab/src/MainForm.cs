@@ -1171,6 +1171,7 @@ namespace Sonolab
 				BeginInvoke(new FileSystemEventHandler(historyFileWatcher_Changed), sender, e);
 				return;
 			}
+			UpdateHistoryList(e.FullPath, MethodHistory.PreloadFromFile(new FileInfo(e.FullPath), true)?.Method);
 		}
 
 		private void methodFileWatcher_Deleted(object sender, FileSystemEventArgs e)
@@ -1295,6 +1296,7 @@ namespace Sonolab
 				methodFileWatcher.Deleted += new FileSystemEventHandler(methodFileWatcher_Deleted);
 				historyFileWatcher.Changed += new FileSystemEventHandler(historyFileWatcher_Changed);
 				historyFileWatcher.Deleted += new FileSystemEventHandler(historyFileWatcher_Deleted);
+				historyFileWatcher.Path = SystemSettings.Only.HistoryFilesFolder; historyFileWatcher.Filter = "*" + SystemSettings.FILE_EXTENSION.HISTORY_FILE_EXTENSION; historyFileWatcher.EnableRaisingEvents = true;
 
 				TalvoTor.Global.Instrument.OnPortOpen -= new VoidDelegate(Instrument_OnPortOpen);
 

@@ -55,7 +55,7 @@ namespace Sonolab
 
                 MainForm MainFormInstance = (MainForm)Activator.CreateInstance(mainFormType);
 
-                MainForm.CheckScheduledTask();
+                TalvoTor.Global.CheckScheduledTask();
 
                 Utilities.SplashScreenDisplay.Show(MainFormInstance, splashScreenFormType, TimeSpan.FromSeconds(1));
                 SetSystemBusy(true);

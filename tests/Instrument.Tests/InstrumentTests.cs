@@ -27,8 +27,6 @@ namespace Tests
             comm.SetProtocol(eProtocol.VSSP1);
             comm.SetRetries(0);
             comm.SetReplyTimeout(1000);
-            while (comm.SendMsgThr == null || comm.RcvMsgThr == null) // the workers start a moment after construction
-                Thread.Sleep(10);
             string[] replies = new[] { "CW", "SVR", "SVR5", "SE1", "SU", "ID" }
                 .Select(c => { string r = null; comm.AtomicSendReceiveMessage(ref c, ref r, 1); return r; }).ToArray();
             comm.Dispose();

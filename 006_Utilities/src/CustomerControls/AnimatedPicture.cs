@@ -92,7 +92,7 @@ namespace Utilities.CustomerControls
             {
                 return _imageItems;
             }
-            set { _imageItems = value; }
+            set { _imageItems = value; _currentPictureIndex = 0; }
         }
 
 /// <summary>

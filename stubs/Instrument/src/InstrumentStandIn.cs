@@ -37,7 +37,7 @@ namespace InstrumentStandIn
         // Settings as last written (a read of a name never written gives "0").
         readonly Dictionary<string, string> _v = new Dictionary<string, string> {
             { "SVR", "1" }, { "SWI", "2" }, { "SWD", "10" }, { "SWC", "1000" }, { "SWT", "10" }, { "SD", "50" }, { "SF", "50" },
-            { "TCS", "20" }, { "TCN", "4" }, { "TCH", "30" }, { "SN", "SN-1001" }, { "SVB", "CB-1001" }, { "SVD", "DP-1001" },
+            { "TCS", "20" }, { "TCN", "4" }, { "TCH", "30" }, { "SN", "IN-1001" }, { "SVB", "CB-1001" }, { "SVD", "DP-1001" },
             { "BSss", "PB-1001" }, { "BSst", "TR-1001" }, { "BSsm", "T220" }, { "BSvq", "500" }, { "BSae", "1" }, { "vs", "0.5" } };
         readonly int[] _rev = new int[2]; // firmware revision of the controller board (ID) and the power board (IR)
         int _boot, _board, _stage; // bootloader revision; board being updated; 0 application, 1 bootloader, 2 bootloader updater
@@ -119,7 +119,8 @@ namespace InstrumentStandIn
         }
 
         // VSSP1: 0x83, length, number, body, 8-bit sum of all before, LF. A good frame is ACKed (0x80) and
-        // answered with a frame echoing the command; a bad one is NAKed (0x81).
+        // answered with a frame echoing the command (pump switches and counter resets get the ACK alone);
+        // a bad one is NAKed (0x81).
         void Frame()
         {
             int len = Next(500), no = Next(500), sum = 0x83 + len + no, c = 0;
@@ -133,6 +134,11 @@ namespace InstrumentStandIn
             }
             Heard?.Invoke(body.ToString().Trim());
             string r = Answer(body.ToString().Trim());
+            if (r == "RP" || r == "HP" || r == "CP" || r == "CO") // the ACK alone: JalreNo reads no reply to these
+            {
+                Send(new byte[] { 0x80 });
+                return;
+            }
             _reply = new byte[r.Length + 5];
             _reply[0] = 0x83;
             _reply[1] = (byte)r.Length;
